@@ -1,0 +1,38 @@
+using System.Linq;
+using Simplicity.UI.XF;
+using Xamarin.Forms;
+
+namespace PriroTix.UI.Behaviors
+{
+    public class NumericOnlyMaterialDateEntryValidationBehavior : Behavior<MaterialDateEntry>
+    {
+        /// <summary>
+        /// Only these symbols are rejected; letters and spaces pass.
+        /// </summary>
+        private const string SpecialCharacters = "!~`'/\\%*‘;:$£&#^@|?+.,-_()[]{}=<>\\\"";
+        protected override void OnAttachedTo(BindableObject bindable)
+        {
+            ((MaterialDateEntry) bindable).TextChanged += OnTextChanged;
+            base.OnAttachedTo(bindable);
+        }
+
+        private void OnTextChanged(object sender, TextChangedExtendedEventArgs args)
+        {
+            // Empty or whitespace-only text is left as is.
+            if (!string.IsNullOrWhiteSpace(args.NewTextValue))
+            {
+                // A listed symbol anywhere drops only the last character, which is taken to be the
+                // one just typed.
+                var isValid = args.NewTextValue.ToCharArray().All(x => !SpecialCharacters.Contains(x));
+
+                ((MaterialDateEntry) sender).Text = isValid ? args.NewTextValue : args.NewTextValue.Remove(args.NewTextValue.Length - 1);
+            }
+        }
+
+        protected override void OnDetachingFrom(BindableObject bindable)
+        {
+            ((MaterialDateEntry) bindable).TextChanged -= OnTextChanged;
+            base.OnDetachingFrom(bindable);
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace PriroTix.UI.Controls
+{
+    /// <summary>
+    /// Meal periods, declared in day order from Breakfast to Dinner.
+    /// </summary>
+    public enum MealTimeTypes
+    {
+        Breakfast,
+        Lunch,
+        Dinner
+    }
+}

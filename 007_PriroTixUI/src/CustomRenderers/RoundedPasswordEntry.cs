@@ -1,0 +1,10 @@
+namespace PriroTix.UI.CustomRenderers
+{
+    /// <summary>
+    /// Marker subclass with no members of its own; it behaves exactly as its base.
+    /// </summary>
+    public class RoundedPasswordEntry : Simplicity.UI.XF.PasswordEntry
+    {
+      
+    }
+}

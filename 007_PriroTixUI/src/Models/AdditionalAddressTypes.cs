@@ -1,0 +1,55 @@
+namespace PriroTix.UI.Models
+{
+    /// <summary>
+    /// Place type names; member names match the type strings in the service response, so renaming
+    /// one breaks parsing by name.
+    /// </summary>
+    public enum AdditionalAddressTypes
+    {
+        administrative_area_level_1,
+        administrative_area_level_2,
+        administrative_area_level_3,
+        administrative_area_level_4,
+        administrative_area_level_5,
+        administrative_area_level_6,
+        administrative_area_level_7,
+        archipelago,
+        colloquial_area,
+        continent,
+        country,
+        establishment,
+        finance,
+        floor,
+        food,
+        general_contractor,
+        geocode,
+        health,
+        intersection,
+        landmark,
+        locality,
+        natural_feature,
+        neighborhood,
+        place_of_worship,
+        plus_code,
+        point_of_interest,
+        political,
+        post_box,
+        postal_code,
+        postal_code_prefix,
+        postal_code_suffix,
+        postal_town,
+        premise,
+        room,
+        route,
+        street_address,
+        street_number,
+        sublocality,
+        sublocality_level_1,
+        sublocality_level_2,
+        sublocality_level_3,
+        sublocality_level_4,
+        sublocality_level_5,
+        subpremise,
+        town_square,
+    }
+}

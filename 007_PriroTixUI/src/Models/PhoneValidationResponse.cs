@@ -1,0 +1,7 @@
+namespace PriroTix.UI.Models
+{
+    public class PhoneValidationResponse
+    {
+        public bool IsPhoneNumberValid { get; set; }
+    }
+}

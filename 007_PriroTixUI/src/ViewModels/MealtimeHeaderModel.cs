@@ -1,0 +1,18 @@
+using PriroTix.UI.Models;
+
+namespace PriroTix.UI.ViewModels
+{
+	/// <summary>
+	/// Plain auto-properties raise no change notifications, so values must be set before binding.
+	/// </summary>
+	public class MealtimeHeaderModel: ExtendedBindableObject
+	{
+		public string Salutation { get; set; } 
+		public string MealTime { get; set; }
+		public string ImageSource { get; set; }
+
+		public MealtimeHeaderModel()
+		{
+		}
+	}
+}

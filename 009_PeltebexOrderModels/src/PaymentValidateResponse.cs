@@ -1,0 +1,115 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace Peltebex.Order.Models
+{
+    /// <summary>
+    /// Mirrors SelectOrderResponse, but uses the non-generic OrderRequestData and CardStatus in
+    /// place of the location, payment log and transaction members.
+    /// </summary>
+    [Serializable]
+    [System.Runtime.Serialization.DataContract]
+    public class PaymentValidateResponse
+    {
+        [System.Runtime.Serialization.DataMember]
+        public OrderType OrderType { get; set; }
+
+        [System.Runtime.Serialization.DataMember]
+        public Guid OrderRSN { get; set; }
+
+        [System.Runtime.Serialization.DataMember]
+        public string OrderNumber { get; set; }
+
+        [System.Runtime.Serialization.DataMember]
+        public string OrderReference { get; set; }
+
+        [System.Runtime.Serialization.DataMember]
+        public OrderRequestData ProductOrder { get; set; }
+
+        [System.Runtime.Serialization.DataMember]
+        public TopUpOrderRequestData TopupOrder { get; set; }
+
+        [System.Runtime.Serialization.DataMember]
+        public GiftCardOrderRequestData IndividualEGiftOrder { get; set; }
+
+        [System.Runtime.Serialization.DataMember]
+        public CorporateGiftCardOrderRequestData CorporateEGiftOrder { get; set; }
+
+        [System.Runtime.Serialization.DataMember]
+        public MerchandiseOrderRequestData MerchandiseOrder { get; set; }
+
+        [System.Runtime.Serialization.DataMember]
+        public ConfirmOrderRequestData PaymentDetails { get; set; }
+
+        [System.Runtime.Serialization.DataMember]
+        public Totals Totals { get; set; }
+
+        [System.Runtime.Serialization.DataMember]
+        public VirtualOrderStatus OrderStatus { get; set; }
+
+        [System.Runtime.Serialization.IgnoreDataMember]
+        public OrderStatus InternalOrderStatus { get; set; }
+
+        [System.Runtime.Serialization.IgnoreDataMember]
+        public string LabelCode { get; set; }
+
+        [System.Runtime.Serialization.IgnoreDataMember]
+        public string CardNumber { get; set; }
+
+        [System.Runtime.Serialization.IgnoreDataMember]
+        public string StoreID { get; set; }
+
+        [System.Runtime.Serialization.IgnoreDataMember]
+        public string CardStatus { get; set; }
+
+        [System.Runtime.Serialization.IgnoreDataMember]
+        public Decimal RewardBalance { get; set; }
+
+        [System.Runtime.Serialization.IgnoreDataMember]
+        public Decimal GiftBalance { get; set; }
+
+        [System.Runtime.Serialization.IgnoreDataMember]
+        public Decimal RewardDelta { get; set; }
+
+        [System.Runtime.Serialization.IgnoreDataMember]
+        public Decimal GiftDelta { get; set; }
+
+        [System.Runtime.Serialization.IgnoreDataMember]
+        public DateTime CreatedOn { get; set; }
+
+        [System.Runtime.Serialization.IgnoreDataMember]
+        public Guid OrganisationRSN { get; set; }
+
+        /// <summary>
+        /// Newtonsoft.Json convention method; it omits ProductOrder from JSON when it is null.
+        /// </summary>
+        public virtual bool ShouldSerializeProductOrder()
+        {
+            return ProductOrder != null;
+        }
+
+        /// <summary>
+        /// Omits TopupOrder from JSON when it is null.
+        /// </summary>
+        public virtual bool ShouldSerializeTopupOrder()
+        {
+            return TopupOrder != null;
+        }
+
+        /// <summary>
+        /// Omits IndividualEGiftOrder from JSON when it is null.
+        /// </summary>
+        public virtual bool ShouldSerializeIndividualEGiftOrder()
+        {
+            return IndividualEGiftOrder != null;
+        }
+
+        /// <summary>
+        /// Omits CorporateEGiftOrder from JSON when it is null; MerchandiseOrder is always written.
+        /// </summary>
+        public virtual bool ShouldSerializeCorporateEGiftOrder()
+        {
+            return CorporateEGiftOrder != null;
+        }
+    }
+}

@@ -1,0 +1,15 @@
+namespace Peltebex.NornenorSettings.Models
+{
+    using Newtonsoft.Json;
+    using Newtonsoft.Json.Converters;
+
+    /// <summary>
+    /// Serialized by name; an unlisted name throws during deserialization.
+    /// </summary>
+    [JsonConverter(typeof(StringEnumConverter))]
+    public enum EnergyUnits
+    {
+        Kilojoules = 0,
+        Calories = 1
+    }
+}
