@@ -10,7 +10,6 @@ namespace PriroTix.Droid {
     /// 
     ///  This file was automatically generated from aapt output using program.
     /// </summary>
-    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "13.2.0.99")]
     public partial class Resource {
         
         public partial class Style {

@@ -10,6 +10,11 @@ namespace Peltebex.NornenorSettings.Models
     public enum EnergyUnits
     {
         Kilojoules = 0,
-        Calories = 1
+        Calories = 1,
+        // Other spellings the app reads these under.
+        KJ = Kilojoules,
+        Kilojules = Kilojoules,
+        KCal = Calories,
+        Kal = Calories
     }
 }

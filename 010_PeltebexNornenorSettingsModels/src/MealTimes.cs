@@ -11,6 +11,10 @@ namespace Peltebex.NornenorSettings.Models
     {
         Breakfast = 0,
         Lunch = 1,
-        Dinner = 2
+        Dinner = 2,
+        /// <summary>
+        /// No meal time applies now; set by the app, never sent by the server.
+        /// </summary>
+        None = 3
     }
 }

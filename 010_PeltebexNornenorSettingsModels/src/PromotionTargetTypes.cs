@@ -10,6 +10,7 @@ namespace Peltebex.NornenorSettings.Models
     public enum PromotionTargetTypes
     {
         None = 0,
-        WebPage = 1
+        WebPage = 1,
+        Advertisement = 2
     }
 }

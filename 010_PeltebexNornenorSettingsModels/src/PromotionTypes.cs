@@ -16,6 +16,8 @@ namespace Peltebex.NornenorSettings.Models
         Category = 1,
         Product = 2,
         Merchandise = 3,
-        Game = 4
+        Game = 4,
+        Generic = 5,
+        External = 6
     }
 }

@@ -11,6 +11,10 @@ namespace Peltebex.NornenorSettings.Models
     {
         Minutes = 0,
         Hours = 1,
-        Days = 2
+        Days = 2,
+        // Other spellings the app reads these under.
+        Minute = Minutes,
+        Hour = Hours,
+        Day = Days
     }
 }

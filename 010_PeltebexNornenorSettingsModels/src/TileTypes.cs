@@ -13,5 +13,8 @@ namespace Peltebex.NornenorSettings.Models
         Favorites = 1,
         Offers = 2,
         RecentOrders = 3,
+        // Other spellings the app reads these under.
+        Favourites = Favorites,
+        Recents = RecentOrders
     }
 }
