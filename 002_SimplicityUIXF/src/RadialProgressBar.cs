@@ -1,4 +1,3 @@
-using Simplicity.Helpers;
 using Xamarin.Forms;
 
 namespace Simplicity.UI.XF

@@ -178,6 +178,21 @@ namespace PhoneHost
 			return RunUntil(() => IsIdle, timeout);
 		}
 
+		/// <summary>
+		/// Starts an app as Android's activity does: installs the platform (dropping what an app
+		/// started before left), creates the app (LoadApplication), hands it the link the activity was
+		/// opened with, if any, then starts it (OnStart). Returns the app.
+		/// </summary>
+		public static Application StartApplication(Func<Application> createApplication, Uri appLink = null)
+		{
+			Reset();
+			Application application = createApplication();
+			if (appLink != null)
+				application.SendOnAppLinkRequestReceived(appLink);
+			application.SendStart();
+			return application;
+		}
+
 		/// <summary>Records a URI the app opened (Device.OpenUri).</summary>
 		internal static void RecordOpenedUri(Uri uri)
 		{
@@ -228,8 +243,6 @@ namespace PhoneHost
 			foreach (Page page in added)
 			{
 				EnablePlatform(page);
-				foreach (Element element in page.Descendants())
-					EnablePlatform(element);
 				page.DescendantAdded += OnDescendantAdded;
 			}
 			foreach (Page page in added)
@@ -252,14 +265,26 @@ namespace PhoneHost
 			m_ShownPages = new List<Page>();
 		}
 
+		/// <summary>
+		/// Gives an element and all it holds their native controls, as the renderers do for what is
+		/// shown (Xamarin.Forms measures and lays out only elements that have one). Shown pages get
+		/// this by themselves; it is for views shown outside them.
+		/// </summary>
+		public static void EnablePlatform(Element element)
+		{
+			EnableElement(element);
+			foreach (Element descendant in element.Descendants())
+				EnableElement(descendant);
+		}
+
 		/// <summary>Enables each element added to a shown page, as its renderer would.</summary>
 		private static void OnDescendantAdded(object sender, ElementEventArgs e)
 		{
-			EnablePlatform(e.Element);
+			EnableElement(e.Element);
 		}
 
-		/// <summary>Marks an element as having its native control, which Forms needs to measure and lay it out.</summary>
-		internal static void EnablePlatform(Element element)
+		/// <summary>Marks one element as having its native control.</summary>
+		internal static void EnableElement(Element element)
 		{
 			if (element is VisualElement visual && !visual.IsPlatformEnabled)
 				visual.IsPlatformEnabled = true;

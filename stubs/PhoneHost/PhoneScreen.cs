@@ -194,7 +194,7 @@ namespace PhoneHost
 			{
 				if (!visual.IsVisible || visual.Opacity <= 0)
 					return;
-				PhonePlatform.EnablePlatform(visual);
+				PhonePlatform.EnableElement(visual);
 			}
 			if (AddItems(element, isPartOfItem))
 				return;
@@ -306,7 +306,7 @@ namespace PhoneHost
 				{
 					ITemplatedItemsList<Cell> groupRows = rows.GetGroup(group);
 					if (groupRows.HeaderContent != null)
-						AddCell(groupRows.HeaderContent, null);
+						AddCell(groupRows.HeaderContent, null, "group");
 					for (int row = 0; row < groupRows.Count; row++)
 					{
 						int groupIndex = group, rowIndex = row;
@@ -328,14 +328,14 @@ namespace PhoneHost
 				Walk(list.FooterElement, false);
 		}
 
-		/// <summary>One list row: its texts as an item, then what in it can be touched.</summary>
-		private void AddCell(Cell cell, Action tap)
+		/// <summary>One list row (or group header): its texts as an item, then what in it can be touched.</summary>
+		private void AddCell(Cell cell, Action tap, string kind = "item")
 		{
 			tap = cell.IsEnabled ? tap : null;
 			switch (cell)
 			{
 				case TextCell textCell:
-					AddItem("item", string.IsNullOrEmpty(textCell.Detail) ? textCell.Text : $"{textCell.Text} | {textCell.Detail}", cell, tap);
+					AddItem(kind, string.IsNullOrEmpty(textCell.Detail) ? textCell.Text : $"{textCell.Text} | {textCell.Detail}", cell, tap);
 					break;
 				case SwitchCell switchCell:
 					AddItem("switch", $"{switchCell.Text}: {(switchCell.On ? "on" : "off")}", cell, cell.IsEnabled ? () => switchCell.On = !switchCell.On : (Action)null);
@@ -346,7 +346,7 @@ namespace PhoneHost
 				case ViewCell viewCell when viewCell.View != null:
 					if (!viewCell.View.IsVisible)
 						break;
-					AddItem("item", TextOf(viewCell.View), cell, tap);
+					AddItem(kind, TextOf(viewCell.View), cell, tap);
 					Walk(viewCell.View, true);
 					break;
 			}

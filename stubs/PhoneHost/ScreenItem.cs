@@ -35,7 +35,7 @@ namespace PhoneHost
 		/// <summary>The item's number on the screen, from 1.</summary>
 		public int Number { get; }
 
-		/// <summary>What it is: label, entry, button, switch, checkbox, picker, date, item, tab, toolbar, link, tap, web, busy.</summary>
+		/// <summary>What it is: label, entry, button, switch, checkbox, picker, date, item, group, tab, toolbar, link, tap, web, busy.</summary>
 		public string Kind { get; }
 
 		/// <summary>The text shown for it.</summary>
