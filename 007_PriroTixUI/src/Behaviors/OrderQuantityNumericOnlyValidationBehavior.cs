@@ -1,4 +1,4 @@
-using PriroTix.UI.Core.Config;
+using static PriroTix.UI.Core.Config;
 using Xamarin.Forms;
 
 namespace PriroTix.UI.Behaviors

@@ -210,7 +210,7 @@ namespace PriroTix.UI.Controls
                         Options = options,
                         IsSelected = true
                     };
-                    await NavigationHelper.GoToAsync(PageType.OrderEdit, newCartItem, backPageOverride: PageType.OrderLanding);
+                    await NavigationHelper.GoToAsync(PageType.OrderEdit, newCartItem, continueTo: PageType.OrderLanding);
                 }
                 else
                 {

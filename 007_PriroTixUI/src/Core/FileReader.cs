@@ -91,7 +91,7 @@ namespace PriroTix.UI.Core
                         // If there is a root-node, assume the DEFAULT encryption key is being requested (i.e. the inner text)
                         if (!string.IsNullOrEmpty(root.InnerText))
                         {
-                            EncryptionKeyConfiguration key = new EncryptionKeyConfiguration { EncryptionAlgorithm = EncryptionAlgorithm.EventSecretKey };
+                            EncryptionKeyConfiguration key = new EncryptionKeyConfiguration { EncryptionAlgorithm = Simplicity.Security.Cryptography.EncryptionAlgorithm.EventSecretKey };
 
                             xmlDocument = Simplicity.Security.Cryptography.EncryptionBase.Decrypt(key, root.InnerText);
                         }

@@ -109,5 +109,14 @@ namespace PriroTix.UI.Core
         GamePlay,
         Checkout,
         DeliveryTracking,
+        AppStart,
+        DeepLinkAddToken,
+        ReferAFriend,
+        TrackAnOrder,
+        /// <summary>
+        /// Other names of existing pages, kept last so they shift no implicit value.
+        /// </summary>
+        None = NotSpecified,
+        LandingPage = Landing,
     }
 }

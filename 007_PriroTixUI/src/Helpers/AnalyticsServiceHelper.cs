@@ -8,7 +8,7 @@ using PriroTix.UI.Services;
 
 using Simplicity.UI.XF.Helpers;
 using Simplicity.UI.XF.IDependencies;
-using static Simplicity.UI.XF.PromptTypes;
+using Simplicity.UI.XF.PromptTypes;
 using Xamarin.Forms;
 
 namespace PriroTix.UI.Helpers

@@ -1,7 +1,7 @@
 using Xamarin.Essentials;
 using System.Threading.Tasks;
 using PriroTix.UI.Core;
-using PriroTix.UI.Core.Config;
+using static PriroTix.UI.Core.Config;
 using PriroTix.UI.Models;
 using Xamarin.Forms;
 

@@ -1,6 +1,6 @@
 using System.Linq;
 using Xamarin.Forms;
-using PriroTix.UI.Core.Config;
+using static PriroTix.UI.Core.Config;
 
 namespace PriroTix.UI.Helpers
 {

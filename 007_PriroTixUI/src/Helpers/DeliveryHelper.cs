@@ -54,7 +54,7 @@ namespace PriroTix.UI.Helpers
             try
             {
                 // Both ends are shown in local time, for example "10:30 - 11:15".
-                displayRange = $"{DateHelper.GetTimeLabel(fromTime.Value, convertFromUtcToLocalTime: true, is24HoursTime)} - {DateHelper.GetTimeLabel(toTime.Value, convertFromUtcToLocalTime: true, is24HoursTime)}";
+                displayRange = $"{DateHelper.GetTimeLabel(fromTime.Value, true, is24HoursTime)} - {DateHelper.GetTimeLabel(toTime.Value, true, is24HoursTime)}";
             }
             catch (Exception ex)
             {

@@ -18,6 +18,6 @@ namespace PriroTix.UI.Helpers
 
 		public bool IsDelivery { get; set; }
 
-		public Address DeliveryAddress { get; set; }
+		public Peltebex.Order.Models.Address DeliveryAddress { get; set; }
 	}
 }

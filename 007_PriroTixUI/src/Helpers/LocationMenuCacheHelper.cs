@@ -1,4 +1,3 @@
-using Simplicity.Internationalization.ExtensionMethods;
 using Peltebex.Order.Models;
 using PriroTix.UI.Models;
 using System;

@@ -1,6 +1,5 @@
 using PriroTix.AppResources;
 using PriroTix.UI.Models;
-using Simplicity.Internationalization.ExtensionMethods;
 using Peltebex.Order.Models;
 using System;
 

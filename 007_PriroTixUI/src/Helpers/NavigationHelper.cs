@@ -4,7 +4,6 @@ using PriroTix.UI.Extensions;
 using PriroTix.UI.Game;
 using PriroTix.UI.Models;
 using PriroTix.UI.Services;
-using PriroTix.UI.Services.Security.Biometric;
 using PriroTix.UI.ViewModels;
 using PriroTix.UI.Views;
 using System;
@@ -352,6 +351,10 @@ namespace PriroTix.UI.Helpers
 
         case PageType.Favourites:
           page = new OrderCategoryPage("Favourites");
+          break;
+
+        case PageType.Offers:
+          page = new OrderCategoryPage("Offers");
           break;
         #endregion
 

@@ -220,11 +220,11 @@ namespace PriroTix.UI.Helpers
                                     // other devices previously on the profile are dropped from the
                                     // update.
                                     profile.Devices = new System.Collections.Generic.List<MemberProfileDevice>();
-                                    DeviceType deviceType = DeviceType.Android;
+                                    Models.DeviceType deviceType = Models.DeviceType.Android;
                                     // Defaults to Android when the platform is neither iOS nor
                                     // Android.
-                                    if (DeviceInfo.Platform == DevicePlatform.iOS) deviceType = DeviceType.iOS;
-                                    else if (DeviceInfo.Platform == DevicePlatform.Android) deviceType = DeviceType.Android;
+                                    if (DeviceInfo.Platform == DevicePlatform.iOS) deviceType = Models.DeviceType.iOS;
+                                    else if (DeviceInfo.Platform == DevicePlatform.Android) deviceType = Models.DeviceType.Android;
 
                                     profile.Devices.Add(new MemberProfileDevice
                                     {
@@ -232,7 +232,7 @@ namespace PriroTix.UI.Helpers
                                         Type = deviceType,
                                     });
 
-                                    DataResponse<MemberProfile> updatedProfile = await request.UpdateBaseProfileAsync(appState.Token, profile);
+                                    DataResponse<ServiceResponse> updatedProfile = await request.UpdateBaseProfileAsync(appState.Token, profile);
                                 }
                             }
                         }
@@ -309,9 +309,9 @@ namespace PriroTix.UI.Helpers
                                 // As above, the profile's device list is replaced by this device
                                 // alone.
                                 profile.Devices = new System.Collections.Generic.List<MemberProfileDevice>();
-                                DeviceType deviceType = DeviceType.Android;
-                                if (DeviceInfo.Platform == DevicePlatform.iOS) deviceType = DeviceType.iOS;
-                                else if (DeviceInfo.Platform == DevicePlatform.Android) deviceType = DeviceType.Android;
+                                Models.DeviceType deviceType = Models.DeviceType.Android;
+                                if (DeviceInfo.Platform == DevicePlatform.iOS) deviceType = Models.DeviceType.iOS;
+                                else if (DeviceInfo.Platform == DevicePlatform.Android) deviceType = Models.DeviceType.Android;
 
                                 profile.Devices.Add(new MemberProfileDevice
                                 {
@@ -320,7 +320,7 @@ namespace PriroTix.UI.Helpers
                                 });
 
                                 Request request = new Request();
-                                DataResponse<MemberProfile> updatedProfile = await request.UpdateBaseProfileAsync(appState.Token, profile);
+                                DataResponse<ServiceResponse> updatedProfile = await request.UpdateBaseProfileAsync(appState.Token, profile);
 
                             }
                         }

@@ -193,7 +193,7 @@ namespace PriroTix.UI.Helpers
         /// </summary>
         private static OrderError GetPaymentErrorMessage(string errorCode)
         {
-            string title = AppResources.ErrorMessages.ResourceManager.GetString("Payment_Error_Title_" + errorCode);
+            string title = AppResources.ErrorMessages.ResourceManager.GetString("Payment_Error_Title_ResponseCode_" + errorCode);
             if (string.IsNullOrEmpty(title))
             {
                 title = AppResources.ErrorMessages.ResourceManager.GetString("Payment_Error_Title_Default");
@@ -223,7 +223,7 @@ namespace PriroTix.UI.Helpers
                 title = AppResources.ErrorMessages.ResourceManager.GetString("OrderCompletion_Error_Title_Default");
             }
 
-            string message = AppResources.ErrorMessages.ResourceManager.GetString("OrderCompletion_Error_ResponseCode_" + errorCode);
+            string message = AppResources.ErrorMessages.ResourceManager.GetString("OrderCompletion_Error_" + errorCode);
             if (string.IsNullOrEmpty(message))
             {
                 message = string.Format(AppResources.ErrorMessages.ResourceManager.GetString("OrderCompletion_Error_Default"), errorCode);

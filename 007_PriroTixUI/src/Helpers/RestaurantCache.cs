@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using PriroTix.UI.Core;
-using PriroTix.UI.Core.Config;
+using static PriroTix.UI.Core.Config;
 using PriroTix.UI.Models;
 using PriroTix.UI.Services;
 

@@ -1,7 +1,7 @@
 using Newtonsoft.Json;
 using Simplicity.UI.XF.Helpers;
 using PriroTix.UI.Core;
-using PriroTix.UI.Core.Config;
+using static PriroTix.UI.Core.Config;
 using PriroTix.UI.Models;
 using PriroTix.UI.Services;
 using System;

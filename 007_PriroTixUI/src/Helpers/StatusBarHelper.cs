@@ -5,6 +5,8 @@ namespace PriroTix.UI.Helpers
 {
     public partial class StatusBarHelper
     {
+        private static IStatusBarHelper m_Instance;
+
         /// <summary>
         /// Resolved lazily from the DependencyService and cached; it stays null where no platform
         /// implementation is registered, so the call below does nothing.

@@ -1,7 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using PriroTix.UI.Core;
-using PriroTix.UI.Core.Config;
+using static PriroTix.UI.Core.Config;
 
 namespace PriroTix.UI.Helpers
 {

@@ -1,6 +1,6 @@
 using Newtonsoft.Json;
 using Xamarin.Forms;
-using PriroTix.UI.Core.Config;
+using static PriroTix.UI.Core.Config;
 using PriroTix.UI.Services;
 namespace PriroTix.UI.Models
 {

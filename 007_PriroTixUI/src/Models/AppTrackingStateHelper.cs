@@ -2,7 +2,7 @@ using System;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Xamarin.Forms;
-using PriroTix.UI.Core.Config;
+using static PriroTix.UI.Core.Config;
 using PriroTix.UI.Services;
 
 namespace PriroTix.UI.Models

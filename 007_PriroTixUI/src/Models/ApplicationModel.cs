@@ -11,7 +11,6 @@ using Simplicity.UI.XF.Helpers;
 using PriroTix.UI.Core;
 using PriroTix.UI.Helpers;
 using PriroTix.UI.ViewModels;
-using PriroTix.AppResources.Helpers;
 
 namespace PriroTix.UI.Models
 {

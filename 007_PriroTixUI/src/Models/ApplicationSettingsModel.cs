@@ -2,7 +2,7 @@ using System;
 using System.Runtime.Serialization;
 using Peltebex.NornenorSettings.Models;
 using PriroTix.UI.Core;
-using PriroTix.UI.Core.Config;
+using static PriroTix.UI.Core.Config;
 
 namespace PriroTix.UI.Models
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Peltebex.Order.Models;
-using Peltebex.Order.Models.Enums;
 using PriroTix.UI.Core;
 
 namespace PriroTix.UI.Models

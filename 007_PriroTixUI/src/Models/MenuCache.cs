@@ -1,6 +1,6 @@
 using System;
 using PriroTix.UI.Core;
-using PriroTix.UI.Core.Config;
+using static PriroTix.UI.Core.Config;
 
 namespace PriroTix.UI.Models
 {

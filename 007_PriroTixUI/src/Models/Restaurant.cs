@@ -1,10 +1,9 @@
 using System;
 using Peltebex.Order.Models;
 using PriroTix.UI.Core;
-using PriroTix.UI.Core.Config;
+using static PriroTix.UI.Core.Config;
 using PriroTix.UI.Helpers;
 using System.Linq;
-using PriroTix.UI.Factories;
 using PriroTix.UI.Extensions;
 using PriroTix.AppResources;
 

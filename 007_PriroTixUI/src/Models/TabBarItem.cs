@@ -22,6 +22,10 @@ namespace PriroTix.UI.Models
 
         public Color Color => IsActive ? ActiveColor : DefaultColor;
 
+        public Color DefaultColor { get; set; }
+
+        public Color ActiveColor { get; set; }
+
         public string FontFamily => IsActive ? ActiveFontFamily : DefaultFontFamily;
 
         public string DefaultFontFamily { get; set; }

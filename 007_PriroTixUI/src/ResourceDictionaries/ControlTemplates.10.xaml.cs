@@ -79,13 +79,5 @@ namespace PriroTix.UI.ResourceDictionaries
             // On any platform other than Android or iOS the label text is null.
             return null;
         }
-
-        private void NavigationBar_LeftActionTapped(object sender, System.ComponentModel.HandledEventArgs e)
-        {
-            // The pop happens only when the main page is a NavigationPage; otherwise the tap does
-            // nothing. PopAsync is not awaited.
-            if (Application.Current.MainPage is NavigationPage)
-                ((NavigationPage)Application.Current.MainPage).PopAsync();
-        }
     }
 }

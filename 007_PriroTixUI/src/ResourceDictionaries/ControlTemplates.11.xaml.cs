@@ -9,7 +9,6 @@ namespace PriroTix.UI.ResourceDictionaries
     /// <summary>
     /// A ResourceDictionary that defines control templates for a ContentPage (pages and popups)
     /// </summary>
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ControlTemplates : ResourceDictionary
     {
         /// <summary>
@@ -78,48 +77,6 @@ namespace PriroTix.UI.ResourceDictionaries
             layout.Children.Add(navigationBar);
             layout.Children.Add(contentPresenter);
             return layout;
-        }
-
-        /// <summary>
-        /// Text shown beside the back arrow, depending on the platform.
-        /// </summary>
-        private static string GetBackLabelText()
-        {
-            // Android gets an empty label so only the arrow shows; other platforms get null,
-            // leaving the control's own default.
-            switch (Device.RuntimePlatform)
-            {
-                case Device.iOS:
-                    return "Back";
-                case Device.Android:
-                    return "";
-                default:
-                    return null;
-            }
-        }
-
-        /// <summary>
-        /// Looks a resource up in this dictionary and then in the application resources.
-        /// </summary>
-        private object FindResource(string key)
-        {
-            object value;
-            if (TryGetValue(key, out value))
-            {
-                return value;
-            }
-
-            // Application resources are consulted only when the key is absent from this
-            // dictionary, so a key defined here wins over an app-level one. Application.Current
-            // can be null when this dictionary is built before the app exists.
-            if (Application.Current != null && Application.Current.Resources != null && Application.Current.Resources.TryGetValue(key, out value))
-            {
-                return value;
-            }
-
-            // A missing key throws instead of returning null, so a misspelt resource name fails
-            // while the template is built rather than showing default colours or fonts.
-            throw new KeyNotFoundException($"StaticResource not found for key {key}");
         }
     }
 }

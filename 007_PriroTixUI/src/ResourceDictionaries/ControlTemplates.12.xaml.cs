@@ -4,8 +4,6 @@ using Simplicity.UI.XF;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 namespace PriroTix.UI.ResourceDictionaries {
-    [global::Xamarin.Forms.Xaml.XamlFilePathAttribute("ResourceDictionaries\\ControlTemplates.xaml")]
-    [global::Xamarin.Forms.Xaml.XamlCompilationAttribute(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
     public partial class ControlTemplates : global::Xamarin.Forms.ResourceDictionary {
 
         private View LoadNavigationPageTemplate() {
@@ -37,22 +35,6 @@ namespace PriroTix.UI.ResourceDictionaries {
             layout.Children.Add(new ContentPresenter { VerticalOptions = LayoutOptions.FillAndExpand });
 
             return layout;
-        }
-
-        /// <summary>
-        /// Looks first in this dictionary, then in the application's resources, so a key defined in
-        /// both resolves to the local value.
-        /// </summary>
-        private object FindResource(string key) {
-            if (TryGetValue(key, out var value)) {
-                return value;
-            }
-            if (Application.Current != null && Application.Current.Resources != null && Application.Current.Resources.TryGetValue(key, out value)) {
-                return value;
-            }
-            // A missing key throws instead of returning null, so the casts at the call sites never
-            // receive null from here.
-            throw new KeyNotFoundException($"StaticResource not found for key {key}");
         }
     }
 }

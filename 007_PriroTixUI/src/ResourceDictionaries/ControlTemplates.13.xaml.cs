@@ -15,10 +15,9 @@ namespace PriroTix.UI.ResourceDictionaries {
             if (parentValues != null) {
                 foreach (var parent in parentValues) {
                     ResourceDictionary resources = parent as ResourceDictionary;
-                    // A parent that is not itself a dictionary is used only if its resources
-                    // already exist, so reading Resources does not create an empty dictionary as a
-                    // side effect.
-                    if (resources == null && parent is IResourcesProvider provider && provider.IsResourcesCreated)
+                    // A parent that is not itself a dictionary is searched through its Resources
+                    // (Xamarin.Forms keeps the "already created" check internal).
+                    if (resources == null && parent is VisualElement provider)
                         resources = provider.Resources;
                     if (resources != null && resources.TryGetValue(key, out var value))
                         return value;
@@ -35,6 +34,9 @@ namespace PriroTix.UI.ResourceDictionaries {
         }
 
         private sealed partial class xn {
+            internal object[] parentValues;
+            internal ControlTemplates root;
+
             /// <summary>
             /// Builds the current frame: a white bar, a thin divider, then the page content.
             /// </summary>

@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace PriroTix.UI.ResourceDictionaries
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ControlTemplates : ResourceDictionary
     {
         private View CreateGreenContentLayout()
@@ -22,18 +21,6 @@ namespace PriroTix.UI.ResourceDictionaries
 
             layout.Children.Add(presenter);
             return layout;
-        }
-
-        /// <summary>
-        /// Looks in this dictionary first, then falls back to the application-wide resources; the
-        /// fallback indexer throws if the key is absent there too.
-        /// </summary>
-        private object FindStaticResource(string key)
-        {
-            if (TryGetValue(key, out var value))
-                return value;
-
-            return Application.Current.Resources[key];
         }
     }
 }

@@ -8,29 +8,8 @@ using PriroTix.UI.Assets;
 
 namespace PriroTix.UI.ResourceDictionaries
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ControlTemplates : ResourceDictionary
     {
-        public ControlTemplates()
-        {
-            InitializeComponent();
-        }
-
-        private void NavigationBar_LeftActionTapped(object sender, HandledEventArgs e)
-        {
-            if(NavigationHelper.CanGoBack())
-            {
-                NavigationHelper.Back();
-            }
-            else
-            {
-                // When there is nothing to go back to, the tap returns to the start page instead
-                // of doing nothing.
-                var page = Resources.GetItemForType<Page>();
-                NavigationHelper.PopToRoot(page);
-            }
-        }
-
         private ControlTemplate CreateNavigationBarTemplate()
         {
             return new ControlTemplate(CreateNavigationBarTemplateContent);

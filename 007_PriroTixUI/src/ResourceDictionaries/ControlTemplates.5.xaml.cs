@@ -5,10 +5,9 @@ using Xamarin.Forms.Xaml;
 
 namespace PriroTix.UI.ResourceDictionaries 
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ControlTemplates : ResourceDictionary
 {
-        private View CreateNavigationBarTemplateContent()
+        private View CreateNavigationBarWhiteCheckBackContent()
         {
             var layout = new StackLayout();
             layout.SetValue(StackLayout.SpacingProperty, 0d);

@@ -6,8 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace PriroTix.UI.ResourceDictionaries
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
-    [XamlFilePath("ResourceDictionaries\\ControlTemplates.xaml")]
     public partial class ControlTemplates : Xamarin.Forms.ResourceDictionary
     {
         private object CreateGreenNavigationLayout()

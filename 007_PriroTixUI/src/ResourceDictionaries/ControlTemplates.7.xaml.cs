@@ -6,6 +6,8 @@ namespace PriroTix.UI.ResourceDictionaries {
 	public partial class ControlTemplates : ResourceDictionary {
 
 		private sealed partial class xf {
+			internal object[] parentValues;
+			internal ControlTemplates root;
 
 			/// <summary>
 			/// Builds the page frame: a top bar over a ContentPresenter, so each page that uses
@@ -56,6 +58,8 @@ namespace PriroTix.UI.ResourceDictionaries {
 
 			public xg() {
 			}
+
+			internal object LoadDataTemplate() => root.CreateNavigationBarPageContent();
 		}
 	}
 }

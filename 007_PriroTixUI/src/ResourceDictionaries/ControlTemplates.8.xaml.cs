@@ -7,22 +7,12 @@ using Simplicity.UI.XF;
 using Xamarin.Essentials;
 using PriroTix.UI.Views;
 using PriroTix.UI.Assets;
-using PriroTix.UI.Profile;
-using PriroTix.UI.Nornenor;
 using Peltebex.Order.Models;
-using PriroTix.UI.Order;
-using PriroTix.UI.Locations;
 
 namespace PriroTix.UI.ResourceDictionaries
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ControlTemplates : Xamarin.Forms.ResourceDictionary
 	{
-		public ControlTemplates()
-		{
-			this.LoadFromXaml(this.GetType());
-		}
-
 		/// <summary>
 		/// Each read builds a new ControlTemplate, and each page using it gets its own layout tree
 		/// from the factory, so no views are shared between pages.

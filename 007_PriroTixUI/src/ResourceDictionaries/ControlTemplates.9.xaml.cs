@@ -5,10 +5,9 @@ using Xamarin.Forms.Xaml;
 
 namespace PriroTix.UI.ResourceDictionaries
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ControlTemplates : ResourceDictionary
     {
-        private View CreateNavigationBarPageContent()
+        private View CreateNavigationBarPurpleBackContent()
         {
             var layout = new StackLayout();
             // Zero spacing keeps the content flush against the navigation bar.
@@ -36,40 +35,6 @@ namespace PriroTix.UI.ResourceDictionaries
             layout.Children.Add(contentPresenter);
 
             return layout;
-        }
-
-        private static string GetBackLabelText()
-        {
-            if (Device.RuntimePlatform == Device.iOS)
-            {
-                return "Back";
-            }
-
-            if (Device.RuntimePlatform == Device.Android)
-            {
-                return "";
-            }
-
-            // Platforms other than iOS and Android get null rather than an empty string.
-            return null;
-        }
-
-        private object GetStaticResource(string key)
-        {
-            // The local dictionary is searched first, so a key here overrides the application's
-            // resources of the same name.
-            if (TryGetValue(key, out var value))
-            {
-                return value;
-            }
-
-            if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out value))
-            {
-                return value;
-            }
-
-            // Throws rather than returning null so a missing key fails here instead of in a cast.
-            throw new KeyNotFoundException($"Static resource '{key}' not found.");
         }
     }
 }

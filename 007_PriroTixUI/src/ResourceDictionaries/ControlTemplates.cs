@@ -7,7 +7,7 @@ using Xamarin.Forms.Xaml.Internals;
 
 namespace PriroTix.UI.ResourceDictionaries {
 	public partial class ControlTemplates : global::Xamarin.Forms.ResourceDictionary {
-		private sealed partial class NavigationPageTemplate {
+		private sealed partial class wz {
 			internal object LoadDataTemplate()
 			{
 				var layout = new StackLayout ();
@@ -23,7 +23,7 @@ namespace PriroTix.UI.ResourceDictionaries {
 				navigationBar.LeftActionLabelText = (string)ProvideValue (new OnPlatformExtension {Android = "", iOS = "Back"}, navigationBar, layout, NavigationProgressBar.LeftActionLabelTextProperty, nameScope, 45, 37);
 				navigationBar.SetValue (NavigationProgressBar.LeftActionColorProperty, Color.White);
 				// root must already be set before this runs, or subscribing the handler throws.
-				navigationBar.LeftActionTapped += new EventHandler<EventArgs> (root.NavigationBar_LeftActionTapped);
+				navigationBar.LeftActionTapped += root.NavigationBar_LeftActionTapped;
 				navigationBar.LeftActionFontFamily = (string)ProvideValue (new StaticResourceExtension {Key = "PeltebexSixInch"}, navigationBar, layout, NavigationProgressBar.LeftActionFontFamilyProperty, nameScope, 48, 37);
 				navigationBar.SetValue (NavigationProgressBar.TitleTextColorProperty, Color.White);
 				// TemplateBinding paths resolve against the templated page, so step counts come
@@ -68,11 +68,11 @@ namespace PriroTix.UI.ResourceDictionaries {
 			}
 		}
 
-		private sealed partial class PageTemplateLoader {
+		private sealed partial class wz {
 			internal object[] parentValues;
 			internal ControlTemplates root;
 
-			public PageTemplateLoader ()
+			public wz ()
 			{
 			}
 		}

@@ -28,23 +28,23 @@ namespace PriroTix.UI.ResourceDictionaries
             Add("NavigationProgressBarBackTemplate", navigationProgressBarBackTemplate);
 
             var navigationProgressBarCancelTemplate = new ControlTemplate();
-            ((IDataTemplate)navigationProgressBarCancelTemplate).LoadTemplate = new xa { parentValues = new object[] { navigationProgressBarCancelTemplate, this }, root = this }.LoadDataTemplate;
+            ((IDataTemplate)navigationProgressBarCancelTemplate).LoadTemplate = CreateNavigationPageTemplate;
             Add("NavigationProgressBarCancelTemplate", navigationProgressBarCancelTemplate);
 
             var navigationBarWhiteBackTemplate = new ControlTemplate();
-            ((IDataTemplate)navigationBarWhiteBackTemplate).LoadTemplate = new xb { parentValues = new object[] { navigationBarWhiteBackTemplate, this }, root = this }.LoadDataTemplate;
+            ((IDataTemplate)navigationBarWhiteBackTemplate).LoadTemplate = CreateNavigationPageContent;
             Add("NavigationBarWhiteBackTemplate", navigationBarWhiteBackTemplate);
 
             var navigationBarWhiteCheckBackTemplate = new ControlTemplate();
-            ((IDataTemplate)navigationBarWhiteCheckBackTemplate).LoadTemplate = new xc { parentValues = new object[] { navigationBarWhiteCheckBackTemplate, this }, root = this }.LoadDataTemplate;
+            ((IDataTemplate)navigationBarWhiteCheckBackTemplate).LoadTemplate = CreateNavigationBarWhiteCheckBackContent;
             Add("NavigationBarWhiteCheckBackTemplate", navigationBarWhiteCheckBackTemplate);
 
             var navigationBarTabMenuTemplate = new ControlTemplate();
-            ((IDataTemplate)navigationBarTabMenuTemplate).LoadTemplate = new xd { parentValues = new object[] { navigationBarTabMenuTemplate, this }, root = this }.LoadDataTemplate;
+            ((IDataTemplate)navigationBarTabMenuTemplate).LoadTemplate = CreateGreenNavigationLayout;
             Add("NavigationBarTabMenuTemplate", navigationBarTabMenuTemplate);
 
             var navigationBarBackTabMenuTemplate = new ControlTemplate();
-            ((IDataTemplate)navigationBarBackTabMenuTemplate).LoadTemplate = new xe { parentValues = new object[] { navigationBarBackTabMenuTemplate, this }, root = this }.LoadDataTemplate;
+            ((IDataTemplate)navigationBarBackTabMenuTemplate).LoadTemplate = CreateBackNavigationLayout;
             Add("NavigationBarBackTabMenuTemplate", navigationBarBackTabMenuTemplate);
 
             var navigationBarGreenBackTemplate = new ControlTemplate();
@@ -56,27 +56,27 @@ namespace PriroTix.UI.ResourceDictionaries
             Add("NavigationBarPurpleBackTabMenuTemplate", navigationBarPurpleBackTabMenuTemplate);
 
             var navigationBarPurpleBackTemplate = new ControlTemplate();
-            ((IDataTemplate)navigationBarPurpleBackTemplate).LoadTemplate = new xh { parentValues = new object[] { navigationBarPurpleBackTemplate, this }, root = this }.LoadDataTemplate;
+            ((IDataTemplate)navigationBarPurpleBackTemplate).LoadTemplate = CreateNavigationBarPurpleBackContent;
             Add("NavigationBarPurpleBackTemplate", navigationBarPurpleBackTemplate);
 
             var navigationBarCancelTemplate = new ControlTemplate();
-            ((IDataTemplate)navigationBarCancelTemplate).LoadTemplate = new xi { parentValues = new object[] { navigationBarCancelTemplate, this }, root = this }.LoadDataTemplate;
+            ((IDataTemplate)navigationBarCancelTemplate).LoadTemplate = LoadCancelNavigationTemplate;
             Add("NavigationBarCancelTemplate", navigationBarCancelTemplate);
 
             var navigationBarTemplate = new ControlTemplate();
-            ((IDataTemplate)navigationBarTemplate).LoadTemplate = new xj { parentValues = new object[] { navigationBarTemplate, this }, root = this }.LoadDataTemplate;
+            ((IDataTemplate)navigationBarTemplate).LoadTemplate = LoadTitleNavigationTemplate;
             Add("NavigationBarTemplate", navigationBarTemplate);
 
             var navigationBarWhiteBackNoLineTemplate = new ControlTemplate();
-            ((IDataTemplate)navigationBarWhiteBackNoLineTemplate).LoadTemplate = new xk { parentValues = new object[] { navigationBarWhiteBackNoLineTemplate, this }, root = this }.LoadDataTemplate;
+            ((IDataTemplate)navigationBarWhiteBackNoLineTemplate).LoadTemplate = CreatePageTemplateContent;
             Add("NavigationBarWhiteBackNoLineTemplate", navigationBarWhiteBackNoLineTemplate);
 
             var navigationBarWhiteCloseNoLineTemplate = new ControlTemplate();
-            ((IDataTemplate)navigationBarWhiteCloseNoLineTemplate).LoadTemplate = new xl { parentValues = new object[] { navigationBarWhiteCloseNoLineTemplate, this }, root = this }.LoadDataTemplate;
+            ((IDataTemplate)navigationBarWhiteCloseNoLineTemplate).LoadTemplate = CreatePopupTemplateContent;
             Add("NavigationBarWhiteCloseNoLineTemplate", navigationBarWhiteCloseNoLineTemplate);
 
             var navigationBarWhiteCloseRightTemplate = new ControlTemplate();
-            ((IDataTemplate)navigationBarWhiteCloseRightTemplate).LoadTemplate = new xm { parentValues = new object[] { navigationBarWhiteCloseRightTemplate, this }, root = this }.LoadDataTemplate;
+            ((IDataTemplate)navigationBarWhiteCloseRightTemplate).LoadTemplate = LoadNavigationPageTemplate;
             Add("NavigationBarWhiteCloseRightTemplate", navigationBarWhiteCloseRightTemplate);
 
             var navigationBarWhiteBackLeftCloseRightTemplate = new ControlTemplate();
@@ -88,7 +88,7 @@ namespace PriroTix.UI.ResourceDictionaries
             Add("NavigationBarGreenCloseNoLineTemplate", navigationBarGreenCloseNoLineTemplate);
 
             var navigationBarGreenTemplate = new ControlTemplate();
-            ((IDataTemplate)navigationBarGreenTemplate).LoadTemplate = new xp { parentValues = new object[] { navigationBarGreenTemplate, this }, root = this }.LoadDataTemplate;
+            ((IDataTemplate)navigationBarGreenTemplate).LoadTemplate = CreateGreenContentLayout;
             Add("NavigationBarGreenTemplate", navigationBarGreenTemplate);
         }
 
@@ -146,6 +146,8 @@ namespace PriroTix.UI.ResourceDictionaries
         {
             internal object[] parentValues;
             internal ControlTemplates root;
+
+            internal object LoadDataTemplate() => root.CreateNavigationBarTemplateContent();
         }
     }
 }

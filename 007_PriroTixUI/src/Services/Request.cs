@@ -1,6 +1,6 @@
 using System;
 using System.Threading.Tasks;
-using PriroTix.UI.Core.Config;
+using static PriroTix.UI.Core.Config;
 using PriroTix.UI.Models;
 using Peltebex.NornenorSettings.Models;
 using System.Net.Http;
@@ -14,6 +14,8 @@ using PriroTix.UI.Game;
 using System.Threading;
 using Xamarin.Forms;
 using System.Linq;
+using CardBalance = PriroTix.UI.Models.CardBalance;
+using Menu = Peltebex.Order.Models.Menu;
 
 namespace PriroTix.UI.Services
 {

@@ -145,7 +145,7 @@ namespace PriroTix.UI.ViewModels
             {
                 Request request = new Request();
 
-                DataResponse<MenuComboChoice> result = await request.GetComboNextStep(token, restaurantId, buildId, comboId, choiceNumber, GetFulfilmentMethod(ApplicationModel.Instance.OrderFulfilmentMethod), comboChoices);
+                Services.DataResponse<MenuComboChoice> result = await request.GetComboNextStep(token, restaurantId, buildId, comboId, choiceNumber, GetFulfilmentMethod(ApplicationModel.Instance.OrderFulfilmentMethod), comboChoices);
                 // When this check fails no popup or tracking happens here and null is returned.
                 if (await VerifyServiceResponse(result).ConfigureAwait(true))
                 {

@@ -7,9 +7,7 @@ using PriroTix.UI.Models;
 using Peltebex.Order.Models;
 using Peltebex.NornenorSettings.Models;
 using Xamarin.Forms;
-using MenuCombo = Peltebex.NornenorSettings.Models.MenuCombo;
 using MenuComboType = Peltebex.Order.Models.MenuComboType;
-using MenuProduct = Peltebex.NornenorSettings.Models.MenuProduct;
 
 namespace PriroTix.UI.ViewModels
 {

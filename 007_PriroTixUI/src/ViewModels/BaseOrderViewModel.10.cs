@@ -8,7 +8,7 @@ using PriroTix.UI.Helpers;
 using PriroTix.UI.Models;
 using PriroTix.UI.Services;
 using PriroTix.UI.Core;
-using PriroTix.UI.Core.Config;
+using static PriroTix.UI.Core.Config;
 using Peltebex.Order.Models;
 
 namespace PriroTix.UI.ViewModels
@@ -184,7 +184,7 @@ namespace PriroTix.UI.ViewModels
         /// async void: nothing can await this method, and any exception thrown after the first
         /// await is not observed by the caller.
         /// </summary>
-        public async void UpdateLoyaltyProfile(PageType fromPage)
+        public async void LoadCartData(PageType fromPage)
         {
             var cart = ApplicationModel.Instance.Cart;
 

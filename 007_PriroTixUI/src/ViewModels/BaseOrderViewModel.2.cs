@@ -1,25 +1,18 @@
 using PriroTix.AppResources;
-using Simplicity.Core.Extensions;
-using PriroTix.UI.Errors;
-using PriroTix.UI.Interfaces;
 using PriroTix.UI.Services;
 using Peltebex.Game.Models;
 using Peltebex.Order.Models;
-using Peltebex.Order.Models.Request;
 using Peltebex.NornenorSettings.Models;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
 using PriroTix.UI.Helpers;
-using PriroTix.UI.Managers;
 using Simplicity.Internationalization;
 using Xamarin.Forms;
 using Xamarin.Essentials;
 using PriroTix.UI.Extensions;
 using Newtonsoft.Json;
-using Peltebex.NornenorSettings.Models.Response;
-using static PriroTix.UI.Helpers.Constants;
 
 namespace PriroTix.UI.ViewModels
 {
@@ -196,7 +189,7 @@ namespace PriroTix.UI.ViewModels
 					{
 						Energy = NutritionHelper.GetEnergyValue(breadMenuCustomisationOptions.FirstOrDefault(x => x.Key == d.x.OptionId).Value?.BuildTypes?.FirstOrDefault(x => x.BuildTypeId == buildTypeId)?.Nutrition)
 					},
-					Price = d.x.Price ?? 0
+					Price = d.item.Price ?? 0
 				}).ToList();
 		}
 
@@ -216,7 +209,7 @@ namespace PriroTix.UI.ViewModels
 					{
 						Energy = NutritionHelper.GetEnergyValue(breadMenuCustomisationOptions.FirstOrDefault(x => x.Key == d.x.Id).Value?.BuildTypes?.FirstOrDefault(x => x.BuildTypeId == buildTypeId)?.Nutrition)
 					},
-					Price = d.x.Price ?? 0
+					Price = d.x.Price
 				}).ToList();
 		}
 	}

@@ -228,7 +228,7 @@ namespace PriroTix.UI.ViewModels
                 case FavouritesItem item:
                     foreach (MenuProduct product in products)
                     {
-                        if (product.Builds?.Any(x => x.Id == item.MenuBuildId) == true)
+                        if (product.Builds?.Any(x => x.Id == item.ItemId) == true)
                         {
                             return product;
                         }
@@ -291,7 +291,7 @@ namespace PriroTix.UI.ViewModels
                       ErrorMessages.ConnectivityError_Menu,
                       retryButtonText,
                       cancelButtonText,
-                      defaultErrorCode: simplifiedError);
+                      simplifiedErrorCode: simplifiedError);
 
             // The result tells the caller whether the user chose to retry or cancel; the caller
             // does any retrying itself.
@@ -312,7 +312,7 @@ namespace PriroTix.UI.ViewModels
                       ErrorMessages.ConnectivityError_RestaurantList,
                       retryButtonText,
                       cancelButtonText,
-                      defaultErrorCode: simplifiedError);
+                      simplifiedErrorCode: simplifiedError);
 
             PopupDialogResult result = await popupPage.ShowDialogAsync();
             return result;

@@ -6,11 +6,8 @@ using Simplicity.UI.XF.PromptTypes;
 using PriroTix.AppResources;
 using PriroTix.UI.Controls;
 using PriroTix.UI.Core;
-using PriroTix.UI.Core.Constants;
 using PriroTix.UI.Helpers;
 using PriroTix.UI.Models;
-using PriroTix.UI.Pages.Popups;
-using PriroTix.UI.Pages.Popups.Payment;
 using PriroTix.UI.Services;
 using Peltebex.Game.Models;
 using Peltebex.Order.Models;
@@ -23,154 +20,13 @@ using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
 using Xamarin.Forms;
+using CardBalance = PriroTix.UI.Models.CardBalance;
+using Menu = Peltebex.Order.Models.Menu;
 
 namespace PriroTix.UI.ViewModels
 {
     public partial class BaseOrderViewModel : BaseViewModel
     {
-        /// <summary>
-        /// Returns true once a location menu is held in ApplicationModel. An in-memory menu is
-        /// reused without any request, so a restaurant or fulfilment change only takes effect once
-        /// ApplicationModel.Instance.LocationMenu has been cleared.
-        /// </summary>
-        public async Task<bool> GetLocationMenuAsync(string restaurantId, OrderFulfilmentMethod fulfilmentMethod, PageType calledFromPage)
-        {
-            ApiResponse<LocationMenu> response = null;
-
-            if (ApplicationModel.Instance.LocationMenu != null)
-            {
-                response = new ApiResponse<LocationMenu>
-                {
-                    Data = ApplicationModel.Instance.LocationMenu,
-                    IsValid = true
-                };
-            }
-            else
-            {
-                response = await GetLocationMenuWithResponseAsync(restaurantId, fulfilmentMethod, calledFromPage);
-            }
-
-            // A fetched menu always comes with IsValid true, so this branch only runs on a failed
-            // fetch. Gateway timeout, cancellation and connectivity get their own prompts; any
-            // other failure returns false with no message.
-            if (response?.Data == null && !response.IsValid)
-            {
-                if (response.StatusCode == HttpStatusCode.GatewayTimeout)
-                {
-                    LaunchRetryPopup(calledFromPage);
-                }
-                else if (response.Exception is OperationCanceledException)
-                {
-                    // A cancellation this view model asked for, or one that happens after
-                    // disposal, is treated as intended, and no timeout popup is shown.
-                    if (!IsDisposed && CancellationSource?.IsCancellationRequested == false)
-                    {
-                        await Device.InvokeOnMainThreadAsync(() => PopupMessage.ConnectionTimeout());
-                    }
-                }
-                else if (response.Exception is ConnectivityException)
-                {
-                    await Device.InvokeOnMainThreadAsync(() => PopupMessage.ConnectionError());
-                }
-
-                return false;
-            }
-
-            // Stored only after a successful load, so later calls skip the network until the
-            // in-memory menu is cleared.
-            ApplicationModel.Instance.LocationMenu = response.Data;
-            return true;
-        }
-
-        /// <summary>
-        /// Serves the per-restaurant, per-fulfilment-method cache while it is unexpired. Otherwise
-        /// it fetches with the cached ETag and saves the result. Failures are returned inside the
-        /// response and never thrown.
-        /// </summary>
-        public async Task<ApiResponse<LocationMenu>> GetLocationMenuWithResponseAsync(string restaurantId, OrderFulfilmentMethod fulfilmentMethod, PageType calledFromPage, CancellationToken? cancellationToken = null)
-        {
-            var request = new Request();
-            ApiResponse<LocationMenu> retVal = new ApiResponse<LocationMenu>();
-            LocationMenuCache cacheLocationMenu = await LocationMenuCacheHelper.GetDataAsync(restaurantId, fulfilmentMethod);
-            if (cacheLocationMenu?.Menu == null || cacheLocationMenu.HasExpired())
-            {
-                try
-                {
-                    string acceptlanguage = request.GetaccceptLanguageformatLocationMenu(ApplicationModel.Instance.CultureInfo.TwoLetterISOLanguageName);
-                    string oldlanguage = request.GetaccceptLanguageformatLocationMenu("en");
-                    // The cached ETag lets the server answer 304 NotModified. That answer falls
-                    // into the error branch, so Data stays null and only the status code is
-                    // returned.
-                    DataResponse<LocationMenu> result = await request.GetLocationMenu(restaurantId, fulfilmentMethod, cacheLocationMenu?.ETag, cancellationToken);
-                    if (result.StatusCode == HttpStatusCode.OK && result.ErrorCode == 0)
-                    {
-                        AnalyticsServiceHelper.TrackApiCall(calledFromPage, ApiEndpoint.GetLocationMenu, result.Data != null, result.ErrorCode, result.StatusCode);
-                        string eTag = result.ETag;
-                        // The cache is always saved with a non-null ETag. A missing header becomes
-                        // an empty string.
-                        if (eTag == null)
-                        {
-                            eTag = string.Empty;
-                        }
-                        await LocationMenuCacheHelper.SaveDataAsync(result.Data, restaurantId, fulfilmentMethod, calledFromPage, eTag);
-                        retVal.Data = result.Data;
-                        retVal.IsValid = true;
-                    }
-                    else
-                    {
-                        if (result.StatusCode == HttpStatusCode.NoContent)
-                        {
-
-                        }
-                        else if (result.StatusCode == HttpStatusCode.GatewayTimeout)
-                        {
-
-                        }
-                        else if (result.StatusCode == HttpStatusCode.NotModified)
-                        {
-
-                        }
-                        else
-                        {
-
-                            // Only unexpected statuses are reported as API errors. NoContent,
-                            // GatewayTimeout and NotModified are returned without tracking.
-                            AnalyticsServiceHelper.TrackApiError(calledFromPage, ApiEndpoint.GetLocationMenu, result.ErrorCode, result.StatusCode);
-                        }
-
-                        // StatusCode and ErrorCode are copied so that GetLocationMenuAsync can
-                        // tell a gateway timeout apart from other failures.
-                        retVal.StatusCode = result.StatusCode;
-                        retVal.ErrorCode = result.ErrorCode;
-                    }
-                }
-                catch (OperationCanceledException oce)
-                {
-                    retVal.Exception = oce;
-                }
-                catch (ConnectivityException ce)
-                {
-                    retVal.Exception = ce;
-                }
-                catch (Exception ex)
-                {
-                    retVal.Exception = ex;
-
-                    // Network failures are already covered by the connectivity prompts, so only
-                    // other exceptions go to App Center.
-                    if (!NetworkHelper.IsNetworkException(ex))
-                    {
-                        AppCenterHelper.TrackException(ex, calledFromPage);
-                    }
-                }
-            }
-            else
-            {
-                retVal.Data = cacheLocationMenu.Menu;
-                retVal.IsValid = true;
-            }
-            return retVal;
-        }
         /// <summary>
         /// Cancels the view model's shared CancellationSource, but only when the caller passed a
         /// token that can actually be cancelled.
@@ -196,15 +52,12 @@ namespace PriroTix.UI.ViewModels
         {
             ApiResponse<Menu> retVal = new ApiResponse<Menu>();
             CountryMenuCache cache = await CountryMenuCacheHelper.GetDataAsync();
-            if (cache?.Menu == null || cache.HasExpired() == true)
+            if (cache?.Menu == null || cache.Expired)
             {
                 try
                 {
                     var request = new Request();
-
-                    string acceptlanguage = request.GetaccceptLanguageformatMenu(ApplicationModel.Instance.CultureInfo.TwoLetterISOLanguageName);
-                    string oldlanguage = request.GetaccceptLanguageformatMenu("en");
-                    DataResponse<Menu> menuResult = await request.GetCountryMenu(ApplicationModel.Instance.OrderPlatform, cache?.ETag, cancellationToken);
+                    Services.DataResponse<Menu> menuResult = await request.GetCountryMenuAsync(Core.Config.AppSettings.LocaleConfig.DefaultLocale.Code, cache?.Menu?.Id, null, cancellationToken);
                     retVal.DataResponse = menuResult;
 
                     // The cancellation state is checked after the request returns, because a
@@ -215,12 +68,7 @@ namespace PriroTix.UI.ViewModels
                         if (menuResult.StatusCode == HttpStatusCode.OK && menuResult.ErrorCode == 0)
                         {
                             AnalyticsServiceHelper.TrackApiCall(calledFromPage, ApiEndpoint.GetCountryMenu, menuResult.Data != null, menuResult.ErrorCode, menuResult.StatusCode);
-                            string eTag = menuResult.ETag;
-                            if (eTag == null)
-                            {
-                                eTag = string.Empty;
-                            }
-                            await CountryMenuCacheHelper.SaveDataAsync(menuResult.Data, calledFromPage, eTag);
+                            await CountryMenuCacheHelper.UpdateMenuAsync(menuResult.Data, menuResult.LastModified, menuResult.ServerTime);
                             retVal.Data = menuResult.Data;
                             retVal.IsValid = true;
 
@@ -228,22 +76,17 @@ namespace PriroTix.UI.ViewModels
                             // failure never triggers a settings request.
                             if (ApplicationModel.Instance.ApplicationSettings == null)
                             {
-                                DataResponse<ApplicationSettings> dsResult = await request.ApplicationSettings(ApplicationModel.Instance.OrderPlatform);
+                                Services.DataResponse<ApplicationSettingsResponse> dsResult = await request.GetNornenorAppSettings(null);
 
                                 if (dsResult.StatusCode == HttpStatusCode.OK && dsResult.ErrorCode == 0)
                                 {
-                                    AnalyticsServiceHelper.TrackApiCall(calledFromPage, ApiEndpoint.GetApplicationSettings, dsResult.Data != null, dsResult.ErrorCode, dsResult.StatusCode);
-                                    string dseTag = dsResult.ETag;
-                                    if (dseTag == null)
-                                    {
-                                        dseTag = string.Empty;
-                                    }
-                                    ApplicationModel.Instance.ApplicationSettings = dsResult.Data;
-                                    await ApplicationSettingsCacheHelper.SaveDataAsync(dsResult.Data, calledFromPage, dseTag);
+                                    AnalyticsServiceHelper.TrackApiCall(calledFromPage, ApiEndpoint.GetNornenorSettingsAuth, dsResult.Data != null, dsResult.ErrorCode, dsResult.StatusCode);
+                                    await ApplicationSettingsCacheHelper.UpdateAppSettingsAsync(dsResult);
+                                    ApplicationModel.Instance.Init(await ApplicationSettingsCacheHelper.GetDataAsync(), calledFromPage);
                                 }
                                 else
                                 {
-                                    AnalyticsServiceHelper.TrackApiError(calledFromPage, ApiEndpoint.GetApplicationSettings, dsResult.ErrorCode, dsResult.StatusCode);
+                                    AnalyticsServiceHelper.TrackApiError(calledFromPage, ApiEndpoint.GetNornenorSettingsAuth, dsResult.ErrorCode, dsResult.StatusCode);
 
                                     // From here on, the settings result decides retVal. A
                                     // Conflict, or a declined retry, gives IsValid false. Any
@@ -252,32 +95,27 @@ namespace PriroTix.UI.ViewModels
                                     // menu data already set above.
                                     if (swallowRetryError == false)
                                     {
-                                        DataResponse<ApplicationSettings> result = dsResult;
+                                        Services.DataResponse<ApplicationSettingsResponse> result = dsResult;
                                         if (result.StatusCode == HttpStatusCode.GatewayTimeout)
                                         {
                                             // One retry is offered, and only for a gateway
                                             // timeout. If that retry fails, nothing more is
                                             // offered.
-                                            PopupDialogResult pageResult = await LaunchRetryPopupForMenu(dsResult.ErrorCode, dsResult.StatusCode, calledFromPage);
+                                            PopupDialogResult pageResult = await RetryGetMenuAsync(dsResult.ErrorCode, dsResult.StatusCode, calledFromPage);
 
-                                            if (pageResult.Completed == true && pageResult.DialogResult == DialogResult.Ok)
+                                            if (pageResult == PopupDialogResult.Ok)
                                             {
-                                                dsResult = await request.ApplicationSettings(ApplicationModel.Instance.OrderPlatform);
+                                                dsResult = await request.GetNornenorAppSettings(null);
 
                                                 if (dsResult.StatusCode == HttpStatusCode.OK && dsResult.ErrorCode == 0)
                                                 {
-                                                    AnalyticsServiceHelper.TrackApiCall(calledFromPage, ApiEndpoint.GetApplicationSettings, dsResult.Data != null, dsResult.ErrorCode, dsResult.StatusCode);
-                                                    var aseTag = dsResult.ETag;
-                                                    if (aseTag == null)
-                                                    {
-                                                        aseTag = string.Empty;
-                                                    }
-                                                    ApplicationModel.Instance.ApplicationSettings = dsResult.Data;
-                                                    await ApplicationSettingsCacheHelper.SaveDataAsync(dsResult.Data, calledFromPage, aseTag);
+                                                    AnalyticsServiceHelper.TrackApiCall(calledFromPage, ApiEndpoint.GetNornenorSettingsAuth, dsResult.Data != null, dsResult.ErrorCode, dsResult.StatusCode);
+                                                    await ApplicationSettingsCacheHelper.UpdateAppSettingsAsync(dsResult);
+                                                    ApplicationModel.Instance.Init(await ApplicationSettingsCacheHelper.GetDataAsync(), calledFromPage);
                                                 }
                                                 else
                                                 {
-                                                    AnalyticsServiceHelper.TrackApiError(calledFromPage, ApiEndpoint.GetApplicationSettings, dsResult.ErrorCode, dsResult.StatusCode);
+                                                    AnalyticsServiceHelper.TrackApiError(calledFromPage, ApiEndpoint.GetNornenorSettingsAuth, dsResult.ErrorCode, dsResult.StatusCode);
 
                                                     if (dsResult.StatusCode == HttpStatusCode.Conflict)
                                                     {
@@ -291,7 +129,7 @@ namespace PriroTix.UI.ViewModels
                                                         retVal = new ApiResponse<Menu>
                                                         {
                                                             IsValid = true,
-                                                            DataResponse = new DataResponse<Menu>
+                                                            DataResponse = new Services.DataResponse<Menu>
                                                             {
                                                                 Data = null,
                                                                 ErrorCode = dsResult.ErrorCode,
@@ -323,7 +161,7 @@ namespace PriroTix.UI.ViewModels
                                             retVal = new ApiResponse<Menu>
                                             {
                                                 IsValid = true,
-                                                DataResponse = new DataResponse<Menu>
+                                                DataResponse = new Services.DataResponse<Menu>
                                                 {
                                                     Data = null,
                                                     ErrorCode = dsResult.ErrorCode,
@@ -338,66 +176,55 @@ namespace PriroTix.UI.ViewModels
                             {
                                 // With settings already in memory they are still requested on
                                 // every menu fetch, so changes are picked up.
-                                DataResponse<ApplicationSettings> dsResult = await request.ApplicationSettings(ApplicationModel.Instance.OrderPlatform);
-                                DataResponse<ApplicationSettings> result = dsResult;
+                                Services.DataResponse<ApplicationSettingsResponse> dsResult = await request.GetNornenorAppSettings(null);
+                                Services.DataResponse<ApplicationSettingsResponse> result = dsResult;
 
                                 if (result.StatusCode == HttpStatusCode.OK && result.ErrorCode == 0)
                                 {
                                     // The in-memory settings and the cache are replaced only when
                                     // the payload's ETag or LastModified differs from the held
                                     // copy, which avoids rewriting an unchanged cache.
-                                    if (dsResult.Data.ETag != ApplicationModel.Instance.ApplicationSettings.ETag || dsResult.Data.LastModified != ApplicationModel.Instance.ApplicationSettings.LastModified)
+                                    if (dsResult.LastModified != ApplicationModel.Instance.ApplicationSettings.LastModified)
                                     {
-                                        AnalyticsServiceHelper.TrackApiCall(calledFromPage, ApiEndpoint.GetApplicationSettings, dsResult.Data != null, dsResult.ErrorCode, dsResult.StatusCode);
-                                        string dseTag = dsResult.ETag;
-                                        if (dseTag == null)
-                                        {
-                                            dseTag = string.Empty;
-                                        }
-                                        ApplicationModel.Instance.ApplicationSettings = dsResult.Data;
-                                        await ApplicationSettingsCacheHelper.SaveDataAsync(dsResult.Data, calledFromPage, dseTag);
+                                        AnalyticsServiceHelper.TrackApiCall(calledFromPage, ApiEndpoint.GetNornenorSettingsAuth, dsResult.Data != null, dsResult.ErrorCode, dsResult.StatusCode);
+                                        await ApplicationSettingsCacheHelper.UpdateAppSettingsAsync(dsResult);
+                                        ApplicationModel.Instance.Init(await ApplicationSettingsCacheHelper.GetDataAsync(), calledFromPage);
                                     }
                                     else
                                     {
-                                        AnalyticsServiceHelper.TrackApiCall(calledFromPage, ApiEndpoint.GetApplicationSettings, dsResult.Data != null, dsResult.ErrorCode, dsResult.StatusCode);
+                                        AnalyticsServiceHelper.TrackApiCall(calledFromPage, ApiEndpoint.GetNornenorSettingsAuth, dsResult.Data != null, dsResult.ErrorCode, dsResult.StatusCode);
                                     }
                                 }
                                 else
                                 {
-                                    AnalyticsServiceHelper.TrackApiError(calledFromPage, ApiEndpoint.GetApplicationSettings, dsResult.ErrorCode, dsResult.StatusCode);
+                                    AnalyticsServiceHelper.TrackApiError(calledFromPage, ApiEndpoint.GetNornenorSettingsAuth, dsResult.ErrorCode, dsResult.StatusCode);
 
                                     if (swallowRetryError == false)
                                     {
                                         if (result.StatusCode == HttpStatusCode.GatewayTimeout)
                                         {
-                                            PopupDialogResult pageResult = await LaunchRetryPopupForMenu(dsResult.ErrorCode, dsResult.StatusCode, calledFromPage);
+                                            PopupDialogResult pageResult = await RetryGetMenuAsync(dsResult.ErrorCode, dsResult.StatusCode, calledFromPage);
 
-                                            if (pageResult.Completed == true && pageResult.DialogResult == DialogResult.Ok)
+                                            if (pageResult == PopupDialogResult.Ok)
                                             {
-                                                dsResult = await request.ApplicationSettings(ApplicationModel.Instance.OrderPlatform);
+                                                dsResult = await request.GetNornenorAppSettings(null);
 
                                                 if (dsResult.StatusCode == HttpStatusCode.OK && dsResult.ErrorCode == 0)
                                                 {
-                                                    AnalyticsServiceHelper.TrackApiCall(calledFromPage, ApiEndpoint.GetApplicationSettings, dsResult.Data != null, dsResult.ErrorCode, dsResult.StatusCode);
-                                                    var aseTag = dsResult.ETag;
-                                                    if (aseTag == null)
+                                                    AnalyticsServiceHelper.TrackApiCall(calledFromPage, ApiEndpoint.GetNornenorSettingsAuth, dsResult.Data != null, dsResult.ErrorCode, dsResult.StatusCode);
+                                                    if (dsResult.LastModified != ApplicationModel.Instance.ApplicationSettings.LastModified)
                                                     {
-                                                        aseTag = string.Empty;
-                                                    }
-
-                                                    if (dsResult.Data.ETag != ApplicationModel.Instance.ApplicationSettings.ETag || dsResult.Data.LastModified != ApplicationModel.Instance.ApplicationSettings.LastModified)
-                                                    {
-                                                        ApplicationModel.Instance.ApplicationSettings = dsResult.Data;
-                                                        await ApplicationSettingsCacheHelper.SaveDataAsync(dsResult.Data, calledFromPage, aseTag);
+                                                        await ApplicationSettingsCacheHelper.UpdateAppSettingsAsync(dsResult);
+                                                        ApplicationModel.Instance.Init(await ApplicationSettingsCacheHelper.GetDataAsync(), calledFromPage);
                                                     }
                                                     else
                                                     {
-                                                        AnalyticsServiceHelper.TrackApiCall(calledFromPage, ApiEndpoint.GetApplicationSettings, dsResult.Data != null, dsResult.ErrorCode, dsResult.StatusCode);
+                                                        AnalyticsServiceHelper.TrackApiCall(calledFromPage, ApiEndpoint.GetNornenorSettingsAuth, dsResult.Data != null, dsResult.ErrorCode, dsResult.StatusCode);
                                                     }
                                                 }
                                                 else
                                                 {
-                                                    AnalyticsServiceHelper.TrackApiError(calledFromPage, ApiEndpoint.GetApplicationSettings, dsResult.ErrorCode, dsResult.StatusCode);
+                                                    AnalyticsServiceHelper.TrackApiError(calledFromPage, ApiEndpoint.GetNornenorSettingsAuth, dsResult.ErrorCode, dsResult.StatusCode);
 
                                                     if (dsResult.StatusCode == HttpStatusCode.Conflict)
                                                     {
@@ -411,7 +238,7 @@ namespace PriroTix.UI.ViewModels
                                                         retVal = new ApiResponse<Menu>
                                                         {
                                                             IsValid = true,
-                                                            DataResponse = new DataResponse<Menu>
+                                                            DataResponse = new Services.DataResponse<Menu>
                                                             {
                                                                 Data = null,
                                                                 ErrorCode = dsResult.ErrorCode,
@@ -441,7 +268,7 @@ namespace PriroTix.UI.ViewModels
                                             retVal = new ApiResponse<Menu>
                                             {
                                                 IsValid = true,
-                                                DataResponse = new DataResponse<Menu>
+                                                DataResponse = new Services.DataResponse<Menu>
                                                 {
                                                     Data = null,
                                                     ErrorCode = dsResult.ErrorCode,
@@ -464,22 +291,17 @@ namespace PriroTix.UI.ViewModels
                                 if (menuResult.StatusCode == HttpStatusCode.GatewayTimeout)
                                 {
 
-                                    PopupDialogResult result = await LaunchRetryPopupForMenu(menuResult.ErrorCode, menuResult.StatusCode, calledFromPage);
+                                    PopupDialogResult result = await RetryGetMenuAsync(menuResult.ErrorCode, menuResult.StatusCode, calledFromPage);
 
 
-                                    if (result.Completed == true && result.DialogResult == DialogResult.Ok)
+                                    if (result == PopupDialogResult.Ok)
                                     {
-                                        DataResponse<Menu> dr = await request.GetCountryMenu(ApplicationModel.Instance.OrderPlatform, cache?.ETag, cancellationToken);
+                                        Services.DataResponse<Menu> dr = await request.GetCountryMenuAsync(Core.Config.AppSettings.LocaleConfig.DefaultLocale.Code, cache?.Menu?.Id, null, cancellationToken);
 
                                         if (dr.StatusCode == HttpStatusCode.OK && dr.ErrorCode == 0)
                                         {
                                             AnalyticsServiceHelper.TrackApiCall(calledFromPage, ApiEndpoint.GetCountryMenu, dr.Data != null, dr.ErrorCode, dr.StatusCode);
-                                            var cmTag = dr.ETag;
-                                            if (cmTag == null)
-                                            {
-                                                cmTag = string.Empty;
-                                            }
-                                            await CountryMenuCacheHelper.SaveDataAsync(dr.Data, calledFromPage, cmTag);
+                                            await CountryMenuCacheHelper.UpdateMenuAsync(dr.Data, dr.LastModified, dr.ServerTime);
                                             // A successful retry replaces retVal as a whole,
                                             // including DataResponse, so callers see the retry's
                                             // status and not the original timeout.
@@ -491,7 +313,7 @@ namespace PriroTix.UI.ViewModels
                                             retVal = new ApiResponse<Menu>
                                             {
                                                 IsValid = true,
-                                                DataResponse = new DataResponse<Menu>
+                                                DataResponse = new Services.DataResponse<Menu>
                                                 {
                                                     Data = null,
                                                     ErrorCode = dr.ErrorCode,
@@ -517,7 +339,7 @@ namespace PriroTix.UI.ViewModels
                                     retVal = new ApiResponse<Menu>
                                     {
                                         IsValid = true,
-                                        DataResponse = new DataResponse<Menu>
+                                        DataResponse = new Services.DataResponse<Menu>
                                         {
                                             Data = null,
                                             ErrorCode = menuResult.ErrorCode,
@@ -542,34 +364,6 @@ namespace PriroTix.UI.ViewModels
                         menuResult.ErrorCode = int.MinValue;
                         menuResult.StatusCode = HttpStatusCode.NoContent;
                         AnalyticsServiceHelper.TrackApiError(calledFromPage, ApiEndpoint.GetCountryMenu, menuResult.ErrorCode, menuResult.StatusCode);
-                    }
-                    AccessTokenCacheHelper TokenCache = AccessTokenCacheHelper.GetData();
-
-                    // A 401 while an access token is cached causes the card information and
-                    // balance to be fetched with that token. If the card information call returns
-                    // OK, the whole method runs again. The retry has no cancellation token, and it
-                    // only repeats while the card information call keeps returning OK.
-                    if (retVal != null && retVal.DataResponse != null && TokenCache != null && !string.IsNullOrEmpty(TokenCache?.TokenDetails.AccessToken) && (retVal.DataResponse.StatusCode == HttpStatusCode.Unauthorized))
-                    {
-                        var BalanceResponse = new ApiResponse<CardBalance>();
-                        var cardInfoResponse = new ApiResponse<GetCardInformationResponse>();
-                        cardInfoResponse = await request.GetCardInformation(TokenCache?.TokenDetails?.AccessToken, calledFromPage);
-                        if (cardInfoResponse.DataResponse != null && cardInfoResponse.DataResponse.StatusCode == HttpStatusCode.OK)
-                        {
-                            BalanceResponse = await request.GetCardBalanceWithResponseAsync(TokenCache?.TokenDetails?.AccessToken, default(System.Nullable<System.Threading.CancellationToken>));
-
-                            // A balance response that has no Balance value clears the stored
-                            // account balance rather than leaving a stale one.
-                            if (BalanceResponse.Data.Balance != null)
-                            {
-                                ApplicationModel.Instance.AccountBalance = BalanceResponse.Data;
-                            }
-                            else
-                            {
-                                ApplicationModel.Instance.AccountBalance = null;
-                            }
-                            retVal = await GetCountryMenuWithResponseAsync(calledFromPage, null, swallowRetryError);
-                        }
                     }
                 }
                 catch (OperationCanceledException oce)
@@ -737,7 +531,7 @@ namespace PriroTix.UI.ViewModels
                             var orderData = new Peltebex.Order.Models.ConfirmOrderRequestData { Payments = payments };
 
                             Request request = new Request();
-                            DataResponse<OrderConfirmResponseData> result = await request.ConfirmOrder(appState.Token, cart.OrderRSN, orderData);
+                            Services.DataResponse<OrderConfirmResponseData> result = await request.ConfirmOrder(appState.Token, cart.OrderRSN, orderData);
 
                             if (result.StatusCode == HttpStatusCode.OK && result.ErrorCode == 0)
                             {
@@ -814,7 +608,7 @@ namespace PriroTix.UI.ViewModels
                         if (cart.CartItems.Count > 0)
                         {
                             Request request = new Request();
-                            DataResponse<OrderCompleteResponseData> result = await request.CompleteOrder(appState.Token, cart.OrderRSN);
+                            Services.DataResponse<OrderCompleteResponseData> result = await request.CompleteOrder(appState.Token, cart.OrderRSN);
 
                             if (result.StatusCode == HttpStatusCode.OK && result.ErrorCode == 0)
                             {
@@ -913,105 +707,6 @@ namespace PriroTix.UI.ViewModels
             var response = await GetFavouritesWithResponse(settings, appState, request, restaurantId, pagetype);
             return response?.Data;
         }
-        /// <summary>
-        /// Builds the favourites list from the customer's profile orders. It returns null on a 404,
-        /// a response with IsValid true but null Data on other API errors, and a response holding
-        /// the exception on failure.
-        /// </summary>
-        public async Task<ApiResponse<MenuFavouriteData, List<FavouritesItem>>> GetFavouritesWithResponse(ApplicationSettings settings, ApplicationState appState, Request request, string restaurantId, PageType pagetype)
-        {
-            ApiResponse<MenuFavouriteData, List<FavouritesItem>> response = null;
-            try
-            {
-                // Get customer profile order information
-                DataResponse<MenuFavouriteData> customerProfileorderResult = await request.GetCustomerProfileOrders(appState.Token, ApplicationModel.Instance.OrderPlatform);
-
-                // NotModified counts as success here, and Data.MenuItems is read directly.
-                if ((customerProfileorderResult.StatusCode == HttpStatusCode.OK || customerProfileorderResult.StatusCode == HttpStatusCode.NotModified) && customerProfileorderResult.ErrorCode == 0)
-                {
-                    AnalyticsServiceHelper.TrackApiCall(pagetype, ApiEndpoint.GetCustomerProfileOrders, customerProfileorderResult.Data != null, customerProfileorderResult.ErrorCode, customerProfileorderResult.StatusCode);
-
-                    // Filter out only Favourites with required Item details like Subcategory, Item name, Pice etc. will be mapped with favourite details
-                    IEnumerable<MyOrdersFavouritesMenuItem> favouriteMenuItems = customerProfileorderResult.Data.MenuItems.Where(x => x.IsFavorite == true && x.IsLatestOrder == false && x.Item != null);
-
-                    MenuCache cacheMenu = await MenuCacheHelper.GetDataAsync();
-                    Menu menu = cacheMenu?.Menu;
-
-                    // Availability is always checked against the Pickup location menu, whatever
-                    // fulfilment method is active.
-                    LocationMenuCache cacheLocationMenu = await LocationMenuCacheHelper.GetDataAsync(restaurantId, OrderFulfilmentMethod.Pickup);
-                    LocationMenu locationMenu = cacheLocationMenu?.Menu;
-
-                    List<FavouritesItem> returnValue = new List<FavouritesItem>();
-
-                    foreach (var favorite in favouriteMenuItems)
-                    {
-                        var product = GetMenuItemDetails(favorite.Item.GroupID, menu, locationMenu);
-                        // A favourite is kept only if its build is on this restaurant's location
-                        // menu. Pre-made builds and FirstOrderCombo builds are kept even when they
-                        // are not listed there.
-                        if (product != null && (locationMenu?.LocationMenuProducts?.Any(x => x.ID == product.Build.ID) == true || product.Build.IsPreMade || product.Build.BuildType == BuildType.FirstOrderCombo))
-                        {
-                            FavouritesItem item = new FavouritesItem(favorite, this);
-                            SetFavoriteImageProperties(item, product);
-                            returnValue.Add(item);
-                        }
-                    }
-
-                    response = new ApiResponse<MenuFavouriteData, List<FavouritesItem>>()
-                    {
-                        Data = returnValue,
-                        DataResponse = customerProfileorderResult,
-                        IsValid = true
-                    };
-                }
-                else
-                {
-                    if (customerProfileorderResult.StatusCode == HttpStatusCode.NotFound)
-                    {
-                        // A 404 means the customer has no order history. It returns null with no
-                        // error tracked, and callers must handle null as well as an empty list.
-                        return null;
-                    }
-
-                    AnalyticsServiceHelper.TrackApiError(pagetype, ApiEndpoint.GetCustomerProfileOrders, customerProfileorderResult.ErrorCode, customerProfileorderResult.StatusCode);
-
-                    response = new ApiResponse<MenuFavouriteData, List<FavouritesItem>>()
-                    {
-                        DataResponse = customerProfileorderResult,
-                        IsValid = true
-                    };
-                }
-            }
-            catch (OperationCanceledException oce)
-            {
-                response = new ApiResponse<MenuFavouriteData, List<FavouritesItem>>()
-                {
-                    Exception = oce
-                };
-            }
-            catch (ConnectivityException ce)
-            {
-                response = new ApiResponse<MenuFavouriteData, List<FavouritesItem>>()
-                {
-                    Exception = ce
-                };
-            }
-            catch (Exception ex)
-            {
-                response = new ApiResponse<MenuFavouriteData, List<FavouritesItem>>()
-                {
-                    Exception = ex
-                };
-
-                if (!NetworkHelper.IsNetworkException(ex))
-                {
-                    AppCenterHelper.TrackException(ex, pagetype);
-                }
-            }
-            return response;
-        }
-
         /// <summary>
         /// Picks the "from" price label. A product with a single build, or with no build
         /// information, always gets the plain "From". The build type decides first, and the

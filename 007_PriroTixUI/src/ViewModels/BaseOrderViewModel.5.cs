@@ -6,12 +6,11 @@ using System.Threading;
 using System.Threading.Tasks;
 using Simplicity.Internationalization;
 using Simplicity.UI.XF;
-using Simplicity.UI.XF.Base;
+using PromptTypes = Simplicity.UI.XF.PromptTypes;
 using PriroTix.AppResources;
 using PriroTix.UI.Core;
 using PriroTix.UI.Helpers;
 using PriroTix.UI.Models;
-using PriroTix.UI.Models.Data;
 using PriroTix.UI.Services;
 using Peltebex.Order.Models;
 using Xamarin.Forms;
@@ -25,7 +24,7 @@ namespace PriroTix.UI.ViewModels
     /// favourites and time-zone conversion. The *WithResponse methods report failures through the
     /// returned ApiResponse, while the other methods show popups themselves.
     /// </summary>
-    public class BaseOrderViewModel : BaseViewModel
+    public partial class BaseOrderViewModel : BaseViewModel
     {
         /// <summary>
         /// Returns a response whose Data starts as an empty list, so callers see an empty list

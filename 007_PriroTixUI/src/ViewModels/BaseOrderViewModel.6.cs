@@ -208,6 +208,21 @@ namespace PriroTix.UI.ViewModels
             });
         }
 
+        private static readonly ModifierGroupType[] m_ModifierGroupTypeOrder =
+        {
+            ModifierGroupType.Bread, ModifierGroupType.BreadCustomization, ModifierGroupType.Cheese, ModifierGroupType.Extra,
+            ModifierGroupType.Vegetable, ModifierGroupType.Sauce, ModifierGroupType.Seasoning, ModifierGroupType.Protein, ModifierGroupType.Unknown
+        };
+
+        /// <summary>
+        /// The place of an option group in a build's option list: bread, its customisations,
+        /// cheese, extras, vegetables, sauces, seasonings, protein, and unknown options last.
+        /// </summary>
+        private static int GetModifierGroupTypeOrder(ModifierGroupType groupType)
+        {
+            return Array.IndexOf(m_ModifierGroupTypeOrder, groupType);
+        }
+
         /// <summary>
         /// Groups that are hidden or absent are stored as null, which makes GetOptionIdsAsync drop
         /// every option belonging to them. Call this again whenever the menu changes, because

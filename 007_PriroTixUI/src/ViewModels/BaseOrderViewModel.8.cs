@@ -5,11 +5,9 @@ using System.Net;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using PriroTix.UI.Core;
-using PriroTix.UI.Enums;
 using PriroTix.UI.Extensions;
 using PriroTix.UI.Helpers;
 using PriroTix.UI.Models;
-using PriroTix.UI.Resources;
 using PriroTix.UI.Services;
 using Peltebex.Order.Models;
 using Peltebex.NornenorSettings.Models;
@@ -463,7 +461,7 @@ namespace PriroTix.UI.ViewModels
             // Data is the empty list.
             return new ApiResponse<MenuFavouriteData, List<FavouritesItem>>
             {
-                Result = responseData,
+                DataResponse = responseData,
                 Data = favourites
             };
         }

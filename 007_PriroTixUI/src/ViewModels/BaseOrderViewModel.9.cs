@@ -2,16 +2,9 @@ namespace PriroTix.UI.ViewModels
 {
     using Newtonsoft.Json;
     using PriroTix.AppResources;
-    using PriroTix.UI.Common.Enumeration;
-    using PriroTix.UI.Config.Constants;
     using PriroTix.UI.Core;
-    using PriroTix.UI.Core.Config.AppSettings;
-    using PriroTix.UI.Forms.Login;
-    using PriroTix.UI.Forms.Order.Payment;
     using PriroTix.UI.Helpers;
-    using PriroTix.UI.Layout;
     using PriroTix.UI.Models;
-    using PriroTix.UI.Models.Google;
     using PriroTix.UI.Services;
     using Simplicity.UI.XF.Popup;
     using Peltebex.Order.Models;
@@ -34,7 +27,7 @@ namespace PriroTix.UI.ViewModels
         /// <param name="restaurantId">The restaurant identifier.</param>
         /// <param name="pagetype">The calling page type.</param>
         /// <returns>Api response containing favourites</returns>
-        public async Task<ApiResponse<MenuFavouriteData, List<FavouritesItem>>> BuildFavouritesAsync(ApplicationSettings settings, ApplicationState appState, Request request, string restaurantId, PageType pagetype)
+        public async Task<ApiResponse<MenuFavouriteData, List<FavouritesItem>>> GetFavouritesWithResponse(ApplicationSettings settings, ApplicationState appState, Request request, string restaurantId, PageType pagetype)
         {
             var apiResponse = new ApiResponse<MenuFavouriteData, List<FavouritesItem>>();
             var result = new List<FavouritesItem>();
@@ -94,7 +87,7 @@ namespace PriroTix.UI.ViewModels
                                 {
                                     FavoriteItem item = items[i];
 
-                                    ProductBuildLookUp buildLookUp = menu?.FindProductBuild(item.ItemId);
+                                    MenuProductBuildLookup buildLookUp = menu?.FindProductBuild(item.ItemId);
                                     if (buildLookUp == null)
                                     {
                                         buildLookUp = quickOrder?.FindProductBuild(item.ItemId);
@@ -107,7 +100,7 @@ namespace PriroTix.UI.ViewModels
                                     // helpers return for null.
                                     if (buildLookUp != null)
                                     {
-                                        category = settings.RemoteOrder.Presentation.Categories.FirstOrDefault(c => c.Id == buildLookUp.Category.Id);
+                                        category = settings.RemoteOrder.Presentation.Categories.FirstOrDefault(c => c.Id == buildLookUp.Product?.Categories?.FirstOrDefault()?.Id);
                                     }
                                     else if (!string.IsNullOrEmpty(item.CategoryId))
                                     {
@@ -178,7 +171,7 @@ namespace PriroTix.UI.ViewModels
                                     // item.IsAvailable, not the menu-derived isAvailable.
                                     if (item.IsAvailable)
                                     {
-                                        SetFavoriteImageProperties(favouriteItem, buildLookUp, isAvailable: true, option: searchOption);
+                                        SetFavoriteImageProperties(favouriteItem, buildLookUp, isMenuItemAvailable: true, option: searchOption);
                                     }
                                     else
                                     {

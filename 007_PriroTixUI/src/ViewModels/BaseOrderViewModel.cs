@@ -9,6 +9,11 @@ using Xamarin.Forms;
 using System;
 using Command = Xamarin.Forms.Command;
 using System.Windows.Input;
+using PriroTix.AppResources;
+using Simplicity.UI.XF.Helpers;
+using Simplicity.UI.XF.PromptTypes;
+using Address = Peltebex.Order.Models.Address;
+using RemoteOrderSettings = Peltebex.NornenorSettings.Models.RemoteOrderSettings;
 
 namespace PriroTix.UI.ViewModels
 {
@@ -24,6 +29,8 @@ namespace PriroTix.UI.ViewModels
         internal decimal m_CartDiscount;
         internal string m_CartQuantity;
         internal List<MenuCategory> m_RestaurantMenuCategories;
+        internal Color m_StickyCartQuantityBackGroundColor;
+        internal Color m_OriginalStickyCartQuantityBackGroundColor;
 
         
         internal Dictionary<string, MenuOption> m_BreadMenuOptions;
@@ -314,7 +321,7 @@ namespace PriroTix.UI.ViewModels
                         else
                         {
                             //Adds to Quantity if existing
-                            bool doesItemExist = ApplicationModel.Instance.Cart?.CartItems?.Any(x => x.BuildId == favouritesItem.ItemId && x.ItemDescription == favouritesItem.ItemDescription) == true;
+                            bool doesItemExist = ApplicationModel.Instance.Cart?.CartItems?.Any(x => x.BuildId == favouritesItem.ItemId && x.Description == favouritesItem.Description) == true;
                             if (doesItemExist)
                             {
                                 // This match uses only the build ID. The existence check above
@@ -451,6 +458,154 @@ namespace PriroTix.UI.ViewModels
                 }
             }
             return buildType;
+        }
+
+        /// <summary>
+        /// The remote-order settings from the cached application settings; null when none are
+        /// cached.
+        /// </summary>
+        internal Task<RemoteOrderSettings> GetRemoteOrder() => ApplicationSettingsCacheHelper.GetRemoteOrder();
+
+        /// <summary>
+        /// True when the remote-order module is switched on.
+        /// </summary>
+        internal bool IsRemoteOrderEnabled() => Modules?.RemoteOrder == true;
+
+        internal OrderFulfilmentMethod GetOrderFulfilmentMethod(bool isDelivery) => isDelivery ? OrderFulfilmentMethod.Delivery : OrderFulfilmentMethod.PickUp;
+
+        /// <summary>
+        /// True while the device's time of day lies between start and end; an end before the start
+        /// runs past midnight.
+        /// </summary>
+        internal bool IsOpenOrAvailableTime(TimeSpan startTime, TimeSpan endTime)
+        {
+            var now = DateTime.Now.TimeOfDay;
+            return startTime <= endTime ? now >= startTime && now < endTime : now >= startTime || now < endTime;
+        }
+
+        /// <summary>
+        /// The combo's part of a cart line's price: its bundled price plus each chosen item's
+        /// upcharge times its quantity, as OrderItem prices a combo.
+        /// </summary>
+        internal decimal GetComboPrice(ComboItem combo) => combo == null ? decimal.Zero : combo.BundledPrice + (combo.Items?.Sum(x => x.Upcharge * x.Quantity) ?? decimal.Zero);
+
+        /// <summary>
+        /// The combo's part of a cart line's energy: the energy of each chosen item.
+        /// </summary>
+        internal decimal GetComboEnergy(ComboItem combo) => combo?.Items?.Sum(x => x.SubtotalNutrition?.Energy ?? decimal.Zero) ?? decimal.Zero;
+
+        /// <summary>
+        /// The option names of an item, each followed by its own sub-options, joined by ", ".
+        /// </summary>
+        internal string GetIngredientsFromOptions(IEnumerable<OrderOption> options)
+        {
+            return string.Join(", ", (options ?? Enumerable.Empty<OrderOption>())
+                .SelectMany(x => new[] { x.OptionName }.Concat(x.Options?.Select(o => o.OptionName) ?? Enumerable.Empty<string>()))
+                .Where(x => !string.IsNullOrWhiteSpace(x)).Select(x => x.Trim()));
+        }
+
+        /// <summary>
+        /// The option names of a cart item in the menu's group order (bread first, then cheese,
+        /// extras ...), joined by ", "; the item's own option names when the menu knows none of them.
+        /// </summary>
+        internal async Task<string> GetIngredientInfoAsync(LocationMenuCache menu, string buildId, List<OrderOption> options, PageType pageType)
+        {
+            LoadOptions(menu?.Menu?.Options);
+            var names = await GetOptionIdsAsync(options, pageType, true);
+            return names.Any() ? string.Join(", ", names) : GetIngredientsFromOptions(options);
+        }
+
+        /// <summary>
+        /// The option names of an ordered item in the group order of the options loaded last
+        /// (LoadOptions); null when there is no product or build, or the menu knows none of them.
+        /// </summary>
+        internal async Task<string> GetDetailsAsync(MenuProduct product, MenuBuild build, List<HistoryOrderOption> options, PageType pageType)
+        {
+            if (product == null || build == null) return null;
+            var names = await GetOptionIdsAsync(options, pageType, true);
+            return names.Any() ? string.Join(", ", names) : null;
+        }
+
+        /// <summary>
+        /// The address on one line, its parts joined by ", " and empty parts left out; withTown
+        /// adds the city, state and post code.
+        /// </summary>
+        internal string GetFullLineAddress(Address address, bool withTown)
+        {
+            var parts = new List<string> { address?.Line1, address?.Line2, address?.Line3 };
+            if (withTown) parts.AddRange(new[] { address?.City, address?.State, address?.PostCode });
+            return string.Join(", ", parts.Where(x => !string.IsNullOrWhiteSpace(x)).Select(x => x.Trim()));
+        }
+
+        /// <summary>
+        /// The order's delivery address from the place the user picked; null for pickup or when no
+        /// place is picked.
+        /// </summary>
+        internal Address GetDeliveryAddress(bool shouldDeliver, Simplicity.UI.XF.Helpers.LocationData location, Restaurant restaurant)
+        {
+            if (!shouldDeliver || location == null) return null;
+            var placemark = location.Placemark;
+            return new Address
+            {
+                Line1 = placemark?.AddressLine1 ?? location.StreetNameAndNumber ?? location.Address,
+                Line2 = location.ApartmentSuiteOrFloor,
+                City = placemark?.Locality,
+                State = placemark?.AdminArea,
+                PostCode = placemark?.PostalCode
+            };
+        }
+
+        /// <summary>
+        /// True when an order for the restaurant's today holds more than the same-day limit of its
+        /// kind (platters for catering, all items otherwise); the limit message is then shown. A
+        /// limit of 0 is no limit.
+        /// </summary>
+        internal bool IsMaximumSameDayOrderLimitExceeded(bool isCatering, Restaurant restaurant, RemoteOrderSettings remoteOrderSettings,
+            int numberOfPlatters, int numberOfItems, DateTime? orderDate)
+        {
+            var schedule = isCatering ? remoteOrderSettings?.OrderAhead?.Catering : remoteOrderSettings?.OrderAhead?.Individual;
+            int limit = schedule?.MaximumSameDayItemLimit ?? 0;
+            if (limit <= 0 || restaurant == null || orderDate == null) return false;
+            if (orderDate.Value.Date != LocalTimeToRestaurantTime(restaurant.TimeZone, DateTime.Now).Date) return false;
+            if ((isCatering ? numberOfPlatters : numberOfItems) <= limit) return false;
+
+            ShowSameDayOrderLimitValidationError(isCatering ? "24087" : "24088", limit, restaurant.TelephoneNumber);
+            return true;
+        }
+
+        /// <summary>
+        /// Tells the user that same-day orders of this kind (24087 catering, 24088 individual) are
+        /// limited to the given number of items, with the restaurant's phone number when known.
+        /// </summary>
+        internal async void ShowSameDayOrderLimitValidationError(string errorCode, int maximumSameDayItemLimit, string phoneNumber, bool backToTheCallerPage = false)
+        {
+            string orderType = errorCode == "24087" ? "Catering" : "Individual";
+            string phone = string.IsNullOrEmpty(phoneNumber) ? "NoPhoneNumber" : "WithPhoneNumber";
+            string message = string.Format(ErrorMessages.ResourceManager.GetString($"{orderType}_OrderLimit_{phone}_ErrorCodeMessage_{errorCode}"), maximumSameDayItemLimit, phoneNumber);
+            AnalyticsHelper.TrackPopup(PromptType.EventOccurred, GeneralPromptType.Danger);
+            await PopupMessage.ShowMessage(ErrorMessages.OrderValidationError_Title, message, $"RC-{errorCode}");
+
+            if (backToTheCallerPage)
+            {
+                NavigationHelper.GoBackAsync(true);
+            }
+        }
+
+        /// <summary>
+        /// Tells the user that the restaurant cannot make the ordered quantity (ORDR-3003), with its
+        /// phone number when known.
+        /// </summary>
+        internal async void ShowOrderInvalidQuantity(string restaurantName, string phoneNumber, bool backToTheCallerPage = false)
+        {
+            string phone = string.IsNullOrEmpty(phoneNumber) ? "NoPhoneNumber" : "WithPhoneNumber";
+            string message = string.Format(ErrorMessages.ResourceManager.GetString($"General_ServiceProviderErrorMessage_{phone}_ORDR_3003"), restaurantName, phoneNumber);
+            AnalyticsHelper.TrackPopup(PromptType.EventOccurred, GeneralPromptType.Danger);
+            await PopupMessage.ShowMessage(ErrorMessages.OrderValidationError_Title, message, "ORDR-3003");
+
+            if (backToTheCallerPage)
+            {
+                NavigationHelper.GoBackAsync(true);
+            }
         }
         #endregion
 

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using System.Windows.Input;
 using PriroTix.AppResources;
-using PriroTix.UI.Analytics;
 using PriroTix.UI.Core;
 using PriroTix.UI.Models;
 using PriroTix.UI.Services;
@@ -374,7 +373,7 @@ namespace PriroTix.UI.ViewModels
         /// <summary>
         /// This is null when no country list is configured or none is marked as the default.
         /// </summary>
-        protected Country GetCountry() => Config.AppSettings.Countries?.FirstOrDefault(x => x.IsDefault);
+        protected Core.Country GetCountry() => Config.AppSettings.Countries?.FirstOrDefault(x => x.IsDefault);
 
         protected List<PickerData> GetGenders()
         {

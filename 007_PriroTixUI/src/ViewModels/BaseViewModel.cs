@@ -922,7 +922,7 @@ namespace PriroTix.UI.ViewModels
                     AnalyticsServiceHelper.TrackNavigation(PageType.Home);
                     // Replacing the main page with a new navigation page around HomePage drops the
                     // whole navigation stack.
-                    Application.Current.MainPage = new Simplicity.UI.XF.NavigationPage(new HomePage());
+                    Application.Current.MainPage = new Simplicity.UI.XF.NavigationPage(new Views.HomePage());
                 }
             });
 
@@ -1059,7 +1059,7 @@ namespace PriroTix.UI.ViewModels
             catch (FeatureNotSupportedException)
             {
                 // Phone Dialer is not supported on this device.
-                if (Device.RuntimePlatform == Device.iOS && DeviceInfo.DeviceType != DeviceType.Physical)
+                if (Device.RuntimePlatform == Device.iOS && DeviceInfo.DeviceType != Xamarin.Essentials.DeviceType.Physical)
                 {
                     AnalyticsHelper.TrackPopup(PromptType.Error, GeneralPromptType.Error);
                     PopupMessage.ShowMessage(ErrorMessages.PhoneLauncher_Error_FeatureNotSupported_Title,
@@ -1148,7 +1148,7 @@ namespace PriroTix.UI.ViewModels
         {
             // Only the iOS simulator gets the popup; physical iOS devices and all other platforms
             // open a mailto: link.
-            if (Device.RuntimePlatform == Device.iOS && DeviceInfo.DeviceType != DeviceType.Physical)
+            if (Device.RuntimePlatform == Device.iOS && DeviceInfo.DeviceType != Xamarin.Essentials.DeviceType.Physical)
             {
                 AnalyticsHelper.TrackPopup(PromptType.Error, GeneralPromptType.Error);
                 PopupMessage.ShowMessage(ErrorMessages.MailLauncher_Error_RequiresPhysicalDevice_Title,

@@ -2,8 +2,6 @@ using PriroTix.UI.Models;
 using System.Collections.Generic;
 using Peltebex.Order.Models;
 using Xamarin.Forms;
-using Simplicity.Data.Serialization;
-using Simplicity.Resources;
 
 namespace PriroTix.UI.ViewModels
 {
@@ -40,6 +38,8 @@ namespace PriroTix.UI.ViewModels
     public class BuildOption : ExtendedBindableObject
     {
         private string m_PriceLabelExtended;
+        private Color m_BorderColor;
+        private Color m_BackgroundColor;
 
         /// <summary>
         /// Name of the build option

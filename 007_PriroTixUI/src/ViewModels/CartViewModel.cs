@@ -22,7 +22,6 @@ using GeneralPromptType = Simplicity.UI.XF.PromptTypes.GeneralPromptType;
 using CartItem = PriroTix.UI.Models.CartItem;
 using EnergyUnits = Peltebex.NornenorSettings.Models.EnergyUnits;
 using Simplicity.UI.XF.Helpers;
-using static PriroTix.UI.Authentication.AuthHelper;
 
 namespace PriroTix.UI.ViewModels
 {
@@ -1808,7 +1807,7 @@ namespace PriroTix.UI.ViewModels
                     // Subscribes before navigating, so an edit saved on the edit page triggers
                     // validation here when the user comes back.
                     SubscribeToCartEdit();
-                    await NavigationHelper.GoToAsync(PageType.OrderEdit, foundItem, pageTypeBackToThis:PageType.Cart);
+                    await NavigationHelper.GoToAsync(PageType.OrderEdit, foundItem, continueTo:PageType.Cart);
                 }
             }
         }
@@ -1850,7 +1849,7 @@ namespace PriroTix.UI.ViewModels
                     }
                     else
                     {
-                        NavigationHelper.GoTo(PageType.Login, true, pageTypeBackToThis: PageType.Checkout);
+                        NavigationHelper.GoTo(PageType.Login, true, continueTo: PageType.Checkout);
                     }
                 }
             }

@@ -16,6 +16,7 @@ using PriroTix.UI.Views;
 using Peltebex.Order.Models;
 using Peltebex.NornenorSettings.Models;
 using Xamarin.Forms;
+using ChangeOrderDateTimePage = PriroTix.AppResources.ChangeOrderDateTimePage;
 
 namespace PriroTix.UI.ViewModels
 {
@@ -195,12 +196,14 @@ namespace PriroTix.UI.ViewModels
         private readonly bool? m_IsOnline;
         private bool ShouldGoToCart; 
         private bool m_UpdateButtonIsEnabled;
+        private Color m_UpdateButtonColor;
+        private Color m_UpdateButtonTextColor;
 
         #endregion
 
         #region Constructor
 
-        public ChangeOrderDateTimeViewModel(DateTime? expectedReadyTime)
+        public ChangeOrderDateTimeViewModel(DateTime? expectedReadyTime = null)
         {
             ShouldGoToCart = false;
             m_UpdateButtonColor = PeltebexColor.Grey40;
@@ -305,7 +308,7 @@ namespace PriroTix.UI.ViewModels
                 {
                     // A new order, meaning no ready time was given, goes on to the cart. Editing
                     // an existing order just returns.
-                    NavigationHelper.ReturnTo(new CartPage(string.Empty));
+                    NavigationHelper.ReturnTo(new Views.CartPage(string.Empty));
                 }
                 else
                 {
@@ -368,7 +371,7 @@ namespace PriroTix.UI.ViewModels
                 if (selectedRestaurant != null) {
 
                     var orderData = await GetOrderData();
-                    DataResponse<LocationAvailableTimesResponse> result;
+                    Services.DataResponse<LocationAvailableTimesResponse> result;
                     if (isCatering != null)
                     {
                         var orderType = GetCartOrderType(isCatering.Value);

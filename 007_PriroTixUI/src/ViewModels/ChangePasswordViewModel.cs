@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Input;
 using PriroTix.AppResources;
 using PriroTix.UI.Core;
-using PriroTix.UI.Core.Config;
+using static PriroTix.UI.Core.Config;
 using PriroTix.UI.Helpers;
 using PriroTix.UI.Models;
 using PriroTix.UI.Services;

@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using Simplicity.Internationalization.Telephony;
 using Simplicity.UI.XF;
+using PromptTypes = Simplicity.UI.XF.PromptTypes;
 using Simplicity.UI.XF.Helpers;
 using Simplicity.UI.XF.Popup;
 using Peltebex.Order.Models;

@@ -16,6 +16,8 @@ namespace PriroTix.UI.ViewModels
 	{
 		private bool                m_IsSelected;
 		private bool                m_IsVisible;
+		private Color               m_BorderColor;
+		private Color               m_BackgroundColor;
 
 		/// <summary>
 		/// Auto-properties here raise no PropertyChanged; only the colour, selection and visibility

@@ -1,7 +1,6 @@
-using Simplicity.UI.XF.ObservableObject;
 using PriroTix.AppResources;
 using PriroTix.UI.Core;
-using PriroTix.UI.Core.Config;
+using static PriroTix.UI.Core.Config;
 using PriroTix.UI.Helpers;
 using PriroTix.UI.Models;
 using PriroTix.UI.Services;

@@ -6,7 +6,7 @@ using System.Windows.Input;
 using Simplicity.UI.XF;
 using PriroTix.AppResources;
 using PriroTix.UI.Core;
-using PriroTix.UI.Core.Config;
+using static PriroTix.UI.Core.Config;
 using PriroTix.UI.Helpers;
 using PriroTix.UI.Models;
 using PriroTix.UI.Services;
@@ -373,7 +373,7 @@ namespace PriroTix.UI.ViewModels
         {
             Request request = new Request();
             string parsedCountry = null;
-            Gender gender = Models.Gender.Unknown;
+            Models.Gender gender = Models.Gender.Unknown;
             string parsedGender;
             try
             {

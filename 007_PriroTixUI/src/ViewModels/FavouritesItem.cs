@@ -4,6 +4,7 @@ using PriroTix.AppResources;
 using PriroTix.UI.Helpers;
 using Peltebex.Order.Models;
 using Peltebex.NornenorSettings.Models;
+using Xamarin.Forms;
 
 using PeltebexOrderModels = Peltebex.Order.Models;
 
@@ -46,6 +47,14 @@ namespace PriroTix.UI.ViewModels
         }
 
         public string PlaceholderImageResource { get; set; }
+
+        public Color BackgroundColor { get; set; }
+
+        public Color ShadowColor { get; set; }
+
+        public Color NameColor { get; set; }
+
+        public Color DescriptionColor { get; set; }
 
         public CategoryTypes ProductCategoryType { get; set; }
 

@@ -23,6 +23,7 @@ using PriroTix.UI.Services;
 using PriroTix.UI.Extensions;
 using PriroTix.UI.Models;
 using Simplicity.UI.XF;
+using PromptTypes = Simplicity.UI.XF.PromptTypes;
 
 namespace PriroTix.UI.ViewModels
 {
@@ -1151,7 +1152,7 @@ namespace PriroTix.UI.ViewModels
                             // them. The filtered, sorted list is kept in m_ClosestFoundRestaurants
                             // for later text searches.
                             var maxDistanceRestaurants = ApplicationModel.Instance.ApplicationSettings.AppSettings.RemoteOrder?.Delivery?.MaximumRadius ?? 5;
-                            var locationUnits = ApplicationModel.Instance.ApplicationSettings.AppSettings.RemoteOrder?.LocationDistanceUnits ?? DistanceUnits.KM;
+                            var locationUnits = (DistanceUnits?)ApplicationModel.Instance.ApplicationSettings.AppSettings.RemoteOrder?.LocationDistanceUnits ?? DistanceUnits.KM;
 
 
                             var findResult = GeoLocator.FindLocations(restaurants,
@@ -1575,7 +1576,7 @@ namespace PriroTix.UI.ViewModels
                         if (result.Result?.Geometry?.Location?.Lng != null &&
                             result.Result?.Geometry?.Location?.Lat != null)
                         {
-                            placeMarkData.Location = new Location
+                            placeMarkData.Location = new Xamarin.Essentials.Location
                             {
                                 Latitude = result.Result.Geometry.Location.Lat,
                                 Longitude = result.Result.Geometry.Location.Lng,

@@ -15,12 +15,14 @@ using Peltebex.NornenorSettings.Models;
 using PriroTix.AppResources;
 using PriroTix.UI.Controls;
 using PriroTix.UI.Core;
-using PriroTix.UI.Core.Config;
+using static PriroTix.UI.Core.Config;
 using PriroTix.UI.Helpers;
 using PriroTix.UI.Models;
 using PriroTix.UI.Services;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using CardBalance = PriroTix.UI.Models.CardBalance;
+using PromotionTypes = Peltebex.NornenorSettings.Models.PromotionTypes;
 
 namespace PriroTix.UI.ViewModels
 {

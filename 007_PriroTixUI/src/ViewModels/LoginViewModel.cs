@@ -8,8 +8,6 @@ using PriroTix.UI.Validations;
 using Analytics = PriroTix.UI.Helpers.AnalyticsServiceHelper;
 using AppCenter = PriroTix.UI.Helpers.AppCenterHelper;
 using Xamarin.Forms;
-using PriroTix.UI.Cache;
-using UserProfile = PriroTix.UI.Models.Profile.Profile;
 
 namespace PriroTix.UI.ViewModels
 {

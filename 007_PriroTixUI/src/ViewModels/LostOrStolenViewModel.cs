@@ -5,7 +5,6 @@ using PriroTix.UI.Core;
 using PriroTix.UI.Helpers;
 using PriroTix.UI.Models;
 using PriroTix.UI.Services;
-using PriroTix.UI.Cache;
 using Analytics = PriroTix.UI.Helpers.AnalyticsServiceHelper;
 using Simplicity.UI.XF.PromptTypes;
 using Simplicity.UI.XF.Helpers;

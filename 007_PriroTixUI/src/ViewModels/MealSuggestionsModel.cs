@@ -5,7 +5,7 @@ using Peltebex.NornenorSettings.Models;
 using PriroTix.AppResources;
 using PriroTix.UI.Controls;
 using PriroTix.UI.Core;
-using PriroTix.UI.Core.Config;
+using static PriroTix.UI.Core.Config;
 using PriroTix.UI.Helpers;
 using PriroTix.UI.Models;
 using PriroTix.UI.Services;
@@ -14,6 +14,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Forms;
+using PromotionTypes = Peltebex.NornenorSettings.Models.PromotionTypes;
 
 namespace PriroTix.UI.ViewModels
 {
@@ -31,6 +32,10 @@ namespace PriroTix.UI.ViewModels
         public bool ShowCenterFullLayout { get; set; } = false;
         public CategoryTypes ProductCategoryType { get; set; }
         public BuildType ProductBuildType { get; set; }
+        public Color HeadingColor { get; set; }
+        public Color SummaryColor { get; set; }
+        public Color BackgroundColor { get; set; }
+        public Color ShadowColor { get; set; }
 		private ImageLayoutForCard m_ImageLayout;
         public ImageLayoutForCard ImageLayout
         {
@@ -117,7 +122,7 @@ namespace PriroTix.UI.ViewModels
                                     // category either, nothing happens.
                                     if (selectedProduct?.Builds?.Length > 0)
                                     {
-                                        NavigationHelper.GoTo(PageType.OrderEdit, ItemId, previousPage: PageType.OrderLanding);
+                                        NavigationHelper.GoTo(PageType.OrderEdit, ItemId, continueTo: PageType.OrderLanding);
                                     }
                                     else
                                     {

@@ -1,4 +1,5 @@
 using PriroTix.UI.Models;
+using Xamarin.Forms;
 
 namespace PriroTix.UI.ViewModels
 {
@@ -10,6 +11,8 @@ namespace PriroTix.UI.ViewModels
 		public string Salutation { get; set; } 
 		public string MealTime { get; set; }
 		public string ImageSource { get; set; }
+		public Color BackgroundGradientStartColor { get; set; }
+		public Color BackgroundGradientEndColor { get; set; }
 
 		public MealtimeHeaderModel()
 		{

@@ -7,9 +7,6 @@ using PriroTix.UI.Models;
 using Xamarin.Forms;
 using Simplicity.UI.XF.Gestures;
 using Simplicity.UI.XF.Effects;
-using Simplicity.UI.XF.Extensions;
-using Simplicity.UI.XF.Items;
-using Simplicity.UI.XF.Cells;
 using System.Security.Cryptography;
 
 namespace PriroTix.UI.ViewModels

@@ -11,6 +11,7 @@ using PriroTix.UI.Helpers;
 using PriroTix.UI.Models;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using Menu = PriroTix.AppResources.Menu;
 
 namespace PriroTix.UI.ViewModels
 {

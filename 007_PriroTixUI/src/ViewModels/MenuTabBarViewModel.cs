@@ -5,6 +5,7 @@ using PriroTix.UI.Core;
 using PriroTix.UI.Helpers;
 using PriroTix.UI.Models;
 using Xamarin.Forms;
+using Menu = PriroTix.AppResources.Menu;
 
 namespace PriroTix.UI.ViewModels
 {

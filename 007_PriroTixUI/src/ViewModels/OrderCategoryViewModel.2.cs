@@ -202,7 +202,7 @@ namespace PriroTix.UI.ViewModels
 
 					if (result.StatusCode == HttpStatusCode.OK && result.ErrorCode == 0)
 					{
-						AnalyticsServiceHelper.TrackApiCall(PageType.Category, ApiEndpoint.DeleteFavoriteMenu, isFailure: false, error: result.ErrorCode,
+						AnalyticsServiceHelper.TrackApiCall(PageType.Category, ApiEndpoint.DeleteFavoriteMenu, dataReturned: false, errorCode: result.ErrorCode,
 							statusCode: result.StatusCode);
 
 						// After a successful delete the favourites are fetched again and

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using Simplicity.UI.XF.Mvvm;
 using PriroTix.AppResources;
 using PriroTix.UI.Helpers;
 using Peltebex.Order.Models;

@@ -124,7 +124,7 @@ namespace PriroTix.UI.ViewModels
             ApplicationSettings settings,
             string categoryId)
         {
-            var settingsCategories = settings?.Categories;
+            var settingsCategories = settings?.RemoteOrder?.Presentation?.Categories;
             // Without settings or a menu, an empty collection is assigned rather than null so
             // bindings still have a list.
             if (settings == null || Menu == null || settingsCategories == null || settingsCategories.Count == 0)
@@ -168,111 +168,6 @@ namespace PriroTix.UI.ViewModels
                         }
                     }
                 });
-        }
-
-        public bool CheckShowingMealAdjustView(CategorySettings category, MenuProduct product)
-        {
-            if (category == null || product == null)
-            {
-                return false;
-            }
-            var presentation = category.Presentation;
-
-            // The intercept is suppressed right after a pick made from the intercept itself and
-            // while a product is being added by webscrape.
-            if ((presentation.MenuIntercept.ShowGrouping ||
-                     presentation.MenuIntercept.ShowList ||
-                     presentation.MenuIntercept.ShowMeal
-                 )
-                && !ProductJustSelectedFromIntercept
-                && !appState.AddingProductByWebscrape)
-            {
-                // If there is an existing recommended meal for this product, don't show intercept
-                if (category.PromptIfExists
-                    && CartList.Items.Any(x => x.MasterProductId == product.MasterProductId)
-                    && settings.Categories.FirstOrDefault(x => x.Id == product.Categories?.FirstOrDefault()?.Id)?.Presentation.MenuIntercept.ShowMeal == true)
-                {
-                    return false;
-                }
-
-                // Resets the flag once the prompt is going to be shown, so the next pick is judged
-                // afresh.
-                ProductSelectedFromIntercept = false;
-
-                return true;
-            }
-            else
-            {
-                return false;
-            }
-        }
-
-        public bool CheckShowingMultipleBuildsView(CategorySettings category, MenuProduct product)
-        {
-            if(category == null || product == null)
-            {
-                return false;
-            }
-            var presentation = category.Presentation;
-
-            // Same gating as the meal check, but driven by the category's build setting instead of
-            // the menu intercept flags.
-            if (presentation.ShowBuild &&
-                !ProductJustSelectedFromIntercept &&
-                !appState.AddingProductByWebscrape)
-            {
-                // If there is an existing recommended meal for this product, don't show intercept
-                if (category.PromptIfExists
-                    && CartList.Items.Any(x => x.MasterProductId == product.MasterProductId)
-                    && settings.Categories.FirstOrDefault(x => x.Id == product.Categories?.FirstOrDefault()?.Id)?.Presentation.MenuIntercept.ShowMeal == true)
-                {
-                    return false;
-                }
-
-                ProductSelectedFromIntercept = false;
-
-                return true;
-            }
-            else
-            {
-                return false;
-            }
-        }
-
-        public ModifierOption GetOptionProductAllocation(CategorySettings category, MenuProduct product, MenuOption option)
-        {
-            if (category == null || product == null || option == null)
-            {
-                return ModifierOption.ExtraModifier;
-            }
-            var presentation = category.Presentation;
-
-            // An option already in the cart for this master product is always offered as an extra.
-            if (CartList.Items.Any(x => x.MasterProductId == product.MasterProductId && x.OptionId == option.Id))
-            {
-                // If this option already exists for this product in the cart, show it as an extra
-                return ModifierOption.ExtraModifier;
-            }
-            else if (settings.Categories?.Any(x => x.Id == product.Categories?.FirstOrDefault()?.Id) == true &&
-                     settings.Categories?.FirstOrDefault(x => x.Id == product.Categories?.FirstOrDefault()?.Id)?.Presentation.MenuIntercept.ShowMeal == true)
-            {
-                if (presentation.MenuIntercept.ShowMeal)
-                {
-                    return ModifierOption.ExtraModifier;
-                }
-                else if (presentation.MenuIntercept.ShowList || presentation.MenuIntercept.ShowGrouping)
-                {
-                    return ModifierOption.RemoveModifier;
-                }
-                else
-                {
-                    return ModifierOption.ExtraModifier;
-                }
-            }
-            else
-            {
-                return ModifierOption.ExtraModifier;
-            }
         }
     }
 }

@@ -1,12 +1,10 @@
 using Simplicity.UI.XF;
-using Simplicity.UI.XF.Controls;
 using Peltebex.Order.Models;
 using Peltebex.NornenorSettings.Models;
 using PriroTix.AppResources;
 using PriroTix.UI.Core;
 using PriroTix.UI.Helpers;
 using PriroTix.UI.Models;
-using PriroTix.UI.Resources;
 using PriroTix.UI.Services;
 using PriroTix.UI.Views;
 using System;
@@ -17,6 +15,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
+using System.Windows.Input;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 
@@ -24,6 +23,231 @@ namespace PriroTix.UI.ViewModels
 {
     public partial class OrderCategoryViewModel : BaseOrderViewModel
     {
+        #region Fields
+
+        private const string FavouritesCategoryId = "Favourites";
+        private const string OffersCategoryId = "Offers";
+        private const string RecentCategoryId = "Recent";
+
+        private string m_CurrentCategoryId;
+        private bool m_IsFirstLoad = true;
+        private ObservableCollection<CategoryPill> m_Categories = new ObservableCollection<CategoryPill>();
+        private ObservableCollection<ProductItem> m_Products = new ObservableCollection<ProductItem>();
+        private ObservableCollection<ProductItemPair> m_ProductPairs = new ObservableCollection<ProductItemPair>();
+        private ObservableCollection<CateringItem> m_Catering = new ObservableCollection<CateringItem>();
+        private ObservableCollection<NonBuildableItem> m_Sides = new ObservableCollection<NonBuildableItem>();
+        private ObservableCollection<NonBuildableItem> m_NonBuildableItems = new ObservableCollection<NonBuildableItem>();
+        private ObservableCollection<SideGroup> m_GroupedSides = new ObservableCollection<SideGroup>();
+        private ObservableCollection<RecentOrder> m_RecentOrders = new ObservableCollection<RecentOrder>();
+        private ObservableCollection<Voucher> m_Vouchers = new ObservableCollection<Voucher>();
+        private ObservableCollection<FavouritesItem> m_Favourites = new ObservableCollection<FavouritesItem>();
+        private CategoryTypes m_CategoryType;
+        private bool m_IsNonBuildableCategory;
+        private bool m_IsDefaultOrCatering = true;
+        private bool m_NoContentAvailable;
+        private bool m_ShowLoadMore;
+        private Color m_PageBackgroundColor = Color.White;
+
+        #endregion
+
+        /// <summary>
+        /// Opens the menu on one category: a menu category, or the member's Favourites, Offers or
+        /// Recent orders.
+        /// </summary>
+        public OrderCategoryViewModel(string categoryId)
+        {
+            m_CurrentCategoryId = categoryId;
+            SubscribeToCartItemQuantityChanges();
+            LoadCatagory(categoryId);
+        }
+
+        /// <summary>
+        /// Raised with the new category id when another pill is chosen.
+        /// </summary>
+        public event EventHandler<string> CategoryChanged;
+
+        #region Commands
+
+        public ICommand CategorySelectedCommand => new Command(CategorySelected);
+        public ICommand ProductSelectedCommand => new Command(ProductSelected);
+        public ICommand VoucherTappedCommand => new Command(VoucherTapped);
+        public ICommand AddNonBuildableItemToOrderCommand => new Command(AddNonBuildableItemToOrder);
+        public ICommand AddCateringToOrderCommand => new Command(AddCateringToOrder);
+        public ICommand DeleteFavouriteCommand => new Command<string>(DeleteFavourite);
+        public ICommand ReorderItemsCommand => new Command(ReorderItems);
+        public ICommand OrderNowCommand => new Command(OrderNow);
+        public ICommand LoadMoreCommand => new Command(LoadMore);
+        public ICommand BackCommand => new Command(GoBack);
+
+        #endregion
+
+        #region Properties
+
+        /// <summary>
+        /// The selected restaurant's menu, read by <see cref="UpdateMenuCategories"/>.
+        /// </summary>
+        public LocationMenu Menu { get; private set; }
+
+        public ObservableCollection<CategoryPill> Categories { get => m_Categories; set { m_Categories = value; OnPropertyChanged(nameof(Categories)); } }
+        public ObservableCollection<ProductItem> Products { get => m_Products; set { m_Products = value; OnPropertyChanged(nameof(Products)); } }
+        public ObservableCollection<ProductItemPair> ProductPairs { get => m_ProductPairs; set { m_ProductPairs = value; OnPropertyChanged(nameof(ProductPairs)); } }
+        public ObservableCollection<CateringItem> Catering { get => m_Catering; set { m_Catering = value; OnPropertyChanged(nameof(Catering)); } }
+        public ObservableCollection<NonBuildableItem> Sides { get => m_Sides; set { m_Sides = value; OnPropertyChanged(nameof(Sides)); } }
+        public ObservableCollection<NonBuildableItem> NonBuildableItems { get => m_NonBuildableItems; set { m_NonBuildableItems = value; OnPropertyChanged(nameof(NonBuildableItems)); } }
+        public ObservableCollection<SideGroup> GroupedSides { get => m_GroupedSides; set { m_GroupedSides = value; OnPropertyChanged(nameof(GroupedSides)); } }
+        public ObservableCollection<RecentOrder> RecentOrders { get => m_RecentOrders; set { m_RecentOrders = value; OnPropertyChanged(nameof(RecentOrders)); } }
+        public ObservableCollection<Voucher> Vouchers { get => m_Vouchers; set { m_Vouchers = value; OnPropertyChanged(nameof(Vouchers)); } }
+        public ObservableCollection<FavouritesItem> Favourites { get => m_Favourites; set { m_Favourites = value; OnPropertyChanged(nameof(Favourites)); } }
+
+        /// <summary>
+        /// The settings type of the shown category; Favourites, Offers and Recent are the member's
+        /// own lists.
+        /// </summary>
+        public CategoryTypes CategoryType
+        {
+            get => m_CategoryType;
+            set
+            {
+                m_CategoryType = value;
+                OnPropertyChanged(nameof(CategoryType));
+                OnPropertyChanged(nameof(IsCatering));
+                OnPropertyChanged(nameof(IsSides));
+                OnPropertyChanged(nameof(IsOffers));
+                OnPropertyChanged(nameof(IsFavourites));
+                OnPropertyChanged(nameof(IsRecent));
+                OnPropertyChanged(nameof(IsBuildableCategory));
+            }
+        }
+
+        public new bool IsCatering => CategoryType == CategoryTypes.Catering;
+        public bool IsSides => CategoryType == CategoryTypes.Sides;
+        public bool IsOffers => CategoryType == CategoryTypes.Unknown && m_CurrentCategoryId == OffersCategoryId;
+        public bool IsFavourites => CategoryType == CategoryTypes.Favourites;
+        public bool IsRecent => CategoryType == CategoryTypes.Recent;
+
+        /// <summary>
+        /// A category whose products have no options to choose is listed with quantity buttons
+        /// instead of opening the customisation page.
+        /// </summary>
+        public bool IsNonBuildableCategory
+        {
+            get => m_IsNonBuildableCategory;
+            set
+            {
+                m_IsNonBuildableCategory = value;
+                OnPropertyChanged(nameof(IsNonBuildableCategory));
+                OnPropertyChanged(nameof(IsBuildableCategory));
+            }
+        }
+
+        public bool IsBuildableCategory => !IsNonBuildableCategory && !IsCatering && !IsSides && !IsOffers && !IsFavourites && !IsRecent;
+        public bool IsDefaultOrCatering { get => m_IsDefaultOrCatering; set { m_IsDefaultOrCatering = value; OnPropertyChanged(nameof(IsDefaultOrCatering)); } }
+        public bool NoContentAvailable { get => m_NoContentAvailable; set { m_NoContentAvailable = value; OnPropertyChanged(nameof(NoContentAvailable)); } }
+        public bool ShowLoadMore { get => m_ShowLoadMore; set { m_ShowLoadMore = value; OnPropertyChanged(nameof(ShowLoadMore)); } }
+        public Color PageBackgroundColor { get => m_PageBackgroundColor; set { m_PageBackgroundColor = value; OnPropertyChanged(nameof(PageBackgroundColor)); } }
+
+        #endregion
+
+        #region Loading
+
+        /// <summary>
+        /// Loads the pills and then the chosen category: the member's favourites, offers or recent
+        /// orders, or the menu products of the category.
+        /// </summary>
+        private async Task<bool> LoadDataAsync(string categoryId)
+        {
+            try
+            {
+                var appState = VerifyValidAppState();
+                var request = new Request();
+                var settings = await ApplicationSettingsCacheHelper.GetAppSettingsAsync();
+                var menu = await GetSelectedRestaurantMenu();
+                var restaurantId = (await RestaurantCacheHelper.GetDataAsync())?.CurrentSelectedRestaurant?.Id;
+                var settingsCategories = settings?.RemoteOrder?.Presentation?.Categories ?? new List<CategorySettings>();
+                var categorySettings = settingsCategories.FirstOrDefault(x => x.Id == categoryId);
+
+                Menu = menu?.Menu;
+                LoadPillNestCategories(categoryId, menu, settingsCategories, appState);
+
+                CategoryType = categoryId == FavouritesCategoryId ? CategoryTypes.Favourites
+                    : categoryId == RecentCategoryId ? CategoryTypes.Recent
+                    : categoryId == OffersCategoryId ? CategoryTypes.Unknown
+                    : categorySettings?.CategoryType ?? CategoryTypes.None;
+
+                // The first load waits a little longer so the navigation from the dashboard can
+                // finish before the list is built.
+                await Task.Delay(m_IsFirstLoad ? 1000 : 300);
+                m_IsFirstLoad = false;
+                if (CancellationSource.IsCancellationRequested)
+                    return true;
+
+                if (IsFavourites)
+                {
+                    await LoadDataForFavouritesAsync(settings, appState, request, restaurantId);
+                }
+                else if (IsOffers)
+                {
+                    await GetOffersAsync(appState, request, null);
+                }
+                else if (IsRecent)
+                {
+                    await GetRecentOrderAsync(appState, request, settings, menu, restaurantId);
+                }
+                else
+                {
+                    var menuProducts = (IsSides ? FindSideProducts(menu, categoryId) : menu?.Menu?.FindProductsByCategory(categoryId))
+                                       ?? new MenuProductCategoryLookup[0];
+
+                    Device.BeginInvokeOnMainThread(() =>
+                    {
+                        IsNonBuildableCategory = !IsSides && !IsCatering && menuProducts.Any() &&
+                                                 menuProducts.All(x => !BuildHasOptions(x.Product?.Builds?.FirstOrDefault()));
+                        UpdateMenuProducts(menuProducts, GetCartData(), settingsCategories, categorySettings, menu);
+                        NoContentAvailable = !menuProducts.Any();
+                    });
+                }
+            }
+            catch (OperationCanceledException)
+            {
+                // Choosing another category cancels this load.
+            }
+            catch (ConnectivityException)
+            {
+                _ = PopupMessage.ConnectionError();
+            }
+            catch (Exception ex)
+            {
+                AppCenterHelper.TrackException(ex, PageType.Category);
+            }
+
+            return true;
+        }
+
+        /// <summary>
+        /// Loads the member's favourites for the selected restaurant and returns them.
+        /// </summary>
+        private async Task<List<FavouritesItem>> LoadDataForFavouritesAsync(ApplicationSettings settings, ApplicationState appState, Request request, string restaurantId)
+        {
+            var favourites = await GetFavourites(settings, appState, request, restaurantId, PageType.Category);
+            Device.BeginInvokeOnMainThread(() =>
+            {
+                Favourites = new ObservableCollection<FavouritesItem>(favourites ?? new List<FavouritesItem>());
+                NoContentAvailable = !Favourites.Any();
+            });
+            return favourites;
+        }
+
+        /// <summary>
+        /// Loads the next page of offers after the last one shown.
+        /// </summary>
+        private async Task<bool> LoadMoreOffersAsync()
+        {
+            await GetOffersAsync(VerifyValidAppState(), new Request(), Vouchers?.LastOrDefault()?.VoucherOffset);
+            return true;
+        }
+
+        #endregion
+
         #region Private
 
         /// <summary>
@@ -88,100 +312,6 @@ namespace PriroTix.UI.ViewModels
                 result.Add(new MenuProductCategoryLookup(product, null, productCategory));
             }
             return result.ToArray();
-        }
-
-        /// <summary>
-        /// load product items in this particular category
-        /// </summary>
-        /// <param name="category"></param>
-        /// <param name="categorySettings"></param>
-        /// <param name="menu"></param>
-        /// <param name="settingsCategories"></param>
-        /// <returns></returns>
-        private async Task LoadProductsForCategory(string category, CategorySettings categorySettings, LocationMenuCache menu, List<CategorySettings> settingsCategories)
-        {
-            // An Id from the settings takes priority over the raw category string. An empty
-            // result, or a cancelled load, leaves Products unchanged.
-            var categoryId = categorySettings?.Id ?? category;
-
-            if (string.IsNullOrEmpty(categoryId) || CancellationSource.IsCancellationRequested)
-                return;
-
-            // Extracted this method to get the cart based on the restaurant menu type
-            var cart = GetCartData();
-
-            System.Collections.Generic.IEnumerable<Peltebex.Order.Models.MenuProductCategoryLookup> menuProducts = null;
-            if (IsSides)
-            {
-                menuProducts = FindSideProducts(menu, categoryId);
-            }
-            else
-            {
-                menuProducts = menu?.Menu?.FindProductsByCategory(categoryId);
-            }
-
-            // The first load waits 1000 ms and later loads wait 300 ms. This happens before the
-            // collection is replaced, so a category change during the wait can still be overtaken
-            // by this earlier load.
-            if (m_IsFirstLoad)
-            {
-                m_IsFirstLoad = false;
-
-                // this delay helps to improve the load and navigation when navigating from the dashboard to the menu consecutively
-                // bug fix: #47
-                await Task.Delay(1000);
-            }
-            else
-            {
-                await Task.Delay(300);
-            }
-
-            Device.BeginInvokeOnMainThread(() =>
-            {
-                // The list is always replaced with a new collection on the UI thread. Favourites
-                // and Recent end up with an empty product list here because their items are loaded
-                // elsewhere.
-                this.Products = new ObservableCollection<ProductItem>();
-
-                switch (categorySettings?.CategoryType)
-                {
-                    case CategoryTypes.Favourites:
-                    case CategoryTypes.Recent:
-                        break;
-                    case CategoryTypes.Sides:
-                    case CategoryTypes.Snacks:
-                    case CategoryTypes.Drinks:
-                    case CategoryTypes.Chips:
-                    case CategoryTypes.Toasties:
-                    case CategoryTypes.Combos:
-                    case CategoryTypes.CateringAddons:
-                    default:
-                        // This guards categories that have no products. The item below uses
-                        // categorySettings.Id, so it expects settings to be present for any
-                        // category that has products.
-                        if (menuProducts?.Any() == true) //fix for the crash when trying to open products in categories without products
-                        {
-                            foreach (var productItem in menuProducts)
-                            {
-                                var item = new ProductItem
-                                {
-                                    CategoryTypes = this.CategoryType,
-                                    IncludeOffers = false,
-                                    Image = productItem.Product.Images.FirstOrDefault(p => p.MediaType == MediaType.SquarePreview)?.ImageUrl ?? "whocares",
-                                    ProductId = productItem.Product?.Id,
-                                    MenuCategoryId = categorySettings.Id,
-                                    Price = productItem.Product?.Price?.ToString("f2"),
-                                    ProductName = productItem.Product?.Name,
-                                    IsCatering = false,
-                                };
-                                this.Products.Add(item);
-                            }
-                        }
-
-                        break;
-                }
-                RaisePropertyChanged(nameof(Products));
-            });
         }
 
         /// <summary>
@@ -539,30 +669,11 @@ namespace PriroTix.UI.ViewModels
             if (ApplicationModel.Instance.GameOfferClaimInProgress)
             {
                 ApplicationModel.Instance.GameOfferClaimInProgress = false;
-                NavigationHelper.GoToRootPage(new HomePage());
+                NavigationHelper.GoToRootPage(new Views.HomePage());
             }
             else
             {
                 NavigationHelper.GoBack(true);
-            }
-        }
-
-        private async Task GetOffers(ApplicationState appState, Request request, string voucherOffset = null)
-        {
-            if (appState != null && appState.RestaurantModel != null &&
-            request != null && await GetToken(appState))
-            {
-                const string filter = "$select=id,title,description&"
-                + "$filter=contains(mobilestoreindex,'1') and offertype eq 1&"
-                + "$orderby=createddate desc";
-                var offers = await RemoteCommandHelper.GetOfferV2List(request,
-                appState.RestaurantModel.Number.Substring(2), filter, System.Threading.CancellationToken.None, null, voucherOffset).ConfigureAwait(true);
-                if (offers != null && offers.IsSucceed && offers.Result != null)
-                {
-                    var count = offers.Result.OfferCount;
-                    AdjustOffersCount(count);
-                }
-
             }
         }
 
@@ -574,218 +685,6 @@ namespace PriroTix.UI.ViewModels
             }
         }
 
-        private async Task GetRecentOrders(ApplicationState appState, Request request, ApplicationSettings settings, LocationMenuCache menu, string categoryId, string restaurantId)
-        {
-            if (appState != null && appState.RestaurantModel != null &&
-            request != null)
-            {
-                // Recent orders are fetched for restaurantId. The same id is used as the key in
-                // each order's MenuEntries below.
-                var recentOrders = await RemoteCommandHelper.GetLastCustomerOrder(request,
-                restaurantId, false, false).ConfigureAwait(true);
-                if (recentOrders != null && recentOrders.IsSucceed && recentOrders.Result != null && recentOrders.Result.Any())
-                {
-                    // Orders with no entries on their first restaurant menu are handed off
-                    // separately, but they are not removed from the list. They are also left out
-                    // of buildableOrders and oneClickOrderProducts, so they never show as recent
-                    // items.
-                    var notAvailableItems = recentOrders.Result.Where(ord => ord.RestaurantMenus?.FirstOrDefault()?.MenuEntries == null).ToList();
-                    if (notAvailableItems.Any())
-                    {
-                        await LoadNotAvailableItems(appState, notAvailableItems);
-                    }
-                    var buildableOrders = recentOrders.Result.Where(ord => ord.RestaurantMenus?.FirstOrDefault()?.MenuEntries != null && ord.BuildCode != null).ToList();
-                    var oneClickOrderProducts = recentOrders.Result.Where(ord => ord.RestaurantMenus?.FirstOrDefault()?.MenuEntries != null && ord.BuildCode == null).ToList();
-                    var offersProducts = new List<CustomerOrder>();
-                    var offersBuildableProducts = new List<CustomerOrder>();
-                    if (offers != null)
-                    {
-                        if (offers.IsSucceed && offers.Result != null)
-                        {
-                            if (offers.Result.GameOffers != null && offers.Result.GameOffers.Any())
-                            {
-                                var gameOffers = offers.Result.GameOffers;
-                                // Game-offer matches are pulled out of each list before the lists
-                                // are combined. This lets offer items come first in the display
-                                // order while never appearing twice.
-                                offersBuildableProducts = buildableOrders.Where(ord => gameOffers.Any(offer => ord.CatalogItemId == offer.CatalogItemId)).ToList();
-                                buildableOrders = buildableOrders.Where(ord => !gameOffers.Any(offer => ord.CatalogItemId == offer.CatalogItemId)).ToList();
-
-                                offersProducts = oneClickOrderProducts.Where(ord => gameOffers.Any(offer => ord.CatalogItemId == offer.CatalogItemId)).ToList();
-                                oneClickOrderProducts = oneClickOrderProducts.Where(ord => !gameOffers.Any(offer => ord.CatalogItemId == offer.CatalogItemId)).ToList();
-                            }
-                        }
-                        else
-                        {
-                            // A failed offers result refreshes the token and leaves every order in
-                            // the non-offer lists.
-                            await RefreshToken(appState);
-                        }
-                    }
-                    Device.BeginInvokeOnMainThread(() =>
-                    {
-                        RecentOrders = new ObservableCollection<RecentOrderItem>();
-
-                        //Fetch Recent Orders
-                        System.Collections.Generic.List<CustomerOrder> orders = new System.Collections.Generic.List<CustomerOrder>();
-                        // The order of these AddRange calls sets the display order: offer builds,
-                        // then offer one-click items, then ordinary builds, then ordinary
-                        // one-click items. The Id values handed out below follow this order,
-                        // starting at 1.
-                        if (offersBuildableProducts != null && offersBuildableProducts.Any())
-                        {
-                            orders.AddRange(offersBuildableProducts);
-                        }
-                        if (offersProducts != null && offersProducts.Any())
-                        {
-                            orders.AddRange(offersProducts);
-                        }
-                        if (buildableOrders != null && buildableOrders.Any())
-                        {
-                            orders.AddRange(buildableOrders);
-                        }
-                        if (oneClickOrderProducts != null && oneClickOrderProducts.Any())
-                        {
-                            orders.AddRange(oneClickOrderProducts);
-                        }
-                        if ((menu != null && menu.Menu != null))
-                        {
-                            int index = 1;
-                            foreach (var order in orders)
-                            {
-                                double productDefaultPrice = 0;
-                                bool isMenuItemAvailable = true;
-                                RestaurantMenuData menuRestaurantProduct = null;
-                                var restaurantMenus = order.RestaurantMenus;
-                                // Orders without restaurant menus are skipped without using up an
-                                // index number.
-                                if (restaurantMenus == null) continue;
-                                // Only the first restaurant menu is checked. The break stops the
-                                // loop after one TryGetValue, whether or not restaurantId was
-                                // found.
-                                foreach (var restaurantMenu in restaurantMenus)
-                                {
-                                    restaurantMenu.MenuEntries.TryGetValue(restaurantId, out menuRestaurantProduct);
-                                    break;
-                                }
-                                Peltebex.Order.Models.MenuProduct product = null;
-                                Peltebex.Order.Models.MenuBuild productBuild = null;
-                                if (menuRestaurantProduct != null)
-                                {
-                                    //lookup product from catalog item id and size code
-                                    if (string.IsNullOrEmpty(order.BuildCode))
-                                        product = menu.Menu?.Products?.FirstOrDefault(p => p.Id == menuRestaurantProduct.ProductId);
-                                    else product = menu.Menu?.Products?.FirstOrDefault(p => p.Id == menuRestaurantProduct.ProductId && p.Size.Code == menuRestaurantProduct.ProductSizeCode);
-
-                                    // When the product is missing, the price comes from the
-                                    // browser product's PriceForUK. If there is no browser product
-                                    // either, the price is 0, and the item is marked unavailable
-                                    // so that its name is blanked.
-                                    if (product == null)
-                                    {
-                                        // This product probably got deleted from the Menu
-                                        // We will get product from Product Browser for Product Price Mismatch
-                                        var selectedProduct = menu.BrowserProducts.FirstOrDefault(item => item.ProductBrowserId == order.CatalogItemId);
-                                        productDefaultPrice = selectedProduct != null ? selectedProduct.PriceForUK : 0;
-                                        isMenuItemAvailable = false;
-                                    }
-                                    //lookup build from catalog item id and size code - build code
-                                    if (product != null && !string.IsNullOrEmpty(order.BuildCode))
-                                    {
-                                        productBuild = menu.Menu.Builds.FirstOrDefault(b => b.ProductId == product.Id && b.BuildCode == order.BuildCode);
-                                        if (productBuild == null)
-                                        {
-                                            // This build probably got deleted from the Menu
-                                            // We will get product from Product Browser for Build Price Mismatch
-                                            var selectedProduct = menu.BrowserProducts.FirstOrDefault(item => item.ProductBrowserId == order.CatalogItemId);
-                                            productDefaultPrice = selectedProduct != null ? selectedProduct.PriceForUK : 0;
-                                            isMenuItemAvailable = false;
-                                        }
-                                    }
-                                }
-                                else
-                                {
-                                    // product have no entries in menu 
-                                    // our menu for Product Browser has null entries as we are not sending restaurant number
-                                    // getting product from Product Browser for Product Price Mismatch
-                                    product = this.GetProductsForArea().FirstOrDefault(p => p.ProductBrowserId == order.CatalogItemId);
-                                    isMenuItemAvailable = false;
-                                }
-
-                                if (order.BuildCode == null)
-                                {
-                                    RecentOrderItem recentOrderItem = new RecentOrderItem()
-                                    {
-                                        Id = index,
-                                        ProductCategoryId = order.MenuCategoryId,
-                                        ProductCategoryType = settings.RemoteOrder?.Presentation?.Categories.FirstOrDefault(x => x.Id == order.MenuCategoryId)?.CategoryType ?? CategoryTypes.None,
-                                        ProductCatalogId = order.CatalogItemId,
-                                        ProductName = ((isMenuItemAvailable)?(product?.Name):String.Empty) ?? $"product{index.ToString()}",
-                                        Quantity = "1",
-                                        ProductPricePerQuantity = product != null ? product.Price : productDefaultPrice,
-                                        BuildType = BuildType.None,
-                                        OrderCategoryId = categoryId,
-                                    };
-
-                                    SetRecentImageProperties(recentOrderItem, product, null, isMenuItemAvailable);
-
-                                    RecentOrders.Add(recentOrderItem);
-                                    index++;
-                                }
-                                else
-                                {
-                                    var options = productBuild?.Options?.Protein;
-                                    Peltebex.Order.Models.MenuOption menuOption = null;
-                                    if (options != null && options.Count > 0)
-                                    {
-                                        // A protein option is used only when it matches the first
-                                        // protein's PropertyCode and is also Selected. It feeds
-                                        // the Sauces image lookup below.
-                                        menuOption = options.FirstOrDefault(item => item.ProductId == order.Sandwich?.Proteins?.FirstOrDefault()?.PropertyCode && item.Selected == true);
-                                    }
-
-                                    RecentOrderItem recentOrderItem = new RecentOrderItem()
-                                    {
-                                        Id = index,
-                                        ProductCategoryId = order.MenuCategoryId,
-                                        ProductCategoryType = settings.RemoteOrder?.Presentation?.Categories.FirstOrDefault(x => x.Id == order.MenuCategoryId)?.CategoryType ?? CategoryTypes.None,
-                                        ProductCatalogId = order.CatalogItemId,
-                                        ProductName = ((isMenuItemAvailable) ? (product?.Name) : String.Empty) ?? $"product{index.ToString()}",
-                                        Quantity = "1",
-                                        ProductPricePerQuantity = productBuild != null ? (double)productBuild.Price : productDefaultPrice,
-                                        BuildType = productBuild?.BuildType ?? BuildType.None,
-                                        OrderCategoryId = categoryId,
-                                    };
-                                    SetRecentImageProperties(recentOrderItem, product, productBuild, isMenuItemAvailable, settings, productBuild?.BuildType, order.MenuCategoryId, menuOption);
-
-                                    RecentOrders.Add(recentOrderItem);
-                                    index++;
-                                }
-                            }
-                            
-                        }
-
-                        // To avoid showing Recent tab if no recent orders are available
-                        if (RecentOrders == null || RecentOrders.Count == 0)
-                        {
-                            IsRecentTabVisible = false;
-                        }
-
-                        RaisePropertyChanged(nameof(RecentOrders));
-                    });
-
-                }
-                else
-                {
-                    Device.BeginInvokeOnMainThread(() =>
-                    {
-                        // To avoid showing Recent tab if no recent orders are available
-                        IsRecentTabVisible = false;
-                    });
-                }
-
-            }
-        }
         private void SetRecentImageProperties(RecentOrderItem recentOrderItem, MenuProduct product, MenuBuild productBuild, bool isMenuItemAvailable = true, ApplicationSettings settings = null, BuildType? buildType = null, String categoryId = null, MenuOption option = null)
         {
             Peltebex.Order.Models.MediaType mediaType;

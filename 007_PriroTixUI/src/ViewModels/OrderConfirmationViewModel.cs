@@ -8,7 +8,6 @@ using Simplicity.Core;
 using Simplicity.Internationalization.Telephony;
 using Simplicity.UI.XF;
 using Simplicity.UI.XF.Helpers;
-using Simplicity.UI.XF.Models;
 using Simplicity.UI.XF.Popup;
 using Simplicity.UI.XF.PromptTypes;
 using PriroTix.AppResources;
@@ -20,6 +19,10 @@ using PriroTix.UI.Views;
 using Peltebex.Game.Models;
 using Peltebex.Order.Models;
 using Xamarin.Forms;
+using HomePage = PriroTix.AppResources.HomePage;
+using OrderConfirmationPage = PriroTix.AppResources.OrderConfirmationPage;
+using OrderHistoryPage = PriroTix.AppResources.OrderHistoryPage;
+using Address = Peltebex.Order.Models.Address;
 
 namespace PriroTix.UI.ViewModels
 {
@@ -816,7 +819,7 @@ namespace PriroTix.UI.ViewModels
         public void ClosePage()
         {
             // Closing always resets navigation to a new home page instead of going back.
-            NavigationHelper.GoToRootPage(new HomePage());
+            NavigationHelper.GoToRootPage(new Views.HomePage());
         }
 
         private async void AddToFavourite(OrderSummaryItem item)

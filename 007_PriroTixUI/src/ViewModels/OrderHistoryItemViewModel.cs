@@ -412,7 +412,7 @@ namespace PriroTix.UI.ViewModels
                 appState = VerifyValidAppState();
                 if (appState != null)
                 {
-                    DataResponse<ServiceResponse> result = await request.ResendReceipt(
+                    Services.DataResponse<ServiceResponse> result = await request.ResendReceipt(
                         appState.Token,
                         rsn,
                         CancellationSource.Token);

@@ -10,7 +10,7 @@ using Simplicity.UI.XF.Popup;
 using Peltebex.NornenorSettings.Models;
 using PriroTix.AppResources;
 using PriroTix.UI.Core;
-using PriroTix.UI.Core.Config;
+using static PriroTix.UI.Core.Config;
 using PriroTix.UI.Helpers;
 using PriroTix.UI.Models;
 using PriroTix.UI.Services;

@@ -18,6 +18,7 @@ using System.Text;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Forms;
+using CardBalance = PriroTix.UI.Models.CardBalance;
 
 namespace PriroTix.UI.ViewModels
 {
@@ -1341,7 +1342,7 @@ namespace PriroTix.UI.ViewModels
                         Cart cart = ApplicationModel.Instance.Cart;
                         // A ConfirmOrder cancellation is swallowed by the catch below, and the
                         // payment button is not re-enabled there.
-                        DataResponse<OrderConfirmResponseData> result = await request.ConfirmOrder(appState.Token, cart.OrderRSN, orderRequestData, CancellationSource?.Token);
+                        Services.DataResponse<OrderConfirmResponseData> result = await request.ConfirmOrder(appState.Token, cart.OrderRSN, orderRequestData, CancellationSource?.Token);
                         if (result.ErrorCode == 0)
                         {
                             AnalyticsServiceHelper.TrackApiCall(PageType.OrderPayment, ApiEndpoint.ConfirmOrder, result.Data != null, result.ErrorCode, result.StatusCode);
@@ -1469,7 +1470,7 @@ namespace PriroTix.UI.ViewModels
 
                             // Request
                             Request request = new Request();
-                            DataResponse<OrderResponseData> orderResponse = await request.CreateOrder(appState.Token, orderRequestData, CancellationSource?.Token);
+                            Services.DataResponse<OrderResponseData> orderResponse = await request.CreateOrder(appState.Token, orderRequestData, CancellationSource?.Token);
 
                             if (await VerifyServiceResponse(orderResponse))
                             {

@@ -12,6 +12,7 @@ using PriroTix.UI.Helpers;
 using PriroTix.UI.Models;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using PromotionTypes = Peltebex.NornenorSettings.Models.PromotionTypes;
 
 namespace PriroTix.UI.ViewModels
 {

@@ -85,6 +85,10 @@ namespace PriroTix.UI.ViewModels
 
         public CategoryTypes ProductCategoryType { get; set; }
 
+        public Color ProductBackgroundColor { get; set; }
+
+        public Color ProductShadowColor { get; set; }
+
         public BuildType ProductBuildType { get; set; }
 
         public string ProductImageUrl { get; set; }

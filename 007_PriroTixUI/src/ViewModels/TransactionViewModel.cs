@@ -5,7 +5,6 @@ using Xamarin.Forms;
 using PriroTix.UI.Core;
 using PriroTix.UI.Helpers;
 using PriroTix.UI.Models;
-using PriroTix.UI.Pages;
 using PriroTix.UI.Services;
 
 namespace PriroTix.UI.ViewModels

@@ -177,6 +177,16 @@ namespace PriroTix.UI.ViewModels
             }
         }
 
+        public ValidatableObject<string> Message
+        {
+            get => m_Message;
+            set
+            {
+                m_Message = value;
+                OnPropertyChanged(nameof(Message));
+            }
+        }
+
         public ValidatableObject<string> PromoCode
         {
             get => m_PromoCode;
@@ -488,7 +498,7 @@ namespace PriroTix.UI.ViewModels
                     // still edit before confirming.
                     var getProfileResult = await request.GetBaseProfileAsync(appState.Token);
 
-                    if (getProfileResult.ErrorCode == WebServiceErr.NONE_NO_ERROR)
+                    if (getProfileResult.ErrorCode == 0)
                     {
                         // The success flag for analytics is whether data came back, not only
                         // whether the call returned no error.
@@ -517,7 +527,7 @@ namespace PriroTix.UI.ViewModels
                     // returned.
                     var getMetaDataResult = await request.GetEGiftMetadata(appState.Token);
 
-                    if (getMetaDataResult.ErrorCode == WebServiceErr.NONE_NO_ERROR)
+                    if (getMetaDataResult.ErrorCode == 0)
                     {
                         AnalyticsServiceHelper.TrackApiCall(PageType.eGift, ApiEndpoint.GetEGift, getMetaDataResult.Data != null, getMetaDataResult.ErrorCode, getMetaDataResult.StatusCode);
                         // Null when any level of the response is missing; a null count compares
@@ -616,7 +626,7 @@ namespace PriroTix.UI.ViewModels
                 {
                     // The code is sent as typed, with no trimming or case change here.
                     var result = await request.ValidatePromoCode(appState.Token, PromoCode.Value);
-                    if (result.ErrorCode == WebServiceErr.NONE_NO_ERROR)
+                    if (result.ErrorCode == 0)
                     {
                         AnalyticsServiceHelper.TrackApiCall(PageType.eGift, ApiEndpoint.ValidatePromoCode, result.Data != null, result.ErrorCode, result.StatusCode);
                         // A zero percentage counts as an invalid code, the same as no data, so a

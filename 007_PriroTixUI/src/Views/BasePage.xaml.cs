@@ -41,7 +41,7 @@ namespace PriroTix.UI.Views
         {
             // An empty title removes the text from the back button on pages pushed on top of this
             // one.
-            NavigationPage.SetBackButtonTitle(this, "");
+            Xamarin.Forms.NavigationPage.SetBackButtonTitle(this, "");
             InitializeComponent();
             m_formFieldHelper = new PriroTix.UI.Helpers.FormFieldHelper();
 
@@ -232,7 +232,7 @@ namespace PriroTix.UI.Views
             if (child.StyleClass[0] == "ValidationItemLayout")
             {
                 VisualElement validationField = null;
-                Label label = null;
+                Xamarin.Forms.Label label = null;
 
                 // If an item holds several ValidationField children, the last one wins. A
                 // ValidationTrigger that is not a Label makes the cast throw.
@@ -246,7 +246,7 @@ namespace PriroTix.UI.Views
                         }
                         if ((item.StyleClass[0] == "ValidationTrigger"))
                         {
-                            label = (Label)item;
+                            label = (Xamarin.Forms.Label)item;
                         }
                     }
                 }

@@ -2,7 +2,6 @@ using Xamarin.Forms.Xaml;
 
 namespace PriroTix.UI.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CartPage : BasePage
     {
         /// <summary>

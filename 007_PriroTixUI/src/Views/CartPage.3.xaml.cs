@@ -1,6 +1,3 @@
-using PriroTix.Data.Repositories;
-using PriroTix.Extensions;
-using PriroTix.Data.LocalStorage;
 using PriroTix.UI.CustomRenderers;
 using PriroTix.UI.ViewModels;
 using Xamarin.Forms;
@@ -10,14 +7,8 @@ using iOSUpdateMode = Xamarin.Forms.PlatformConfiguration.iOSSpecific.UpdateMode
 
 namespace PriroTix.UI.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CartPage : BasePage
     {
-        public CartPage(IAppLocalStorage localStorage) : base(localStorage)
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// The factory is run once for each cart row, so each row gets its own views and tap
         /// handlers.
@@ -99,9 +90,9 @@ namespace PriroTix.UI.Views
                 comboLayout.Spacing = 8;
                 comboLayout.Margin = new Thickness(0, 8, 0, 0);
                 comboLayout.HorizontalOptions = LayoutOptions.Start;
-                // Each combo entry is built by LoadComboDisplayItemTemplate, with the combo item
+                // Each combo entry is built by CreateDescriptionTemplate (.4), with the combo item
                 // as its context.
-                BindableLayout.SetItemTemplate(comboLayout, new DataTemplate(LoadComboDisplayItemTemplate));
+                BindableLayout.SetItemTemplate(comboLayout, CreateDescriptionTemplate());
                 contentLayout.Children.Add(comboLayout);
 
                 // Actions

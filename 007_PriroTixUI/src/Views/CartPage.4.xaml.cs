@@ -25,25 +25,5 @@ namespace PriroTix.UI.Views
 				return layout;
 			});
 		}
-
-		/// <summary>
-		/// Looks in the page's own resources first, then the application's, so a page-level key
-		/// overrides an app-wide one. Returns null when neither has the key.
-		/// </summary>
-		private object FindStaticResource(string key)
-		{
-			object value;
-			if (Resources != null && Resources.TryGetValue(key, out value))
-			{
-				return value;
-			}
-
-			if (Application.Current?.Resources != null && Application.Current.Resources.TryGetValue(key, out value))
-			{
-				return value;
-			}
-
-			return null;
-		}
 	}
 }

@@ -20,9 +20,10 @@ namespace PriroTix.UI.Views
 
         public CartPage(string categoryId)
         {
-            NavigationPage.SetHasNavigationBar(this, false);
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
 
             InitializeComponent();
+            BindableLayout.SetItemTemplate(CartItems, CreateCartItemTemplate());
 
             BindingContext = m_ViewModel =
                 new CartViewModel(categoryId);

@@ -3,17 +3,14 @@ using Simplicity.Internationalization;
 using Peltebex.Game.Models;
 using Peltebex.Order.Models;
 using PriroTix.AppResources;
-using PriroTix.PosGame;
 using PriroTix.UI.Game;
 using PriroTix.UI.ViewModels;
 using Peltebex.NornenorSettings.Models;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static PriroTix.UI.Game.GameUserProfile;
 
 namespace PriroTix.UI.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ComboPage : BasePage
     {
         public ComboPage()

@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace PriroTix.UI.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ComboPage : BasePage
     {
         private DataTemplate CreateComboChoiceItemsTemplate()

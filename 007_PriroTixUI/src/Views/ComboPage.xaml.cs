@@ -27,6 +27,7 @@ namespace PriroTix.UI.Views
             NavigationPage.SetHasNavigationBar(this, false);
 
             InitializeComponent();
+            LoadTemplates();
 
             BindingContext = m_ViewModel = new ComboViewModel(buildId, comboId, minimumPrice, targetPage);
         }
@@ -36,8 +37,19 @@ namespace PriroTix.UI.Views
             NavigationPage.SetHasNavigationBar(this, false);
 
             InitializeComponent();
+            LoadTemplates();
 
             BindingContext = m_ViewModel = new ComboViewModel(cartItem, targetPage);
+        }
+
+        /// <summary>
+        /// The choice groups and their option tiles are built in code (.3, .2); the groups find
+        /// the tile template as the "DefaultTemplate" resource.
+        /// </summary>
+        private void LoadTemplates()
+        {
+            Resources["DefaultTemplate"] = CreateComboOptionTemplate();
+            BindableLayout.SetItemTemplate(ComboChoicesCollection, CreateComboChoiceItemsTemplate());
         }
 
         protected override void OnAppearing()

@@ -1,17 +1,13 @@
-using PriroTix.Account.Models;
 using PriroTix.UI.Helpers;
 using PriroTix.UI.ViewModels;
 using PriroTix.AppResources;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Simplicity.UI.XF.Exceptions;
-using PriroTix.UI.Popups;
 using Simplicity.UI.XF.Popup;
 
 namespace PriroTix.UI.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DeleteAccountPage : BasePage
     {
         public DeleteAccountPage()

@@ -2,6 +2,13 @@ using Xamarin.Forms;
 
 namespace PriroTix.UI.Views {
     public partial class DeveloperPage : BasePage {
+        public DeveloperPage() {
+            InitializeComponent();
+            BindingContext = new PriroTix.UI.ViewModels.DeveloperPageViewModel();
+            BindableLayout.SetItemTemplate(AustraliaPresetLocations, AustraliaPresetLocationTemplate);
+            BindableLayout.SetItemTemplate(NewZealandPresetLocations, NewZealandPresetLocationTemplate);
+        }
+
         /// <summary>
         /// Each read builds a new DataTemplate, and both country lists share one button factory.
         /// </summary>

@@ -8,6 +8,20 @@ namespace PriroTix.UI.Views
 {
     public partial class FindPeltebexPage1 : BasePage
     {
+        // The elements InitializeComponent builds and the code-behind uses by name.
+        private FindPeltebexPage1 FindPeltebexPage;
+        private Simplicity.UI.XF.KeyboardView ContentWindow;
+        private Simplicity.UI.XF.ScrollView Scroll;
+        private StackLayout ScrollChild;
+        private StackLayout Header;
+        private ToggleButton DeliveryToggle;
+        private Simplicity.UI.XF.SearchEntry SearchEntry;
+        private Simplicity.UI.XF.Label Cancel;
+        private StackLayout CurrentLocationStack;
+        private StackLayout GoogleAddressResult;
+        private StackLayout Restaurants;
+        private StackLayout ContentSupportStack;
+
         /// <summary>
         /// The "True" and "False" resources must be added before the toggle reads them as command
         /// parameters.
@@ -249,7 +263,7 @@ namespace PriroTix.UI.Views
             GoogleAddressResult = new StackLayout { Padding = new Thickness(16, 24) };
             var predictedAddressList = new StackLayout();
             predictedAddressList.SetBinding(BindableLayout.ItemsSourceProperty, "PredictedAddresses");
-            BindableLayout.SetItemTemplate(predictedAddressList, new DataTemplate(LoadPredictedAddressTemplate));
+            BindableLayout.SetItemTemplate(predictedAddressList, CreateAddressTemplate());
             GoogleAddressResult.Children.Add(predictedAddressList);
             deliveryResultsContainer.Children.Add(GoogleAddressResult);
             ScrollChild.Children.Add(deliveryResultsContainer);
@@ -265,7 +279,7 @@ namespace PriroTix.UI.Views
             var searchResultList = new StackLayout();
             searchResultList.SetBinding(BindableLayout.ItemsSourceProperty, "SearchResults");
             searchResultList.Spacing = 12;
-            BindableLayout.SetItemTemplate(searchResultList, new DataTemplate(LoadSearchResultTemplate));
+            BindableLayout.SetItemTemplate(searchResultList, CreateRestaurantTemplate());
             Restaurants.Children.Add(searchResultList);
 
             var loadMoreLabel = new Simplicity.UI.XF.Label();

@@ -7,12 +7,7 @@ using PriroTix.AppResources;
 using PriroTix.UI.Behaviors;
 using PriroTix.UI.ViewModels;
 
-using Simplicity.UI.Core;
-using Simplicity.UI.Behaviors;
 using Simplicity.UI.XF;
-using Simplicity.UI.XF.ViewModels;
-using Simplicity.Core.App;
-using Simplicity.Core.Diags;
 
 namespace PriroTix.UI.Views
 {

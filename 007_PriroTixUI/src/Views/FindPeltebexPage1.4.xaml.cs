@@ -1,28 +1,14 @@
-using Peltebex.Models.Interfaces.Webservice;
-using Simplicity.UI.Services;
-using Simplicity.UI.Services.Navigation;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Simplicity.UI.Controls;
 using PriroTix.AppResources;
-using PriroTix.UI.Services.Navigation;
-using Peltebex.Common.Interface.Serializations;
-using Simplicity.Core.Interfaces.Serialization;
-using Simplicity.UI.Popups;
 using PriroTix.UI.Controls;
 using Newtonsoft.Json;
 using SimplicityUI = Simplicity.UI.XF;
 
 namespace PriroTix.UI.Views
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class FindPeltebexPage1 : BasePage
 	{
-		public FindPeltebexPage1()
-		{
-			InitializeComponent();
-		}
-
 		/// <summary>
 		/// Builds each store card in code; every element binds to the store item, except the tap
 		/// command and the order-button visibility, which bind to the page.

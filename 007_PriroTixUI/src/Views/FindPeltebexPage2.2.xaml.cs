@@ -1,14 +1,12 @@
 using PriroTix.AppResources;
 using PriroTix.UI.Controls;
 using PriroTix.UI.Models;
-using PriroTix.UI.Themes;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using SimplicityUI = Simplicity.UI.XF;
 
 namespace PriroTix.UI.Views
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class FindPeltebexPage2 : BasePage, IViewModelObserver
     {
         private FindPeltebexPage2 FindPeltebexPage2Context;
@@ -16,7 +14,7 @@ namespace PriroTix.UI.Views
         private StackLayout Restaurants;
 
         /// <summary>
-        /// Builds the whole page in code. LoadRestaurantTemplate must exist for the restaurant list
+        /// Builds the whole page in code. CreateLocationTemplate (.4) builds the restaurant list
         /// template.
         /// </summary>
         private void InitializeComponent()
@@ -166,7 +164,7 @@ namespace PriroTix.UI.Views
             Restaurants = new StackLayout { Padding = new Thickness(16, 24, 16, 24) };
             var restaurantList = new StackLayout { Spacing = 12 };
             restaurantList.SetBinding(BindableLayout.ItemsSourceProperty, "SearchResults");
-            BindableLayout.SetItemTemplate(restaurantList, new DataTemplate(LoadRestaurantTemplate));
+            BindableLayout.SetItemTemplate(restaurantList, CreateLocationTemplate());
             Restaurants.Children.Add(restaurantList);
             content.Children.Add(Restaurants);
 

@@ -9,7 +9,6 @@ using Label = Simplicity.UI.XF.Label;
 
 namespace PriroTix.UI.Views
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class FindPeltebexPage2 : BasePage, IViewModelObserver
 	{
 		private DataTemplate CreateLocationTemplate()
@@ -20,7 +19,7 @@ namespace PriroTix.UI.Views
 				// once for the whole list; if "FindPeltebexPage2Context" is not in the page's name
 				// scope, the command and order-button bindings that use it have no source and
 				// never resolve.
-				object pageContext = this.FindByName<object>("FindPeltebexPage2Context");
+				object pageContext = FindPeltebexPage2Context;
 
 				MaterialFrame cardFrame = new MaterialFrame();
 				// Each card gets its own name scope so that names registered inside one card

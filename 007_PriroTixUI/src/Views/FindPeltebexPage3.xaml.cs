@@ -1,14 +1,11 @@
 using System;
 using System.ComponentModel;
-using PriroTix.Model.Peltebex;
 using PriroTix.UI.Core;
 using PriroTix.UI.Helpers;
 using Simplicity.UI.XF;
-using PriroTix.AppResources.Resx;
 using PriroTix.UI.Models;
 using PriroTix.UI.Services;
 using PriroTix.UI.ViewModels;
-using PriroTix.UI.Views.CustomControls;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -27,7 +24,7 @@ namespace PriroTix.UI.Views
 			// The same view model serves as binding context and as the target of Close.
 			this.BindingContext = m_ViewModel = viewModel;
 			m_ViewModel.CurrentPage = PageType.FindPeltebexPage3;
-            NavigationPage.SetHasNavigationBar(this, false);
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
 		}
 
 		/// <summary>

@@ -2,6 +2,7 @@ using FFImageLoading.Forms;
 using Simplicity.UI.XF;
 using PriroTix.UI.Controls;
 using Xamarin.Forms;
+using Frame = Simplicity.UI.XF.Frame;
 
 namespace PriroTix.UI.Views
 {
@@ -35,9 +36,9 @@ namespace PriroTix.UI.Views
             materialFrame.SetBinding(View.MarginProperty, "CarouselItemMargin");
             // Zero padding plus clipping lets the AspectFill image reach the rounded 12-unit
             // corners instead of overflowing them.
-            materialFrame.SetValue(Layout.PaddingProperty, new Thickness(0));
+            materialFrame.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(0));
             materialFrame.SetValue(Frame.CornerRadiusProperty, 12f);
-            materialFrame.SetValue(Layout.IsClippedToBoundsProperty, true);
+            materialFrame.SetValue(Xamarin.Forms.Layout.IsClippedToBoundsProperty, true);
             materialFrame.SetValue(ContentView.ContentProperty, image);
 
             // The outer transparent, shadowless frame only adds a 16-unit bottom gap below the

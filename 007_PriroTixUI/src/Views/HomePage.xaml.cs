@@ -13,6 +13,7 @@ namespace PriroTix.UI.Views
         public HomePage()
         {
             InitializeComponent();
+            LoadTemplates();
             NavigationPage.SetHasNavigationBar(this, false);
             this.BindingContext = new HomePageViewModel();
         }
@@ -20,6 +21,7 @@ namespace PriroTix.UI.Views
         public HomePage(bool returnedHomeAfterError)
         {
             InitializeComponent();
+            LoadTemplates();
             NavigationPage.SetHasNavigationBar(this, false);
             this.BindingContext = new HomePageViewModel(returnedHomeAfterError);
         }
@@ -27,11 +29,21 @@ namespace PriroTix.UI.Views
         public HomePage(MemberLogin memberLogin)
         {
             InitializeComponent();
+            LoadTemplates();
             NavigationPage.SetHasNavigationBar(this, false);
             this.BindingContext = new HomePageViewModel(memberLogin);
         }
 
         protected HomePageViewModel ViewModel => BindingContext as HomePageViewModel;
+
+        /// <summary>
+        /// The promotion and favourite items are built in code (.4).
+        /// </summary>
+        private void LoadTemplates()
+        {
+            BindableLayout.SetItemTemplate(PromotionItems, new DataTemplate(CreatePromotionItem));
+            BindableLayout.SetItemTemplate(FavouriteItems, new DataTemplate(CreateFavouriteItem));
+        }
 
         protected override void OnAppearing()
         {

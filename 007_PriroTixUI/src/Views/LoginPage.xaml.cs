@@ -43,9 +43,9 @@ namespace PriroTix.UI.Views
         private void InitializePage()
         {
             // Initialize ui elements
-            NavigationPage.SetHasNavigationBar(this, false);
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
             // An empty back-button title keeps the next page's back button text-free.
-            NavigationPage.SetBackButtonTitle(this, "");
+            Xamarin.Forms.NavigationPage.SetBackButtonTitle(this, "");
             BackgroundColor = Color.White;
         }
 

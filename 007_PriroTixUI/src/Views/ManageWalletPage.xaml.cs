@@ -20,7 +20,7 @@ namespace PriroTix.UI.Views
             BindingContext = new WalletViewModel();
 
             // The NavigationBarWhiteBackTemplate control template supplies the bar instead.
-            NavigationPage.SetHasNavigationBar(this, false);
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
         }
     }
 }

@@ -1,6 +1,5 @@
 using Simplicity.UI.XF;
 using PriroTix.UI.Helpers;
-using PriroTix.UI.Interfaces;
 using PriroTix.UI.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -14,8 +13,8 @@ namespace PriroTix.UI.Views
         {
             InitializeComponent();
 
-            NavigationPage.SetHasNavigationBar(this, false);
-            NavigationPage.SetBackButtonTitle(this, "");
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
+            Xamarin.Forms.NavigationPage.SetBackButtonTitle(this, "");
 
             // Supplies the SendFeedbackCommand and FAQCommand that the XAML tap gestures bind to.
             BindingContext = new MenuMoreSupportViewModel();

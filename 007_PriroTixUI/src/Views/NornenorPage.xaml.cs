@@ -1,4 +1,3 @@
-using Simplicity.UI.XF.Forms;
 using Peltebex.Game.Models;
 using Peltebex.Order.Models;
 using Peltebex.NornenorSettings.Models;
@@ -26,13 +25,13 @@ namespace PriroTix.UI.Views
             {
                 // On Android the header is pushed down by the status bar height in DP. Any other
                 // platform falls through both branches and keeps the view model's default margin.
-                m_ViewModel.SafeHeaderMargin = new Thickness(0, Xamarin.Forms.DependencyService.Get<IDependencies.IStatusBarHelper>().GetHeightInDP(), 0, 0);
+                m_ViewModel.SafeHeaderMargin = new Thickness(0, Xamarin.Forms.DependencyService.Get<Simplicity.UI.XF.IDependencies.IStatusBarHelper>().GetHeightInDP(), 0, 0);
             }
             else if (Device.RuntimePlatform == Device.iOS)
             {
                 m_ViewModel.SafeHeaderMargin = new Thickness(0, SafeAreaHelper.TopSafeAreaSize(), 0, 0);
             }
-            NavigationPage.SetHasNavigationBar(this, false);
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
         }
     }
 }

@@ -3,11 +3,13 @@ using Xamarin.Forms.Xaml;
 
 namespace PriroTix.UI.Views
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class OrderCategoryPage : BasePage
 	{
 		private sealed partial class bp
 		{
+			// The page whose resources and named elements the card uses.
+			internal object root;
+
 			/// <summary>
 			/// Builds one order card: a header with date, total and reorder button, then the item
 			/// list and the show/hide link.
@@ -86,7 +88,7 @@ namespace PriroTix.UI.Views
 				itemsList.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Xamarin.Forms.Thickness(0, 0, 0, 12));
 				// Each item row is built by a separate template class that shares the same root,
 				// so its resource lookups follow the same order as this card.
-				var itemTemplate = new Xamarin.Forms.DataTemplate(new bq { root = root }.LoadDataTemplate);
+				var itemTemplate = new Xamarin.Forms.DataTemplate(((OrderCategoryPage)root).LoadRecentOrderItemTemplate);
 				itemsList.SetValue(Xamarin.Forms.BindableLayout.ItemTemplateProperty, itemTemplate);
 				itemsContent.Children.Add(itemsList);
 

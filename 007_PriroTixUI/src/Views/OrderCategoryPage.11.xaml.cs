@@ -5,7 +5,6 @@ using PriroTix.UI.ViewModels;
 
 namespace PriroTix.UI.Views
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class OrderCategoryPage : BasePage
 	{
 		private DataTemplate CreateRecentOrderTemplate()

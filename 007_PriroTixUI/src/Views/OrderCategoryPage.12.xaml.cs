@@ -3,10 +3,10 @@ using Xamarin.Forms.Xaml;
 using Simplicity.UI.XF;
 using PriroTix.AppResources;
 using PriroTix.UI.Controls;
+using Frame = Simplicity.UI.XF.Frame;
 
 namespace PriroTix.UI.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class OrderCategoryPage : BasePage
     {
         /// <summary>
@@ -185,7 +185,7 @@ namespace PriroTix.UI.Views
             comboStack.SetBinding(BindableLayout.ItemsSourceProperty, "ComboDisplayItems");
             // Each combo entry is built by LoadComboDescriptionTemplate, called once for every
             // item in ComboDisplayItems.
-            BindableLayout.SetItemTemplate(comboStack, new DataTemplate(LoadComboDescriptionTemplate));
+            BindableLayout.SetItemTemplate(comboStack, CreateComboDescriptionTemplate());
             detailsStack.Children.Add(comboStack);
 
             rowStack.Children.Add(detailsStack);

@@ -1,18 +1,11 @@
-using PriroTix.UI.ThemeResources;
 using PriroTix.UI.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace PriroTix.UI.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class OrderCategoryPage : BasePage
     {
-        public OrderCategoryPage()
-        {
-            InitializeComponent ();
-        }
-
         protected override void OnDisappearing()
         {
             base.OnDisappearing();

@@ -6,23 +6,8 @@ using Xamarin.Forms.Xaml;
 
 namespace PriroTix.UI.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class OrderCategoryPage : BasePage
     {
-        public OrderCategoryPage()
-        {
-            // A failure in InitializeComponent is reported and swallowed, so the page is still
-            // constructed, possibly without its XAML content.
-            try
-            {
-                InitializeComponent();
-            }
-            catch (Exception ex)
-            {
-                UsageAnalyticsManagerSingleton.Instance.Crash(ex, nameof(OrderCategoryPage));
-            }
-        }
-
         /// <summary>
         /// The row's binding context is expected to expose Item1, Item2 and their visibility flags;
         /// every path below is relative to it.
@@ -104,20 +89,6 @@ namespace PriroTix.UI.Views
             label.Margin = new Thickness(0, topMargin, 0, 0);
             label.InputTransparent = true;
             return label;
-        }
-
-        /// <summary>
-        /// Page resources take precedence; the application dictionary is the fallback, and a key
-        /// missing from both throws there.
-        /// </summary>
-        private object FindResource(string key)
-        {
-            if (Resources != null && Resources.TryGetValue(key, out var value))
-            {
-                return value;
-            }
-
-            return Application.Current.Resources[key];
         }
     }
 }

@@ -8,11 +8,9 @@ namespace PriroTix.UI.Views
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;
     using PriroTix.AppResources;
-    using FFImageLoading.Forms.Platform;
     using FFImageLoading;
     using FFImageLoading.Work;
 
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class OrderCategoryPage : BasePage
     {
         private DataTemplate CreateCategoryPillTemplate()

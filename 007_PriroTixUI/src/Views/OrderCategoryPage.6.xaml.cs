@@ -10,49 +10,15 @@ using PriroTix.UI.ViewModels;
 using PriroTix.UI.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static PriroTix.UI.Constants.Constants;
 
 namespace PriroTix.UI.Views
 {
     /// <summary>
     /// This page is used to show the category, which the user wants to order today.
     /// </summary>
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class OrderCategoryPage : BasePage
     {
         #region Methods
-
-        /// <summary>
-        /// Exceptions are logged and not rethrown, so a failure here leaves the page open in
-        /// whatever state it reached.
-        /// </summary>
-        protected override async Task ResumeAsync()
-        {
-            try
-            {
-                // The view model has to exist before the branches below use it.
-                InitViewModel();
-
-                // Init runs only when SetupBackButton reports true; otherwise the busy flag is
-                // cleared and the view model is left uninitialised.
-                if (SetupBackButton())
-                {
-                    ViewModel.PageSetup = true;
-
-                    // Busy is cleared before Init is awaited, so it reads false while Init runs.
-                    ViewModel.IsBusy = false;
-                    await ViewModel.Init();
-                }
-                else
-                {
-                    ViewModel.IsBusy = false;
-                }
-            }
-            catch (Exception ex)
-            {
-                await Reporter.Instance.LogException(ex);
-            }
-        }
 
         /// <summary>
         /// Builds the card that shows a single favourite item.

@@ -1,20 +1,15 @@
 using FFImageLoading.Forms;
 using Simplicity.UI.XF;
-using Peltebex.Order.Contracts.DataContracts;
 using PriroTix.AppResources;
 using PriroTix.UI.Controls;
 using PriroTix.UI.ViewModels;
-using PriroTix.UI.Models.Interface;
-using PriroTix.UI.Models.ModelsToBeRemove;
-using PriroTix.UI.Utility;
-using PriroTix.UI.Utility.CommandWrappers;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using PriroTix.UI.Models;
+using Frame = Simplicity.UI.XF.Frame;
 
 namespace PriroTix.UI.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class OrderCategoryPage : BasePage
     {
         /// <summary>

@@ -9,7 +9,6 @@ using Xamarin.Forms.Xaml;
 using Simplicity.UI.XF;
 
 using PriroTix.UI.ViewModels;
-using PriroTix.UI.Xaml;
 using PriroTix.AppResources;
 using System.ComponentModel;
 using Xamarin.Essentials;
@@ -17,15 +16,22 @@ using Xamarin.Essentials;
 namespace PriroTix.UI.Views
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    [XamlFilePath("Views\\OrderCategoryPage.xaml")]
     public partial class OrderCategoryPage : BasePage
     {
         private OrderCategoryViewModel m_ViewModel;
+        // Declared in OrderCategoryPage.2, which is left out (pieces.md); the values are its own.
+        private static int CategoryPillRetryLimit = 3;
+        private static int CategoryPillRetry = 0;
         public OrderCategoryPage(string categoryId)
         {
             this.InitializeComponent();
+            BindableLayout.SetItemTemplate(PillCollection, CreateCategoryPillTemplate());
+            BindableLayout.SetItemTemplate(ProductPairs, CreateProductItemPairTemplate());
+            BindableLayout.SetItemTemplate(Vouchers, LoadDataTemplate());
+            BindableLayout.SetItemTemplate(Favourites, new DataTemplate(LoadFavouritesItemTemplate));
+            BindableLayout.SetItemTemplate(RecentOrders, new DataTemplate(new bp { root = this }.LoadDataTemplate));
             this.BindingContext = m_ViewModel = new OrderCategoryViewModel(categoryId);
-            NavigationPage.SetHasNavigationBar(this, false);
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
             m_ViewModel.CategoryChanged += OnCategoryChanged;
         }
 

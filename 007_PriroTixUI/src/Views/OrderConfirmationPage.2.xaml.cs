@@ -1,14 +1,8 @@
 using Simplicity.UI.XF;
-using Simplicity.UI.XF.Exceptions;
 using Simplicity.UI.XF.Helpers;
 using PriroTix.AppResources;
-using PriroTix.UI.Common;
-using PriroTix.UI.Common.Controls;
-using PriroTix.UI.ViewModels.OrderManagement;
-using PriroTix.UI.ViewModels.NornenorSettings;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Locale = Simplicity.Internationalization.Models.Locale;
 
 namespace PriroTix.UI.Views
 {
@@ -119,9 +113,9 @@ namespace PriroTix.UI.Views
             // ComboDisplayItems leaves no leftover top margin.
             comboLayout.SetBinding(VisualElement.IsVisibleProperty, "HasComboDisplayItems");
             comboLayout.SetBinding(BindableLayout.ItemsSourceProperty, "ComboDisplayItems");
-            // Each combo entry is built by CreateComboDisplayItemView, with that entry as its
+            // Each combo entry is built by CreateDescriptionItemTemplate (.3), with that entry as its
             // binding context.
-            BindableLayout.SetItemTemplate(comboLayout, new DataTemplate(CreateComboDisplayItemView));
+            BindableLayout.SetItemTemplate(comboLayout, CreateDescriptionItemTemplate());
             detailsLayout.Children.Add(comboLayout);
 
             var favouriteLayout = new StackLayout
@@ -214,7 +208,7 @@ namespace PriroTix.UI.Views
             };
             // Bound to the page's view model rather than the item, so price and energy are hidden
             // together for every row when the order is neither a product nor a merchant order.
-            priceLayout.SetBinding(VisualElement.IsVisibleProperty, new Binding("BindingContext.IsProductOrMerchantOrder", source: this));
+            priceLayout.SetBinding(VisualElement.IsVisibleProperty, new Binding("BindingContext.IsProductOrMerchandiseOrder", source: this));
 
             // NoWrap keeps the price on one line, so the details column gives way to it when space
             // is short.

@@ -17,6 +17,7 @@ namespace PriroTix.UI.Views
         public OrderConfirmationPage(string orderRSN)
         {
             InitializeComponent();
+            BindableLayout.SetItemTemplate(OrderSummaryItems, new DataTemplate(CreateOrderItemView));
             BindingContext = m_ViewModel = new OrderConfirmationViewModel(orderRSN, false);
             NavigationPage.SetHasNavigationBar(this, false);
         }
@@ -24,6 +25,7 @@ namespace PriroTix.UI.Views
         public OrderConfirmationPage(string orderRSN, bool keepCartCache)
         {
             InitializeComponent();
+            BindableLayout.SetItemTemplate(OrderSummaryItems, new DataTemplate(CreateOrderItemView));
             BindingContext = m_ViewModel = new OrderConfirmationViewModel(orderRSN, keepCartCache);
             NavigationPage.SetHasNavigationBar(this, false);
         }

@@ -5,7 +5,6 @@ using FFImageLoading.Forms;
 
 namespace PriroTix.UI.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class OrderCustomisationPage : BasePage
     {
         /// <summary>

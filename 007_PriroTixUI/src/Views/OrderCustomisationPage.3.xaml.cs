@@ -7,7 +7,7 @@ namespace PriroTix.UI.Views
 {
     public partial class OrderCustomisationPage : BasePage
     {
-        private object CreateOptionItemTemplate()
+        private object CreateOptionItemView()
         {
             // The first row's fixed height of 57 matches the image's HeightRequest, so the picture
             // fills the row and the text sits below it.

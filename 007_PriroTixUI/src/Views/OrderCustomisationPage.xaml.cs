@@ -28,9 +28,10 @@ namespace PriroTix.UI.Views
         {
             // The navigation bar is hidden before InitializeComponent, so the page never lays out
             // with it. Both constructors must keep this step.
-            NavigationPage.SetHasNavigationBar(this, false);
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
 
             InitializeComponent();
+            LoadTemplates();
 
             // The typed reference is kept so the event handlers can read and change view-model
             // state without casting BindingContext.
@@ -44,11 +45,21 @@ namespace PriroTix.UI.Views
         /// <param name="targetPage">Target page for navigation</param>
         public OrderCustomisationPage(CartItem cartItem, PageType? targetPage = null)
         {
-            NavigationPage.SetHasNavigationBar(this, false);
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
 
             InitializeComponent();
+            LoadTemplates();
 
             BindingContext = m_ViewModel = new OrderCustomisationViewModel(cartItem, targetPage);
+        }
+
+        /// <summary>
+        /// The option tiles are built in code (.2); each option layout shows its list with them.
+        /// </summary>
+        private void LoadTemplates()
+        {
+            foreach (var layout in new Xamarin.Forms.Layout<View>[] { BreadOptionLayout, CheeseOptionLayout, ExtraOptionLayout, VegetableOptionLayout, SauceOptionLayout, SeasoningOptionLayout })
+                BindableLayout.SetItemTemplate(layout, CreateOptionItemTemplate());
         }
 
         protected override void OnAppearing()
@@ -178,7 +189,7 @@ namespace PriroTix.UI.Views
             }
         }
 
-        private void OrderCustomisationScrollView_Scrolled(object sender, ScrolledEventArgs e)
+        private void OrderCustomisationScrollView_Scrolled(object sender, Xamarin.Forms.ScrolledEventArgs e)
         {
             var isComboViewVisible = false;
 

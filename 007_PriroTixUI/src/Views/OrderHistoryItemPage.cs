@@ -11,6 +11,11 @@ namespace PriroTix.UI.Views
 {
     public partial class OrderHistoryItemPage : BasePage
     {
+        // The elements InitializeComponent builds and registers by name.
+        private StackLayout OrderDetailLayout;
+        private Simplicity.UI.XF.ScrollView OrderHistoryItemScrollView;
+        private OrderHistoryItemPage OrderHistoryItem;
+
         private void InitializeComponent()
         {
             INameScope nameScope = NameScope.GetNameScope(this) ?? new NameScope();
@@ -179,14 +184,8 @@ namespace PriroTix.UI.Views
 
             var itemsLayout = new StackLayout { Spacing = 0 };
             itemsLayout.SetBinding(BindableLayout.ItemsSourceProperty, "OrderHistoryDetailItems");
-            var itemTemplateLoader = new cb();
-            var itemTemplate = new DataTemplate(itemTemplateLoader.LoadDataTemplate);
-            itemTemplateLoader.parentValues = new object[]
-            {
-                itemTemplate, itemsLayout, cardContent, cardFrame, cardContainer,
-                scrollContent, OrderHistoryItemScrollView, OrderDetailLayout, this
-            };
-            itemTemplateLoader.root = this;
+            // One order line per item: OrderHistoryItemPage.xaml, class OrderHistoryItemRow.
+            var itemTemplate = new DataTemplate(typeof(OrderHistoryItemRow));
             BindableLayout.SetItemTemplate(itemsLayout, itemTemplate);
             cardContent.Children.Add(itemsLayout);
 

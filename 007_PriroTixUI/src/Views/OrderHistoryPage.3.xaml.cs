@@ -8,6 +8,9 @@ namespace PriroTix.UI.Views
 	{
 		private sealed partial class cd
 		{
+			// The elements above the card, nearest first; the page is among them.
+			internal object[] parentValues;
+
 			/// <summary>
 			/// Builds the card for one order; the bindings are resolved against that order item's
 			/// binding context.

@@ -5,7 +5,6 @@ using OrderHistoryResources = PriroTix.AppResources.OrderHistoryPage;
 
 namespace PriroTix.UI.Views
 {    
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class OrderHistoryPage : BasePage
     {
         /// <summary>

@@ -7,12 +7,10 @@ using Simplicity.Internationalization;
 using Microsoft.AppCenter.Crashes;
 using Newtonsoft.Json;
 using Peltebex.Order.Models;
-using PriroTix.UI.Providers;
 using Xamarin.Essentials;
 
 namespace PriroTix.UI.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class OrderHistoryPage : BasePage
     {
         /// <summary>

@@ -12,6 +12,10 @@ namespace PriroTix.UI.Views
         public OrderHistoryPage()
         {
             InitializeComponent();
+            // The order cards of each tab are built in code (.3 upcoming, .5 completed, .7 cancelled).
+            UpcomingOrdersCollection.ItemTemplate = new DataTemplate(new cd { parentValues = new object[] { this } }.LoadDataTemplate);
+            CompletedOrdersCollection.ItemTemplate = CreateOrderItemTemplate();
+            CancelledOrdersCollection.ItemTemplate = new DataTemplate(CreateOrderCell);
             BindingContext = m_ViewModel = new OrderHistoryViewModel();
             NavigationPage.SetHasNavigationBar(this, false);
 

@@ -4,14 +4,12 @@ using Simplicity.UI.XF.Layouts;
 using PriroTix.UI.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Simplicity.Core.Extensions;
 using Simplicity.UI.XF;
 using PriroTix.UI.Controls;
 using PriroTix.UI.Helpers;
 using PriroTix.UI.Core;
-using Simplicity.Logging;
 using PriroTix.UI.Models;
-using PriroTix.UI.Models.OnlineOrder;
+using Frame = Simplicity.UI.XF.Frame;
 
 namespace PriroTix.UI.Views
 {

@@ -1,7 +1,6 @@
 using System;
 using SkiaSharp;
 using PriroTix.UI.Core;
-using PriroTix.UI.Handlers;
 using PriroTix.UI.Controls;
 using PriroTix.UI.Helpers;
 using PriroTix.UI.ViewModels;

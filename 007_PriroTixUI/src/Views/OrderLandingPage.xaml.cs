@@ -10,7 +10,6 @@ using PriroTix.UI.Controls;
 using PriroTix.UI.Core;
 using PriroTix.UI.Models;
 using PriroTix.UI.ViewModels;
-using PriroTix.UI.Views.Templates;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

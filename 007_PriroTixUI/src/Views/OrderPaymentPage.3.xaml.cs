@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace PriroTix.UI.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class OrderPaymentPage : BasePage
     {
         /// <summary>

@@ -1,9 +1,7 @@
 using Simplicity.UI.XF;
-using Peltebex.User.NornenorApi;
 using PriroTix.UI.Core;
 using PriroTix.UI.CustomRenderers;
 using PriroTix.UI.ViewModels;
-using PriroTix.UI.Views.Popups;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -16,12 +14,13 @@ namespace PriroTix.UI.Views
         public OrderPaymentPage()
         {
             InitializeComponent();
+            BindableLayout.SetItemTemplate(WalletCards, LoadDataTemplate());
 
             // The view model is kept in a field as well as the binding context so the unfocus
             // handlers can call its validation directly without casting BindingContext.
             BindingContext = m_ViewModel = new OrderPaymentViewModel();
 
-            NavigationPage.SetHasNavigationBar(this, false);
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
         }
 
         /// <summary>

@@ -20,7 +20,7 @@ namespace PriroTix.UI.Views
             // password handler and the scroll handler can reach it after construction.
             this.BindingContext = m_ViewModel = viewModel;
 
-            NavigationPage.SetHasNavigationBar(this, false);
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
 
             // Subscribed for the page's lifetime and never removed here, so the view model keeps
             // this page reachable.

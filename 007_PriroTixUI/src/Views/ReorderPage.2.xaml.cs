@@ -1,5 +1,3 @@
-using Simplicity.Core.Base;
-using Simplicity.UI.XF.Views;
 using Xamarin.Forms;
 using ReorderPage_Resources = PriroTix.AppResources.ReorderPage;
 
@@ -7,6 +5,9 @@ namespace PriroTix.UI.Views
 {
     public partial class ReorderPage : BasePage
     {
+        // The page itself under its XAML name (ReorderPage.3, left out, declared it).
+        private ReorderPage ReorderItemsPage;
+
         /// <summary>
         /// Builds the page in code; bindings resolve against the page's binding context.
         /// </summary>
@@ -124,7 +125,7 @@ namespace PriroTix.UI.Views
             collectionView.SetBinding(ItemsView.ItemsSourceProperty, "CartProductItems");
             collectionView.ItemTemplate = new DataTemplate(() =>
             {
-                return new SKUItemTemplateViewReoderPage();
+                return CreateReorderItemView();
             });
 
             listStack.Children.Add(collectionView);
@@ -173,7 +174,7 @@ namespace PriroTix.UI.Views
                 HorizontalOptions = LayoutOptions.Fill,
                 VerticalOptions = LayoutOptions.Fill
             };
-            AbStackLayout3.SetBinding(Layout.PaddingProperty, new Binding("LargeFooterButtonPadding"));
+            AbStackLayout3.SetBinding(Xamarin.Forms.Layout.PaddingProperty, new Binding("LargeFooterButtonPadding"));
             AbStackLayout3.BackgroundColor = (Color)Application.Current.Resources["PeltebexYellow400"];
 
             #region Button

@@ -1,7 +1,5 @@
 using System;
-using PriroTix.UI.Localization;
 using PriroTix.UI.ViewModels;
-using PriroTix.UI.ViewModels.Controls;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using UILabel = Simplicity.UI.XF.Label;
@@ -10,7 +8,6 @@ using PickerUpdateMode = Xamarin.Forms.PlatformConfiguration.iOSSpecific.UpdateM
 
 namespace PriroTix.UI.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ReorderPage : BasePage
     {
         public ReorderPage()
@@ -23,43 +20,6 @@ namespace PriroTix.UI.Views
             // This is null when BindingContext is not a ReorderViewModel. Every member that reads
             // ViewModel would then throw.
             get => BindingContext as ReorderViewModel;
-        }
-
-        bool IsScheduledOrder
-        {
-            get => ViewModel.IsScheduledOrder;
-            set => ViewModel.IsScheduledOrder = value;
-        }
-
-        public void SelectionCheckBox_Clicked(object sender, EventArgs e)
-        {
-            // The cast assumes the sender is a CustomCheckBox whose Value is bound to the item's
-            // CartItemId string. The returned task is discarded, so the handler does not wait for
-            // the cart update, and any exception from that task goes unobserved here.
-            _ = ViewModel.TryToAddRemoveCartItemAsync((string)((CustomRenderers.CustomCheckBox)sender).Value);
-        }
-
-        protected override bool OnBackButtonPressed()
-        {
-            ViewModel.ReorderCancelCommand.Execute(null);
-            // Returning true consumes the hardware back press. Leaving the page is then entirely
-            // up to ReorderCancelCommand.
-            return true;
-        }
-
-        void OrdersPicker_SelectedIndexChanged(object sender, EventArgs e)
-        {
-            ViewModel.OrderSelectedCommand.Execute(null);
-        }
-
-        async void PickerStack_Tapped(object sender, EventArgs e)
-        {
-            // The current quantity is passed on before the picker is focused, so it is applied
-            // before the user changes it.
-            UpdateCartItemQuantity(this, ViewModel.Quantity);
-            // This focuses the picker held by the view model, not the ordersPicker local created
-            // for a row.
-            ViewModel.OrdersPicker.Focus();
         }
 
         T GetStaticResource<T>(string key)
@@ -139,9 +99,9 @@ namespace PriroTix.UI.Views
                 HorizontalOptions = LayoutOptions.Start
             };
             comboStack.SetBinding(BindableLayout.ItemsSourceProperty, "ComboDisplayItems");
-            // Each combo part gets its own view from CreateComboDisplayItemView. An empty
+            // Each combo part gets its own view from CreateTextItemTemplate (.5). An empty
             // ComboDisplayItems leaves the stack empty.
-            BindableLayout.SetItemTemplate(comboStack, new DataTemplate(CreateComboDisplayItemView));
+            BindableLayout.SetItemTemplate(comboStack, CreateTextItemTemplate());
 
             var quantityLabel = new UILabel
             {

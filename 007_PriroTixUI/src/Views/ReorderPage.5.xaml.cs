@@ -1,7 +1,5 @@
 using Simplicity.UI.XF;
 using PriroTix.AppResources;
-using PriroTix.Legacy.Services;
-using PriroTix.UI.BusinessProxies;
 using PriroTix.UI.CustomRenderers;
 using PriroTix.UI.ViewModels;
 using Xamarin.Essentials;
@@ -23,8 +21,8 @@ namespace PriroTix.UI.Views
                 };
 
                 var label = new Simplicity.UI.XF.Label();
-                // Binds to the item itself, so each list item is expected to be the text to show.
-                label.SetBinding(Simplicity.UI.XF.Label.TextProperty, ".");
+                // Each item is a combo entry (ComboDescription); its Description is the text shown.
+                label.SetBinding(Simplicity.UI.XF.Label.TextProperty, "Description");
                 label.TextColor = (Color)FindTemplateResource("Grey60");
                 label.Style = (Style)FindTemplateResource("Support2");
                 label.HorizontalOptions = LayoutOptions.StartAndExpand;

@@ -1,6 +1,5 @@
 using Simplicity.UI.XF.Popup;
 
-using PriroTix.UI.Views.Popups;
 
 using System;
 

@@ -9,25 +9,11 @@ using SimplicityUI = Simplicity.UI.XF;
 
 namespace PriroTix.UI.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TopUpPage : BasePage
     {
         private TopUpPage TopupPage;
         private SimplicityUI.Entry AnotherCardEntry;
         private SimplicityUI.Entry AmountEntry;
-
-        public TopUpPage()
-        {
-            InitializeComponent();
-        }
-
-        /// <summary>
-        /// Pressing Next on the card number moves focus to the amount field held by the view model.
-        /// </summary>
-        private void AnotherCardEntry_OnCompleted(object sender, EventArgs e)
-        {
-            ((TopUpPageViewModel)BindingContext).AmountEntryField.Focus();
-        }
 
         /// <summary>
         /// Builds the whole page in code; children are added top to bottom, so their order is the
@@ -61,7 +47,7 @@ namespace PriroTix.UI.Views
                 Margin = OnPlatformMargin(new Thickness(0, 14, 0, 0), new Thickness(0, 17, 0, 0))
             };
             nornenorList.SetBinding(BindableLayout.ItemsSourceProperty, "Nornenors");
-            BindableLayout.SetItemTemplate(nornenorList, new DataTemplate(CreateNornenorTemplate));
+            BindableLayout.SetItemTemplate(nornenorList, new DataTemplate(new NornenorTemplate().LoadDataTemplate));
             content.Children.Add(nornenorList);
 
             var anotherCardSection = new StackLayout();
@@ -138,7 +124,7 @@ namespace PriroTix.UI.Views
             paymentDetailLabel.SetBinding(VisualElement.IsVisibleProperty, "IsAuthenticated");
             content.Children.Add(paymentDetailLabel);
 
-            var walletList = new FlexLayout
+            var walletList = new SimplicityUI.FlexLayout
             {
                 Direction = FlexDirection.Row,
                 AlignItems = FlexAlignItems.Start,
@@ -149,7 +135,7 @@ namespace PriroTix.UI.Views
             };
             walletList.SetBinding(BindableLayout.ItemsSourceProperty, "Wallet");
             walletList.SetBinding(VisualElement.IsVisibleProperty, "IsAuthenticated");
-            BindableLayout.SetItemTemplate(walletList, new DataTemplate(CreateWalletTemplate));
+            BindableLayout.SetItemTemplate(walletList, new DataTemplate(typeof(TopUpWalletCard)));
             content.Children.Add(walletList);
 
             content.Children.Add(CreateProceedButton("DisableProceedButton", "Grey40", "Grey50", "ArrowForwardGrey", null));
@@ -195,9 +181,9 @@ namespace PriroTix.UI.Views
         /// model flags, so keeping exactly one visible depends on those flags. A null command path
         /// gives a button with no tap handler.
         /// </summary>
-        private Frame CreateProceedButton(string visibilityPath, string backgroundKey, string textColorKey, string icon, string commandPath)
+        private SimplicityUI.Frame CreateProceedButton(string visibilityPath, string backgroundKey, string textColorKey, string icon, string commandPath)
         {
-            var frame = new Frame
+            var frame = new SimplicityUI.Frame
             {
                 HasShadow = false,
                 Padding = new Thickness(0),

@@ -26,7 +26,7 @@ namespace PriroTix.UI.Views
             // code-behind and XAML bindings always see one state.
             BindingContext = m_ViewModel = new TopUpViewModel();
 
-            NavigationPage.SetHasNavigationBar(this, false);
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
         }
 
         protected override void OnAppearing()

@@ -24,7 +24,7 @@ namespace PriroTix.UI.Views
             InitializeComponent();
             m_HandoffToSite = handoffToSite;
             BindingContext = this.m_ViewModel = new WebViewViewModel(Uri.UnescapeDataString(id), m_HandoffToSite);
-            NavigationPage.SetHasNavigationBar(this, false);
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
         }
 
         public WebViewPage(string id, string dynamicUrl, string parameter = "")
@@ -32,14 +32,14 @@ namespace PriroTix.UI.Views
             InitializeComponent();
 
             BindingContext = this.m_ViewModel = new WebViewViewModel(Uri.UnescapeDataString(id), dynamicUrl, parameter);
-            NavigationPage.SetHasNavigationBar(this, false);
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
         }
         public WebViewPage(string title, string url, bool handoffToSite)
         {
             InitializeComponent();
             m_HandoffToSite = handoffToSite;
             BindingContext = this.m_ViewModel = new WebViewViewModel(title, url, m_HandoffToSite);
-            NavigationPage.SetHasNavigationBar(this, false);
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
         }
 
         public string SourceUrl

@@ -24,7 +24,7 @@ namespace PriroTix.UI.Views
             InitializeComponent();
             m_HandoffToSite = handoffToSite;
             BindingContext = this.m_ViewModel = new WebViewViewModel(Uri.UnescapeDataString(id), m_HandoffToSite);
-            NavigationPage.SetHasNavigationBar(this, false);
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
         }
 
         /// <summary>
@@ -35,7 +35,7 @@ namespace PriroTix.UI.Views
             InitializeComponent();
 
             BindingContext = this.m_ViewModel = new WebViewViewModel(Uri.UnescapeDataString(id), dynamicUrl, "");
-            NavigationPage.SetHasNavigationBar(this, false);
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
         }
 
         public string SourceUrl

@@ -11,19 +11,20 @@ using SimplicityUI = Simplicity.UI.XF;
 
 namespace PriroTix.UI.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class eGiftPage : BasePage
     {
         /// <summary>
         /// Null whenever BindingContext is not an eGiftPageViewModel, so every use has to tolerate
         /// null.
         /// </summary>
-        eGiftPageViewModel VM => BindingContext as eGiftPageViewModel;
+        eGiftViewModel VM => BindingContext as eGiftViewModel;
 
-        public eGiftPage()
-        {
-            InitializeComponent();
-        }
+        // The elements InitializeComponent builds and the code-behind uses by name.
+        private FlexLayout CardDesignLayout;
+        private FlexLayout AmountLayout;
+        private RoundedEntry AmountField;
+        private CustomCheckBox SomeoneElse;
+        private StackLayout FieldsForSomeoneElse;
 
         /// <summary>
         /// Builds the page in code. The bindings resolve by path against BindingContext, so a path
@@ -58,7 +59,7 @@ namespace PriroTix.UI.Views
             content.Children.Add(AmountLayout);
 
             AmountField = new RoundedEntry();
-            AmountField.SetBinding(Entry.PlaceholderProperty, "AmountPlaceholder");
+            AmountField.SetBinding(Entry.PlaceholderProperty, "AmountPlaceHolder");
             AmountField.TextChanged += Amount_TextChanged;
             AmountField.Keyboard = Keyboard.Numeric;
             content.Children.Add(AmountField);

@@ -6,8 +6,7 @@ namespace Simplicity.Security.Cryptography
     public enum EncryptionAlgorithm
     {
         /// <summary>
-        /// AES-256 in CBC mode with PKCS7 padding, keyed by the key and IV of the
-        /// <see cref="EncryptionKeyConfiguration"/>.
+        /// The algorithm the app's settings name (FileReader).
         /// </summary>
         EventSecretKey
     }

@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using PriroTix.AppResources;
 using Simplicity.UI.XF.Animations;
-using Simplicity.UI.XF.Converters;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Simplicity.UI.XF.Popup;

@@ -1,0 +1,26 @@
+using Simplicity.Internationalization.Telephony;
+
+namespace PriroTix.UI.Validations
+{
+    /// <summary>
+    /// Passes an empty value or a number that its country's dialling rules accept; a number
+    /// without a country code is read as one of PhoneNumber.DefaultCountry (set at start-up).
+    /// </summary>
+    public class IsValidPhoneNumberRule : IValidationRule<string>
+    {
+        public string ValidationMessage { get; set; }
+
+        public ValidationType ValidationType { get; set; }
+
+        public bool Check(string value)
+        {
+            if (string.IsNullOrEmpty(value))
+            {
+                return true;
+            }
+
+            var phoneNumber = new PhoneNumber(null, value);
+            return phoneNumber.CountryPhoneInfo.IsValid(phoneNumber);
+        }
+    }
+}
