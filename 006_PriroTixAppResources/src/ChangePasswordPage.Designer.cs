@@ -120,6 +120,15 @@ namespace PriroTix.AppResources {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Your password has been successfully changed..
+        /// </summary>
+        public static string UpdateSuccessMessage {
+            get {
+                return ResourceManager.GetString("UpdateSuccessMessage", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to The passwords do not match..
         /// </summary>
         public static string Validation_ConfirmPassword_Mismatch {

@@ -120,6 +120,15 @@ namespace PriroTix.AppResources {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Your password has been successfully reset..
+        /// </summary>
+        public static string UpdateSuccessMessage {
+            get {
+                return ResourceManager.GetString("UpdateSuccessMessage", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Uppercase letters.
         /// </summary>
         public static string UppercaseCharacters {

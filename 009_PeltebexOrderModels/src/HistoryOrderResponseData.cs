@@ -15,6 +15,12 @@ namespace Peltebex.Order.Models
         [DataMember]
         public bool IsAvailable { get; set; }
 
+        [DataMember]
+        public string MasterProductId { get; set; }
+
+        [DataMember]
+        public string ProductCategory { get; set; }
+
         public HistoryOrderItem()
         {
 

@@ -108,6 +108,9 @@ namespace Peltebex.Order.Models
         [DataMember]
         public string PromotionTypeId { get; set; }
 
+        [DataMember]
+        public string ModifierGroupId { get; set; }
+
         /// <summary>
         /// Same parsing rule as the build type: anything not a defined value is Unknown.
         /// </summary>

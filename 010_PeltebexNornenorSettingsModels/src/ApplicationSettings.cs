@@ -197,6 +197,8 @@ namespace Peltebex.NornenorSettings.Models
         /// the whole response.
         /// </summary>
         [DataMember] public CategoryTypes CategoryType { get; set; }
+        [DataMember] public string Type { get; set; }
+        [DataMember] public string ModifierGroupId { get; set; }
         [DataMember] public bool OverrideCategoryName { get; set; }
         [DataMember] public string ImageUrl { get; set; }
         [DataMember] public bool IsDefault { get; set; }

@@ -6,6 +6,10 @@ namespace PriroTix.UI.Core
     public enum RewardBalanceTypes
     {
         Currency,
-        Points
+        Points,
+        /// <summary>
+        /// A money reward, named by its value (its resources mirror Currency's).
+        /// </summary>
+        Value = Currency
     }
 }

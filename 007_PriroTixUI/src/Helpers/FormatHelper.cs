@@ -87,7 +87,7 @@ namespace PriroTix.UI.Helpers
 			return returnString;
 		}
 
-		public static string FormatGiftValueWithSymbol(decimal value)
+		public static string FormatGiftValueWithSymbol(this decimal value)
 		{
 			var isNegative = value < 0;
 			string returnString;
@@ -143,7 +143,7 @@ namespace PriroTix.UI.Helpers
 		/// <summary>
 		/// Any unit other than KJ and Kal falls back to the KJ template.
 		/// </summary>
-		public static string FormatEnergyWithSymbol(decimal value)
+		public static string FormatEnergyWithSymbol(this decimal value)
 		{
 			if (ApplicationModel.Instance.EnergyUnit == EnergyUnits.KJ)
 			{

@@ -15,7 +15,7 @@ namespace PriroTix.UI.Helpers
         /// <summary>
         /// Returns 0 for null nutrition, and also when the unit is neither KJ nor KCal.
         /// </summary>
-        public static decimal GetEnergyValue(MenuNutrition menuNutrition)
+        public static decimal GetEnergyValue(this MenuNutrition menuNutrition)
         {
             decimal energyValue = 0;
             if (menuNutrition != null)

@@ -61,38 +61,38 @@ namespace PriroTix.UI.Models
             if (LastChecked > lastModifiedTimeOffset.AddMinutes(10))
                 return bRecheck;
 
-            switch (AppSettings.CacheConfig.AppSettings.RecheckPeriodType)
+            switch (Config.AppSettings.CacheConfig.AppSettings.RecheckPeriodType)
             {
                 case PeriodTypes.Seconds:
                     // The Seconds, Minutes, Hours and Months branches set interval from clock
                     // fields, but interval is never read; only calcInterval decides the result
                     // below.
-                    calcInterval = (LastChecked ?? DateTime.MinValue).AddSeconds(AppSettings.CacheConfig.AppSettings.RecheckAfterValue);
+                    calcInterval = (LastChecked ?? DateTime.MinValue).AddSeconds(Config.AppSettings.CacheConfig.AppSettings.RecheckAfterValue);
                     interval = calcInterval.Value.Second - lastModifiedTimeOffset.Second;
                     break;
 
                 case PeriodTypes.Minutes:
-                    calcInterval = (LastChecked ?? DateTime.MinValue).AddMinutes(AppSettings.CacheConfig.AppSettings.RecheckAfterValue);
+                    calcInterval = (LastChecked ?? DateTime.MinValue).AddMinutes(Config.AppSettings.CacheConfig.AppSettings.RecheckAfterValue);
                     interval = calcInterval.Value.Minute - lastModifiedTimeOffset.Minute;
                     break;
 
                 case PeriodTypes.Hours:
-                    calcInterval = (LastChecked ?? DateTime.MinValue).AddHours(AppSettings.CacheConfig.AppSettings.RecheckAfterValue);
+                    calcInterval = (LastChecked ?? DateTime.MinValue).AddHours(Config.AppSettings.CacheConfig.AppSettings.RecheckAfterValue);
                     interval = calcInterval.Value.Hour - lastModifiedTimeOffset.Hour;
                     break;
 
                 case PeriodTypes.Weeks:
-                    calcInterval = (LastChecked ?? DateTime.MinValue).AddDays(AppSettings.CacheConfig.AppSettings.RecheckAfterValue * 7);
+                    calcInterval = (LastChecked ?? DateTime.MinValue).AddDays(Config.AppSettings.CacheConfig.AppSettings.RecheckAfterValue * 7);
                     interval = (calcInterval.Value.Day - lastModifiedTimeOffset.Day) / 7;
                     break;
 
                 case PeriodTypes.Months:
-                    calcInterval = (LastChecked ?? DateTime.MinValue).AddMonths(AppSettings.CacheConfig.AppSettings.RecheckAfterValue);
+                    calcInterval = (LastChecked ?? DateTime.MinValue).AddMonths(Config.AppSettings.CacheConfig.AppSettings.RecheckAfterValue);
                     interval = calcInterval.Value.Month - lastModifiedTimeOffset.Month;
                     break;
 
                 default:
-                    calcInterval = (LastChecked ?? DateTime.MinValue).AddDays(AppSettings.CacheConfig.AppSettings.RecheckAfterValue);
+                    calcInterval = (LastChecked ?? DateTime.MinValue).AddDays(Config.AppSettings.CacheConfig.AppSettings.RecheckAfterValue);
                     interval = calcInterval.Value.Day - lastModifiedTimeOffset.Day;
                     break;
             }
@@ -129,37 +129,37 @@ namespace PriroTix.UI.Models
             var utcNow = DateTimeOffset.UtcNow;
             int interval = 0;
 
-            switch (AppSettings.CacheConfig.AppSettings.ExpiryPeriodType)
+            switch (Config.AppSettings.CacheConfig.AppSettings.ExpiryPeriodType)
             {
                 case PeriodTypes.Seconds:
-                    expiry = lastConfirmed.AddSeconds(AppSettings.CacheConfig.AppSettings.ExpiresAfterValue);
+                    expiry = lastConfirmed.AddSeconds(Config.AppSettings.CacheConfig.AppSettings.ExpiresAfterValue);
                     interval = expiry.Value.Second - utcNow.Second;
                     break;
 
                 case PeriodTypes.Minutes:
-                    expiry = lastConfirmed.AddMinutes(AppSettings.CacheConfig.AppSettings.ExpiresAfterValue);
+                    expiry = lastConfirmed.AddMinutes(Config.AppSettings.CacheConfig.AppSettings.ExpiresAfterValue);
                     interval = expiry.Value.Minute - utcNow.Minute;
                     break;
 
                 case PeriodTypes.Hours:
-                    expiry = lastConfirmed.AddHours(AppSettings.CacheConfig.AppSettings.ExpiresAfterValue);
+                    expiry = lastConfirmed.AddHours(Config.AppSettings.CacheConfig.AppSettings.ExpiresAfterValue);
                     interval = expiry.Value.Hour - utcNow.Hour;
                     break;
 
                 case PeriodTypes.Weeks:
                     // Weeks are added as days times 7. A very large ExpiresAfterValue can overflow
                     // the int multiply or push AddDays past DateTimeOffset.MaxValue, which throws.
-                    expiry = lastConfirmed.AddDays(AppSettings.CacheConfig.AppSettings.ExpiresAfterValue * 7);
+                    expiry = lastConfirmed.AddDays(Config.AppSettings.CacheConfig.AppSettings.ExpiresAfterValue * 7);
                     interval = (expiry.Value.Day - utcNow.Day) / 7;
                     break;
 
                 case PeriodTypes.Months:
-                    expiry = lastConfirmed.AddMonths(AppSettings.CacheConfig.AppSettings.ExpiresAfterValue);
+                    expiry = lastConfirmed.AddMonths(Config.AppSettings.CacheConfig.AppSettings.ExpiresAfterValue);
                     interval = expiry.Value.Month - utcNow.Month;
                     break;
 
                 default:
-                    expiry = lastConfirmed.AddDays(AppSettings.CacheConfig.AppSettings.ExpiresAfterValue);
+                    expiry = lastConfirmed.AddDays(Config.AppSettings.CacheConfig.AppSettings.ExpiresAfterValue);
                     interval = expiry.Value.Day - utcNow.Day;
                     break;
             }

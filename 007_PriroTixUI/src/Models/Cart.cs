@@ -38,6 +38,10 @@ namespace PriroTix.UI.Models
             {
                 return this.m_CartItems;
             }
+            set
+            {
+                this.m_CartItems = value;
+            }
         }
 
         /// <summary>

@@ -165,7 +165,7 @@ namespace PriroTix.UI.Models
                     else
                     {
                         fs = $"Default_Sale_FormatString";
-                        formattedValue = FormatHelper.FormatSaleValue(0);
+                        formattedValue = FormatHelper.FormatSaleValue(0f);
                     }
                 }
 
@@ -231,7 +231,7 @@ namespace PriroTix.UI.Models
             else
             {
                 // All three amounts zero: a zero sale value is shown with no sign.
-                formattedValue = FormatHelper.FormatSaleValue(0);
+                formattedValue = FormatHelper.FormatSaleValue(0f);
             }
 			
             return formattedValue;

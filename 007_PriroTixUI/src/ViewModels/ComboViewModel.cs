@@ -289,7 +289,13 @@ namespace PriroTix.UI.ViewModels
             };
 
             var cartItem = cart.CartItems.FirstOrDefault(x => m_CartItem != null && x.CartItemId == m_CartItem.CartItemId);
-            if (cartItem == null)
+            if (cartItem != null && m_CartItem != cartItem)
+            {
+                // A cart item customised again on its way here keeps its new options.
+                cartItem.Options = m_CartItem.Options;
+                cartItem.Quantity = m_CartItem.Quantity;
+            }
+            else if (cartItem == null)
             {
                 cartItem = m_CartItem ?? new CartItem
                 {
