@@ -127,11 +127,11 @@ namespace PriroTix.UI.ViewModels
 
 												var endOption = menu?.Menu?.FindOption(firstOptionId);
 
-												SetRecentImageProperties(orderItem, product, build, true, null, i.BuildType, productColour: null, option: endOption);
+												SetRecentImageProperties(orderItem, product, build, true, null, i.BuildType, option: endOption);
 											}
 											else
 											{
-												SetRecentImageProperties(orderItem, product, build, true, null, null, productColour: null, option: null);
+												SetRecentImageProperties(orderItem, product, build, true, null, null, option: null);
 											}
 
 											completeOrder.OrderItems.Add(orderItem);

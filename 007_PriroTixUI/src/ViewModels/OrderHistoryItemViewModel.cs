@@ -298,8 +298,8 @@ namespace PriroTix.UI.ViewModels
                     {
                         m_IsEmailSent = false;
                         ResendEmailPopupPage popup = new ResendEmailPopupPage(
-                            heightRequest: GetHeightRequest(),
-                            headerLabelText: ReceiptSentNotificationText)
+                            headerHeight: GetHeightRequest(),
+                            message: ReceiptSentNotificationText)
                         {
                             CloseWhenBackgroundIsClicked = true
                         };
@@ -320,10 +320,10 @@ namespace PriroTix.UI.ViewModels
         private async void AddToFavourite(OrderHistoryItem item)
         {
             AddToFavouriteOrderPopupPage popup = new AddToFavouriteOrderPopupPage(
-                        name: item.Name,
-                        energyValue: item.BuildDescription,
-                        itemId: item.BuildId,
-                        headerLabelText: OrderHistoryPage.AddToFavouriteHeader)
+                        buildName: item.Name,
+                        buildDescription: item.BuildDescription,
+                        buildId: item.BuildId,
+                        header: OrderHistoryPage.AddToFavouriteHeader)
             {
                 CloseWhenBackgroundIsClicked = true
             };
@@ -345,7 +345,7 @@ namespace PriroTix.UI.ViewModels
                 result.Options = options;
             }
 
-            _ = await this.BeginWorkAsync(AddToFavouriteAsync, OrderHistoryDetail.OrderRsn, item, result);
+            await this.BeginWorkAsync(AddToFavouriteAsync, OrderHistoryDetail.OrderRsn, item, result);
         }
 
         /// <summary>
