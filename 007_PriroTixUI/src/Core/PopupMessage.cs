@@ -173,11 +173,13 @@ namespace PriroTix.UI.Core
         #region Private Methods
 
         /// <summary>
-        /// The one-button popup; its third text is the error code (none when null or empty).
+        /// The one-button popup (DefaultPopupPage's third text is its cancel button, so none is
+        /// given); an error code, when there is one, is shown on its own line under the message.
         /// </summary>
         private static Task<PopupDialogResult> ShowDialogAsync(string title, string message, string errorCode, string okButtonText)
         {
-            return new DefaultPopupPage(title, message, errorCode ?? String.Empty, okButtonText).ShowDialogAsync();
+            string text = String.IsNullOrEmpty(errorCode) ? message : message + Environment.NewLine + errorCode;
+            return new DefaultPopupPage(title, text, String.Empty, okButtonText).ShowDialogAsync();
         }
 
         #endregion Private Methods
