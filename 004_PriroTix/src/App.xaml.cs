@@ -9,7 +9,7 @@ using Simplicity.UI.XF.PageAnimations;
 using PriroTix.Helpers;
 using PriroTix.UI.Assets;
 using PriroTix.UI.Core;
-using PriroTix.UI.Core.Config;
+using static PriroTix.UI.Core.Config;
 using PriroTix.UI.Game;
 using PriroTix.UI.Helpers;
 using PriroTix.UI.Models;

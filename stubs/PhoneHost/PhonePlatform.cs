@@ -105,29 +105,53 @@ namespace PhoneHost
 		{
 			if (m_MainThread == null)
 			{
-				m_MainThread = new PhoneMainThread();
-				m_Ticker = new PhoneTicker();
-				Device.PlatformServices = new PhonePlatformServices(m_MainThread, m_Ticker);
+				NewUiThread();
 				Device.Info = new PhoneDeviceInfo();
 				Device.SetIdiom(TargetIdiom.Phone);
-				Ticker.SetDefault(m_Ticker);
 				DependencyService.Register<ISystemResourcesProvider, PhoneSystemResources>();
 				DependencyService.Register<IDeserializer, PhonePropertiesStore>();
-				MessagingCenter.Subscribe<Page, AlertArguments>(m_Subscriber, Page.AlertSignalName, (page, arguments) => OpenDialog(PhoneDialog.ForAlert(page, arguments)));
-				MessagingCenter.Subscribe<Page, ActionSheetArguments>(m_Subscriber, Page.ActionSheetSignalName, (page, arguments) => OpenDialog(PhoneDialog.ForActionSheet(page, arguments)));
-				MessagingCenter.Subscribe<Page, PromptArguments>(m_Subscriber, Page.PromptSignalName, (page, arguments) => OpenDialog(PhoneDialog.ForPrompt(page, arguments)));
+				SubscribeDialogs();
 			}
 			m_MainThread.Bind();
 		}
 
+		/// <summary>A new UI thread and animation clock for Xamarin.Forms (Device.PlatformServices, Ticker.Default).</summary>
+		private static void NewUiThread()
+		{
+			m_MainThread = new PhoneMainThread();
+			m_Ticker = new PhoneTicker();
+			Device.PlatformServices = new PhonePlatformServices(m_MainThread, m_Ticker);
+			Ticker.SetDefault(m_Ticker);
+		}
+
+		/// <summary>
+		/// Listens for the pages' alerts, action sheets and prompts (again, if a test cleared the
+		/// process's messages between apps).
+		/// </summary>
+		private static void SubscribeDialogs()
+		{
+			MessagingCenter.Unsubscribe<Page, AlertArguments>(m_Subscriber, Page.AlertSignalName);
+			MessagingCenter.Unsubscribe<Page, ActionSheetArguments>(m_Subscriber, Page.ActionSheetSignalName);
+			MessagingCenter.Unsubscribe<Page, PromptArguments>(m_Subscriber, Page.PromptSignalName);
+			MessagingCenter.Subscribe<Page, AlertArguments>(m_Subscriber, Page.AlertSignalName, (page, arguments) => OpenDialog(PhoneDialog.ForAlert(page, arguments)));
+			MessagingCenter.Subscribe<Page, ActionSheetArguments>(m_Subscriber, Page.ActionSheetSignalName, (page, arguments) => OpenDialog(PhoneDialog.ForActionSheet(page, arguments)));
+			MessagingCenter.Subscribe<Page, PromptArguments>(m_Subscriber, Page.PromptSignalName, (page, arguments) => OpenDialog(PhoneDialog.ForPrompt(page, arguments)));
+		}
+
 		/// <summary>
 		/// Forgets what the previous app left on the phone: queued work, timers, dialogs, opened URIs
-		/// and shown pages, as when its process ended. For a test that starts a new app.
+		/// and shown pages, as when its process ended. For a test that starts a new app. The UI thread
+		/// and animation clock are new ones, so work of the previous app that comes back later (an
+		/// await on a request still under way) and its running animations stay with the old ones,
+		/// which no longer run.
 		/// </summary>
 		public static void Reset()
 		{
 			Init();
+			SubscribeDialogs();
 			m_MainThread.Clear();
+			NewUiThread();
+			m_MainThread.Bind();
 			m_Dialogs.Clear();
 			m_OpenedUris.Clear();
 			ForgetShownPages();

@@ -5,6 +5,7 @@ using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using Microsoft.AspNetCore.Builder;
 using Xamarin.Forms;
 
 namespace PhoneHost
@@ -30,29 +31,34 @@ namespace PhoneHost
 		/// <summary>How many, while the screen shows an activity indicator running.</summary>
 		private const int BusyChecks = 100;
 
-		/// <summary>Creates the app the host runs; none is wired in yet.</summary>
-		private static readonly Func<Application> m_CreateApp = null;
+		/// <summary>Creates the app the host runs.</summary>
+		private static readonly Func<Application> m_CreateApp = AppHost.CreateApp;
 
 		#endregion
 
 		#region Methods
 
-		/// <summary>Runs the app; the first argument, if any, is a link the app is opened with.</summary>
+		/// <summary>
+		/// Runs the app against the server stand-in: the one PRIROTIX_SERVER names (its origin), else
+		/// one started here on a free port. The first argument, if any, is a link the app is opened with.
+		/// </summary>
 		public static int Main(string[] args)
 		{
-			if (m_CreateApp == null)
-			{
-				Console.Error.WriteLine("PhoneHost: no app is wired in yet.");
-				return 1;
-			}
+			string server = Environment.GetEnvironmentVariable(AppHost.ServerVariable);
+			WebApplication ownServer = string.IsNullOrEmpty(server) ? AppHost.StartServer() : null;
+			server = ownServer?.Urls.First() ?? server;
+			Console.WriteLine($"(server stand-in at {server}; state in {PhonePlatform.StateDirectory})");
+			AppHost.UseServer(server);
 			StartApp(m_CreateApp, args.Length > 0 ? new Uri(args[0]) : null);
+			if (ownServer != null)
+				AppHost.StopServer(ownServer);
 			return 0;
 		}
 
 		/// <summary>Starts the app as the phone does and runs the text screen on the console until quit or the input ends.</summary>
 		public static void StartApp(Func<Application> createApp, Uri appLink = null)
 		{
-			PhonePlatform.Init();
+			AppHost.Init();
 			PhonePlatform.StartApplication(createApp, appLink);
 			RunScreen(new PhoneScreen(), Console.In, Console.Out);
 		}

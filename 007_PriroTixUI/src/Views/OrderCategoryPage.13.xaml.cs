@@ -10,9 +10,9 @@ namespace PriroTix.UI.Views
         {
             base.OnDisappearing();
             // Clears the private Page field _invalidateSizeEnabled by reflection so the page stops
-            // reacting to child size changes once it is off screen. GetField returns null if the
-            // field name does not exist, and SetValue then throws.
-            typeof(Xamarin.Forms.Page).GetField("_invalidateSizeEnabled", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(this, false);
+            // reacting to child size changes once it is off screen. Where the Xamarin.Forms version
+            // has no such field, nothing is cleared.
+            typeof(Xamarin.Forms.Page).GetField("_invalidateSizeEnabled", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)?.SetValue(this, false);
         }
 
         private DataTemplate CreateComboDescriptionTemplate()
