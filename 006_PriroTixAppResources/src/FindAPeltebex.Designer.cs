@@ -156,7 +156,7 @@ namespace PriroTix.AppResources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0} {1}.
+        ///   Looks up a localized string similar to {0:0.0} {1}.
         /// </summary>
         public static string DistanceFormat {
             get {

@@ -446,10 +446,8 @@ namespace PeltebexApi
             var restaurant = store.FindRestaurant(id);
             var delivery = string.Equals(c.Query("fulfilmentMethod"), "delivery", StringComparison.OrdinalIgnoreCase);
             DateTime? start = DateTime.TryParse(c.Query("startTime"), out var s) ? s : (DateTime?)null;
-            if (c.Body.Length > 0)
-            {
-                store.PriceOrder(c.Read<OrderRequestData>());
-            }
+            // The cart the app may send (builds and quantities only, no options or restaurant) is
+            // for the status check; the order itself is priced and checked by ValidateOrderV2.
             return new
             {
                 IsOnline = true,
@@ -608,6 +606,8 @@ namespace PeltebexApi
             foreach (var item in order.SelectTokens("Order.Items[*]").Concat(order.SelectTokens("Order.Items[*].Combo.Items[*]")).OfType<JObject>())
             {
                 item["IsAvailable"] = !store.OutOfStock.Contains((string)item["Id"]);
+                // The ordered build's product, as the order servers list it, so the app can find it on today's menu.
+                item["MasterProductId"] = store.Data.Menu.FindProductBuild((string)item["Id"])?.Product.MasterProductId;
                 foreach (var option in item["Options"]?.Children<JObject>() ?? Enumerable.Empty<JObject>())
                 {
                     option["IsAvailable"] = !store.OutOfStock.Contains((string)option["Id"]);

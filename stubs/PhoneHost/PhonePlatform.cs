@@ -311,7 +311,11 @@ namespace PhoneHost
 		internal static void EnableElement(Element element)
 		{
 			if (element is VisualElement visual && !visual.IsPlatformEnabled)
+			{
 				visual.IsPlatformEnabled = true;
+				if (visual is WebView web)
+					PhoneWebView.Attach(web);
+			}
 		}
 
 		/// <summary>The shown pages of the current application (see <see cref="ShownPages"/>).</summary>

@@ -222,7 +222,8 @@ namespace PhoneHost
 					AddItem("switch", toggle.IsToggled ? "on" : "off", toggle, CanTouch(toggle) ? () => toggle.IsToggled = !toggle.IsToggled : (Action)null);
 					return;
 				case CheckBox check:
-					AddItem("checkbox", check.IsChecked ? "[x]" : "[ ]", check, CanTouch(check) ? () => check.IsChecked = !check.IsChecked : (Action)null);
+					// The Android renderer of the app's CustomCheckBox raises its Clicked after the tap toggles it.
+					AddItem("checkbox", check.IsChecked ? "[x]" : "[ ]", check, CanTouch(check) ? () => { check.IsChecked = !check.IsChecked; (check as PriroTix.UI.CustomRenderers.CustomCheckBox)?.RaiseClickEvent(check, EventArgs.Empty); } : (Action)null);
 					return;
 				case ActivityIndicator indicator:
 					if (indicator.IsRunning)

@@ -88,6 +88,7 @@ namespace PhoneHost
 			string last = null;
 			int sameChecks = 0;
 			int urisPrinted = 0;
+			int externalPrinted = 0;
 			string beforeCommand = null;
 			while (!PhonePlatform.IsQuitRequested)
 			{
@@ -101,6 +102,9 @@ namespace PhoneHost
 				}
 				for (; urisPrinted < PhonePlatform.OpenedUris.Count; urisPrinted++)
 					output.WriteLine($"(opened {PhonePlatform.OpenedUris[urisPrinted]})");
+				// What the device API opened outside the app (store, browser, map, dialer).
+				for (; externalPrinted < Xamarin.Essentials.ExternalApps.Opened.Count; externalPrinted++)
+					output.WriteLine($"(opened outside the app: {Xamarin.Essentials.ExternalApps.Opened[externalPrinted]})");
 
 				string text = screen.Render();
 				sameChecks = text == last ? sameChecks + 1 : 0;

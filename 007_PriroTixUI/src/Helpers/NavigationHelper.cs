@@ -302,7 +302,7 @@ namespace PriroTix.UI.Helpers
           page = new WebViewPage("RedemptionTable");
           break;
         case PageType.UnSubscribe:
-          page = new UnSubscribePage(navArgs.Parameter1?.ToString(), navArgs.Parameter2?.ToString());
+          page = new UnSubscribePage(navArgs.Parameter2?.ToString(), navArgs.Parameter1?.ToString());
           break;
 
         case PageType.Developer:

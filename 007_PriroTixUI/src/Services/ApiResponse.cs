@@ -24,9 +24,21 @@ namespace PriroTix.UI.Services
     /// </summary>
     public class ApiResponse<T> : ApiResponse
     {
+        private T m_Data;
+        private bool m_DataIsSet;
+
         public DataResponse<T> DataResponse { get; set; }
 
-        public T Data { get; set; }
+        /// <summary>The data set by the caller, else the answer's own (callers read it without setting it).</summary>
+        public T Data
+        {
+            get => m_DataIsSet || DataResponse == null ? m_Data : DataResponse.Data;
+            set
+            {
+                m_Data = value;
+                m_DataIsSet = true;
+            }
+        }
 
         public override ServiceResponse ServiceResponse => DataResponse;
     }

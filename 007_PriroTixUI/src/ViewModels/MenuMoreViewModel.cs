@@ -431,6 +431,7 @@ namespace PriroTix.UI.ViewModels
                     resourceText = factory.GetGameResourceString("MenuPage.PlaySinkASub");
                 }
                 PlaySinkASubText = resourceText;
+                ShowGameOption = true;
             }
         }
 
