@@ -403,7 +403,7 @@ namespace PriroTix.UI.ViewModels
             try
             {
                 var request = new Request();
-                var response = await request.GetCombos(VerifyValidAppState()?.Token, m_Menu.Menu.LocationId, m_Product.MasterProductId,
+                var response = await request.GetCombos(VerifyValidAppState()?.Token, m_Menu.Menu.LocationId, m_Build?.Id,
                     GetFulfilmentMethod(ApplicationModel.Instance.Cart.FulfilmentMethod), new ComboRequestData { MenuId = m_Menu.Menu.Id },
                     CancellationSource?.Token);
 
