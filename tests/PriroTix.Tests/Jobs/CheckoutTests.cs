@@ -1,0 +1,219 @@
+using System;
+using System.Linq;
+using System.Net.Http;
+using System.Threading.Tasks;
+using PeltebexApi;
+using Peltebex.Order.Models;
+using PhoneHost;
+using PriroTix.UI.Core;
+using PriroTix.UI.Helpers;
+using PriroTix.UI.Models;
+using PriroTix.UI.Views;
+using Xamarin.Forms;
+using Xunit;
+using Strings = PriroTix.AppResources;
+
+namespace PriroTix.Tests.Jobs
+{
+    /// <summary>Issue 12: checkout, payment, confirmation, order status, history and reorder.</summary>
+    public class CheckoutTests : IDisposable
+    {
+        private readonly PhoneApp m_Phone = new PhoneApp();
+
+        public void Dispose()
+        {
+            m_Phone.Dispose();
+        }
+
+        [Fact]
+        public void CheckoutAndPayWithCreditsTakesTheCardBalanceAndShowsTheConfirmation()
+        {
+            SeedAccount account = SignInWithItemInCart("P300");
+            m_Phone.Tap(Strings.CartPage.Proceed);
+            m_Phone.WaitFor<CheckoutPage>();
+            m_Phone.WaitForText(account.Profile.FirstName + " " + account.Profile.LastName);
+            m_Phone.WaitForText("412 345 678");
+            m_Phone.Tap(Strings.TopUpPage.ProceedToPayment);
+            m_Phone.WaitFor<OrderPaymentPage>();
+            m_Phone.Tap(Strings.OrderPaymentPage.Apply);
+            m_Phone.Tap(Strings.TopUpPage.ProceedToPayment);
+
+            m_Phone.WaitFor<OrderConfirmationPage>();
+            OrderRecord order = m_Phone.Store.Orders.Values.Single();
+            m_Phone.WaitForText("#" + order.OrderNumber);
+            m_Phone.WaitForText("Chocolate Chip Cookie");
+            m_Phone.WaitForText("Harbour Street");
+            Assert.True(order.Paid);
+            Assert.Equal(ConfirmOrderPaymentType.NornenorCredits, order.Payments.Payments.Single().Type);
+            Assert.Equal(5.0m - 1.5m, m_Phone.Store.Cards[account.Card.CardNumber].Reward);
+            Assert.Equal("+61 412 345 678", order.Request.Order.Customer.PhoneNumber);
+        }
+
+        [Fact]
+        public void CheckoutRefusesAMobileNumberTheServerFindsInvalid()
+        {
+            SeedAccount account = SignInWithItemInCart("P300");
+            m_Phone.Tap(Strings.CartPage.Proceed);
+            m_Phone.WaitFor<CheckoutPage>();
+            m_Phone.WaitForText("412 345 678");
+
+            EditPhoneNumber("123");
+            m_Phone.WaitForText(Strings.CheckoutPage.Validation_Mobile_Invalid);
+            m_Phone.Screen.Items.Last(item => item.CanTap).Tap();
+            m_Phone.WaitUntil(() => PhonePlatform.CurrentPage is CheckoutPage, "the checkout page");
+            m_Phone.WaitForText("412 345 678");
+            Assert.Equal("0412345678", m_Phone.Store.FindAccount(account.Profile.ProfileID).Profile.MobileNumber);
+        }
+
+        [Fact]
+        public void PayByCardOpensTheGatewayWhoseRedirectShowsTheConfirmationAlsoByLinkAndAddsAFavourite()
+        {
+            SeedAccount account = SignInWithItemInCart("P300");
+            m_Phone.Tap(Strings.CartPage.Proceed);
+            m_Phone.WaitFor<CheckoutPage>();
+            m_Phone.WaitForText("412 345 678");
+            m_Phone.Tap(Strings.TopUpPage.ProceedToPayment);
+            m_Phone.WaitFor<OrderPaymentPage>();
+            m_Phone.WaitForText("XXXX 1111");
+            m_Phone.Tap(Strings.TopUpPage.ProceedToPayment);
+
+            // The gateway's page takes no payment: it sends the web view back unpaid, and the app
+            // shows the order it placed all the same.
+            m_Phone.WaitFor<OrderConfirmationPage>();
+            OrderRecord order = m_Phone.Store.Orders.Values.Single();
+            m_Phone.WaitForText("#" + order.OrderNumber);
+            Assert.False(order.Paid);
+            Assert.Equal("pay-1", order.Payments.Payments.Single(p => p.Type == ConfirmOrderPaymentType.CreditCard).PaymentId);
+            Assert.Equal(5.0m, m_Phone.Store.Cards[account.Card.CardNumber].Reward);
+
+            // The billing service's word that it was paid; the order then opens from its link.
+            using (var client = new HttpClient())
+                Assert.True(client.PostAsync($"{m_Phone.Origin}/test/payments/{order.Rsn}/paid", null).Result.IsSuccessStatusCode);
+            Assert.True(order.Paid);
+            m_Phone.App.SendOnAppLinkRequestReceived(new Uri($"{m_Phone.Origin}/ul/order/confirmation?rsn={order.Rsn}"));
+            m_Phone.WaitUntil(() => PhonePlatform.CurrentPage is OrderConfirmationPage page && page.Parent != null, "the confirmation from the link");
+            m_Phone.WaitForText("#" + order.OrderNumber);
+            m_Phone.Tap(Strings.OrderHistoryPage.AddToFavourites);
+            m_Phone.Type(string.Empty, "Afternoon cookie");
+            m_Phone.Tap(Strings.OrderHistoryPage.AddToMyFavourites);
+            m_Phone.WaitUntil(() => m_Phone.Store.FindAccount(account.Profile.ProfileID).Favourites.Count > 0, "the favourite on the server");
+        }
+
+        [Fact]
+        public void OrderHistoryListsTheOrderUnderUpcomingAndResendsItsReceipt()
+        {
+            SeedAccount account = SignInWithItemInCart("P300");
+            PayWithCredits();
+            OrderRecord order = m_Phone.Store.Orders.Values.Single();
+
+            Open(PageType.OrderHistory);
+            m_Phone.WaitFor<OrderHistoryPage>();
+            m_Phone.WaitForText(Strings.OrderHistoryPage.InProgress_Tag + " | ");
+            m_Phone.Tap(Strings.OrderHistoryPage.ViewDetails);
+            m_Phone.WaitFor<OrderHistoryItemPage>();
+            m_Phone.Tap(Strings.OrderHistoryPage.ResendReceipt);
+            m_Phone.WaitUntil(() => m_Phone.Store.ReceiptsSent.Count == 1, "the receipt sent");
+            Assert.Equal(order.Rsn.ToString(), (string)m_Phone.Store.ReceiptsSent[0]["OrderRSN"]);
+            Assert.Equal(account.Profile.Email, (string)m_Phone.Store.ReceiptsSent[0]["Email"]);
+        }
+
+        [Fact]
+        public void HomeShowsTheOrderPlacedForLaterAndOpensIt()
+        {
+            SignInWithItemInCart("P300");
+            PayWithCredits();
+            OrderRecord order = m_Phone.Store.Orders.Values.Single();
+
+            CloseToHome();
+            m_Phone.WaitForText(string.Format(Strings.HomePage.FuturePickup, "Harbour Street", string.Empty));
+            m_Phone.Tap(Strings.CategoriesPage.SeeDetails);
+            m_Phone.WaitFor<OrderConfirmationPage>();
+            m_Phone.WaitForText("#" + order.OrderNumber);
+        }
+
+        [Fact]
+        public void ReorderFromRecentOrdersPutsTheItemsInTheCartAtTheMenusPrices()
+        {
+            SignInWithItemInCart("P410");
+            PayWithCredits();
+            CloseToHome();
+
+            Open(PageType.Category, "Recent");
+            m_Phone.WaitFor<OrderCategoryPage>();
+            m_Phone.Tap(Strings.CategoriesPage.ReOrder);
+            m_Phone.WaitFor<ReorderPage>();
+            m_Phone.WaitForText("Cola 600ml");
+            m_Phone.WaitForText("$3.50");
+            m_Phone.Tap(Strings.ReorderPage.AddItemsToOrder);
+            m_Phone.WaitUntil(() => ApplicationModel.Instance.Cart.HasItems(), "the item in the cart");
+            CartItem item = ApplicationModel.Instance.Cart.CartItems.Single();
+            Assert.Equal("B410-1", item.BuildId);
+        }
+
+        /// <summary>Opens the mobile number's popup with its Update button (the second on the page), types the number and saves it with Update.</summary>
+        private void EditPhoneNumber(string number)
+        {
+            m_Phone.WaitUntil(() => PhonePlatform.CurrentPage is CheckoutPage, "the checkout page");
+            m_Phone.Screen.Render();
+            m_Phone.Screen.Items.Where(item => item.Text == Strings.CheckoutPage.Button_Update_Primary).ElementAt(1).Tap();
+            m_Phone.WaitForText(Strings.CheckoutPage.Heading_Popup_UpdateNumber);
+            m_Phone.Screen.Items.First(item => item.CanType).Type(number);
+            m_Phone.Tap(Strings.CheckoutPage.Button_Update_Primary);
+        }
+
+        /// <summary>Closes the confirmation for home, answering the rate-the-app question it asks after an order with "Maybe later".</summary>
+        private void CloseToHome()
+        {
+            m_Phone.Tap(Strings.Menu.Cancel);
+            m_Phone.Tap(Strings.HomePage.ResourceManager.GetString("Popup_Button_Later_RateApp"));
+            m_Phone.WaitFor<HomePage>();
+        }
+
+        /// <summary>Goes from the cart through checkout to payment and pays all with the card's credits.</summary>
+        private void PayWithCredits()
+        {
+            m_Phone.Tap(Strings.CartPage.Proceed);
+            m_Phone.WaitFor<CheckoutPage>();
+            m_Phone.WaitForText("412 345 678");
+            m_Phone.Tap(Strings.TopUpPage.ProceedToPayment);
+            m_Phone.WaitFor<OrderPaymentPage>();
+            m_Phone.Tap(Strings.OrderPaymentPage.Apply);
+            m_Phone.Tap(Strings.TopUpPage.ProceedToPayment);
+            m_Phone.WaitFor<OrderConfirmationPage>();
+            m_Phone.WaitForText("#" + m_Phone.Store.Orders.Values.Single().OrderNumber);
+            m_Phone.WaitUntil(() => FutureOrdersCacheHelper.GetDataAsync() is var kept && kept.IsCompleted && kept.Result.Count == 1, "the order kept as a future order");
+        }
+
+        /// <summary>
+        /// Signs in, chooses the restaurant open all day from the list home loaded (as the restaurant
+        /// finder does), adds the product's first build with its page's button and opens the cart.
+        /// </summary>
+        private SeedAccount SignInWithItemInCart(string productId)
+        {
+            SeedAccount account = m_Phone.Store.Data.Accounts.First(a => a.RegistrationComplete);
+            m_Phone.Start();
+            m_Phone.SignIn(account);
+            m_Phone.WaitUntil(() => RestaurantCacheHelper.GetData()?.RestaurantLocationList?.Any() == true, "the restaurants");
+            RestaurantCache cache = RestaurantCacheHelper.GetData();
+            cache.CurrentSelectedRestaurant = ApplicationModel.Instance.SelectedRestaurant = cache.RestaurantLocationList.First(r => r.Id == "1001");
+            RestaurantCacheHelper.SaveDataAsync(cache);
+            Open(PageType.OrderLanding);
+            m_Phone.WaitUntil(() => LocationMenuCacheHelper.GetSelectedRestaurantData()?.Menu != null, "the restaurant's menu");
+            Open(PageType.OrderEdit, productId);
+            m_Phone.WaitFor<OrderCustomisationPage>();
+            m_Phone.Tap(Strings.CategoriesPage.AddToOrder);
+            m_Phone.WaitUntil(() => ApplicationModel.Instance.Cart.HasItems(), "the item in the cart");
+            Open(PageType.Cart);
+            m_Phone.WaitFor<CartPage>();
+            m_Phone.WaitUntil(() => ApplicationModel.Instance.Cart.IsOrderValidated, "the cart to be validated");
+            return account;
+        }
+
+        private void Open(PageType type, object parameter = null)
+        {
+            Task navigation = NavigationHelper.GoToAsync(new NavigationArgs(type, parameter));
+            m_Phone.WaitUntil(() => navigation.IsCompleted, $"{type} to open");
+            navigation.GetAwaiter().GetResult();
+        }
+    }
+}

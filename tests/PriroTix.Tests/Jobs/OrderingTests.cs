@@ -1,0 +1,211 @@
+using System;
+using System.Linq;
+using PhoneHost;
+using PriroTix.UI.Models;
+using PriroTix.UI.ViewModels;
+using Simplicity.UI.XF.Popup;
+using PriroTix.UI.Views;
+using Geolocation = Xamarin.Essentials.Geolocation;
+using Location = Xamarin.Essentials.Location;
+using Xunit;
+using Strings = PriroTix.AppResources;
+
+namespace PriroTix.Tests.Jobs
+{
+    /// <summary>Issue 11: ordering, part 1 (home, find a restaurant, menu, customise, combo, favourites, cart, order time).</summary>
+    public class OrderingTests : IDisposable
+    {
+        /// <summary>Where the phone is: a street away from the open-all-day restaurant 1001 (Harbour Street).</summary>
+        private static readonly Location m_NearHarbourStreet = new Location(-33.87, 151.21);
+
+        private readonly PhoneApp m_Phone = new PhoneApp();
+
+        public void Dispose()
+        {
+            m_Phone.Dispose();
+        }
+
+        [Fact]
+        public void PickupNearThePhoneListsTheRestaurantsByDistanceAndHomeShowsTheOneChosen()
+        {
+            m_Phone.Start();
+            m_Phone.SignIn(m_Phone.Store.Data.Accounts.First(a => a.RegistrationComplete));
+            m_Phone.WaitForText(string.Format(Strings.HomePage.Nornenor_Balance, "$30.00"));
+            m_Phone.WaitForText(Strings.HomePage.SelectYourRestaurantToStart);
+
+            Geolocation.SetLocation(m_NearHarbourStreet);
+            m_Phone.Tap(Strings.HomePage.Select);
+            FindPeltebexViewModel finder = (FindPeltebexViewModel)m_Phone.WaitFor<FindPeltebexPage1>().BindingContext;
+            m_Phone.WaitUntil(() => finder.SearchResults.Count == 3, "the restaurants near the phone");
+            Assert.Equal(new[] { "Harbour Street", "Bondi Beach", "Parramatta Station" }, finder.SearchResults.Select(r => r.Name));
+            m_Phone.WaitForText("0.1 km");
+            m_Phone.Tap("Harbour Street");
+            m_Phone.WaitFor<FindPeltebexPage3>();
+            m_Phone.Tap(Strings.FindAPeltebex.ButtonText_OrderHere);
+            m_Phone.WaitFor<OrderLandingPage>();
+
+            m_Phone.Start();
+            m_Phone.WaitFor<HomePage>();
+            m_Phone.WaitForText(string.Format(Strings.HomePage.PickupFrom, "Sydney"));
+            m_Phone.WaitForText(Strings.HomePage.Change, true);
+        }
+
+        [Fact]
+        public void ACustomisedItemKeepsToItsOptionRulesAndGoesIntoTheCartAtItsPrice()
+        {
+            m_Phone.Start();
+            m_Phone.Tap(Strings.LandingPage.Skip);
+            m_Phone.WaitFor<HomePage>();
+            ChooseRestaurantForPickup(m_Phone);
+            m_Phone.Tap("Subs");
+            m_Phone.WaitFor<OrderCategoryPage>();
+            m_Phone.Tap("Chicken Teriyaki");
+            m_Phone.WaitFor<OrderCustomisationPage>();
+            m_Phone.WaitForText("$8.50");
+
+            m_Phone.Tap("Herbs and Cheese");   // one bread: replaces Italian White, +$0.50
+            m_Phone.Tap("Herbs and Cheese");   // and stays chosen
+            m_Phone.Tap("Swiss");              // one cheese: replaces Cheddar
+            m_Phone.Tap("Extra Cheese");       // extras +$1.50 and +$2.00
+            m_Phone.Tap("Bacon");
+            m_Phone.Tap("+");
+            m_Phone.WaitForText("$25.00");
+            m_Phone.Tap(Strings.CategoriesPage.AddToOrder);
+            m_Phone.WaitFor<OrderCategoryPage>();
+
+            CartItem item = Assert.Single(ApplicationModel.Instance.Cart.CartItems);
+            Assert.Equal(("B100-6", 2, 12.50m), (item.BuildId, item.Quantity, item.Price));
+            Assert.Equal(new[] { "BR-HERB", "CH-SWISS", "EX-CHEESE", "EX-BACON" }, item.Options.Select(o => o.Id));
+        }
+
+        [Fact]
+        public void AGuestAddsAnItemThroughTheMenuAndGoesFromTheCartToSignIn()
+        {
+            m_Phone.Start();
+            m_Phone.Tap(Strings.LandingPage.Skip);
+            m_Phone.WaitFor<HomePage>();
+
+            AddItemToCart(m_Phone);
+            m_Phone.WaitForText("Chicken Teriyaki");
+            m_Phone.WaitUntil(() => ApplicationModel.Instance.Cart.IsOrderValidated, "the server to validate the order");
+            m_Phone.WaitForText("$8.50");
+            m_Phone.Tap(Strings.CartPage.Proceed);
+
+            m_Phone.WaitFor<LoginPage>();
+        }
+
+        [Fact]
+        public void AnItemOutOfStockAtTheRestaurantGivesTheOutOfStockPopupInTheCart()
+        {
+            m_Phone.Start();
+            m_Phone.Tap(Strings.LandingPage.Skip);
+            m_Phone.WaitFor<HomePage>();
+            m_Phone.Store.OutOfStock.Add("B100-6");
+
+            AddItemToCart(m_Phone);
+
+            m_Phone.WaitUntil(() => PopupNavigation.Instance.PopupStack.OfType<OutOfStockPopupPage>().Any(), "the out-of-stock popup");
+            m_Phone.WaitForText("Chicken Teriyaki - 6 inch");
+            Assert.False(ApplicationModel.Instance.Cart.IsOrderValidated);
+        }
+
+        [Fact]
+        public void ASearchThatMatchesNoRestaurantShowsThePagesEmptyResult()
+        {
+            m_Phone.Start();
+            m_Phone.Tap(Strings.LandingPage.Skip);
+            m_Phone.WaitFor<HomePage>();
+            Geolocation.SetLocation(m_NearHarbourStreet);
+            m_Phone.Tap(Strings.HomePage.Select);
+            FindPeltebexViewModel finder = (FindPeltebexViewModel)m_Phone.WaitFor<FindPeltebexPage1>().BindingContext;
+            m_Phone.WaitForText("Harbour Street", true);
+
+            m_Phone.Type(Strings.FindAPeltebex.SearchBar_Placeholder_Restaurant, "Nowhere Town");
+
+            m_Phone.WaitForText(string.Format(Strings.SelectRestaurantPage.Restaurants_NotFound, "\"Nowhere Town\""));
+            Assert.Empty(finder.SearchResults);
+        }
+
+        [Fact]
+        public void AMealDealBuiltStepByStepGoesIntoTheCartWithItsUpcharges()
+        {
+            m_Phone.Start();
+            m_Phone.Tap(Strings.LandingPage.Skip);
+            m_Phone.WaitFor<HomePage>();
+            ChooseRestaurantForPickup(m_Phone);
+            m_Phone.Tap("Subs");
+            m_Phone.WaitFor<OrderCategoryPage>();
+            m_Phone.Tap("Chicken Teriyaki");
+            m_Phone.WaitFor<OrderCustomisationPage>();
+
+            m_Phone.Tap("Make it a meal");
+            m_Phone.WaitFor<ComboPage>();
+            m_Phone.Tap("Cola 600ml");
+            m_Phone.Tap("Next");
+            m_Phone.Tap("Chips");
+            m_Phone.Tap(Strings.CategoriesPage.AddToOrder);
+
+            m_Phone.WaitUntil(() => ApplicationModel.Instance.Cart.CartItems.Any(), "the meal in the cart");
+            CartItem meal = Assert.Single(ApplicationModel.Instance.Cart.CartItems);
+            Assert.Equal(("B100-6", "C100", 13.50m), (meal.BuildId, meal.Combo?.PromotionId, meal.Price));
+        }
+
+        [Fact]
+        public void AFavouriteIsListedUnderFavouritesAndCanBeRemoved()
+        {
+            m_Phone.Start();
+            m_Phone.SignIn(m_Phone.Store.Data.Accounts.First(a => a.RegistrationComplete));
+            // Saved as the order confirmation's "add to favourites" saves it (issue 12's pages).
+            var saved = new PriroTix.UI.Services.Request().AddMenuFavourites(ApplicationStateHelper.GetState().Token, "B100-6",
+                new MenuFavouriteItemRequestData { Name = "My teriyaki" });
+            m_Phone.WaitUntil(() => saved.IsCompleted, "the favourite to be saved");
+            ChooseRestaurantForPickup(m_Phone);
+
+            m_Phone.Tap(Strings.Menu.Favourites);
+            m_Phone.WaitFor<OrderCategoryPage>();
+            m_Phone.WaitForText("My teriyaki");
+            m_Phone.Tap("DeleteOutline");
+            m_Phone.Tap(Strings.CategoriesPage.Remove);
+
+            m_Phone.WaitUntil(() => m_Phone.Store.FindByEmail("test.user@example.com").Favourites.Count == 0, "the favourite to be removed on the server");
+        }
+
+        /// <summary>
+        /// From home: finds the restaurants near the phone (pick-up), chooses one and orders there
+        /// (Order here), which caches the choice and opens the menu.
+        /// </summary>
+        internal static OrderLandingPage ChooseRestaurantForPickup(PhoneApp phone, string restaurant = "Harbour Street")
+        {
+            Geolocation.SetLocation(m_NearHarbourStreet);
+            phone.Tap(ApplicationModel.Instance.SelectedRestaurant == null ? Strings.HomePage.Select : Strings.HomePage.Change);
+            phone.WaitFor<FindPeltebexPage1>();
+            phone.Tap(restaurant);
+            phone.WaitFor<FindPeltebexPage3>();
+            phone.Tap(Strings.FindAPeltebex.ButtonText_OrderHere);
+            return phone.WaitFor<OrderLandingPage>();
+        }
+
+        /// <summary>
+        /// From home (signed in or a guest): picks up from Harbour Street (1001), adds a 6 inch
+        /// Chicken Teriyaki with its default options ($8.50) to the cart through the menu, views the
+        /// cart and takes the first order time offered; returns the cart page.
+        /// </summary>
+        internal static CartPage AddItemToCart(PhoneApp phone)
+        {
+            ChooseRestaurantForPickup(phone);
+            phone.Tap("Subs");
+            phone.WaitFor<OrderCategoryPage>();
+            phone.Tap("Chicken Teriyaki");
+            phone.WaitFor<OrderCustomisationPage>();
+            phone.Tap(Strings.CategoriesPage.AddToOrder);
+            phone.WaitFor<OrderCategoryPage>();
+            phone.Screen.Back();
+            phone.WaitFor<OrderLandingPage>();
+            phone.Tap(Strings.OrderLandingPage.ViewCart);
+            ChangeOrderDateTimeViewModel time = (ChangeOrderDateTimeViewModel)phone.WaitFor<ChangeOrderDateTimePage>().BindingContext;
+            phone.WaitUntil(() => time.UpdateButtonIsEnabled && !string.IsNullOrEmpty(time.HeaderLabelDay), "the order times");
+            phone.Tap(Strings.ChangeOrderDateTimePage.Button_Next);
+            return phone.WaitFor<CartPage>();
+        }
+    }
+}
