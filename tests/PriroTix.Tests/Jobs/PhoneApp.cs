@@ -184,6 +184,12 @@ namespace PriroTix.Tests.Jobs
         {
             if (Application.Current != null)
                 Pump(m_SettleTime);
+            // The app's prompt timers tick on threads of their own: an old app's must not ask the next one.
+            if (m_FirstStatics != null)
+            {
+                PriroTix.UI.Helpers.PushNotificationTimer.Instance.Stop();
+                PriroTix.UI.Helpers.TrackingPermissionTimer.Instance.Stop();
+            }
             IPopupNavigation popups = PopupNavigation.Instance;
             foreach (PopupPage popup in popups.PopupStack.Reverse().ToList())
                 popups.RemovePageAsync(popup, false);
