@@ -7,6 +7,7 @@ using PeltebexApi;
 using PhoneHost;
 using PriroTix.UI.CustomRenderers;
 using PriroTix.UI.Helpers;
+using ApplicationModel = PriroTix.UI.Models.ApplicationModel;
 using PriroTix.UI.Views;
 using Simplicity.UI.XF;
 using Simplicity.UI.XF.Popup;
@@ -59,6 +60,41 @@ namespace PriroTix.Tests.Jobs
             BarcodeImage barcode = page.Descendants().OfType<BarcodeImage>().Single();
             Assert.Equal(MyCard.CardNumber, barcode.BarcodeValue);
             Assert.NotEmpty(barcode.Children);
+        }
+
+        [Fact]
+        public void MemberOffersPageOnAndOneIsAddedToTheMobileOrder()
+        {
+            OpenOffers();
+            m_Phone.Tap(Strings.FindAPeltebex.LoadMore);
+            m_Phone.WaitForText("Happy birthday | $5 off for your birthday.");
+            Assert.DoesNotContain(Strings.FindAPeltebex.LoadMore, m_Phone.Screen.Render());
+
+            m_Phone.Tap("Happy birthday");
+            m_Phone.WaitFor<NornenorMemberOfferPage>();
+            m_Phone.Tap(Strings.NornenorMemberOfferPage.ViewToC);
+            m_Phone.WaitForText("One per order. Not valid with other offers.");
+            m_Phone.Tap(Strings.Menu.Ok);
+            m_Phone.Tap("CloseGreen");
+            m_Phone.WaitFor<OrderCategoryPage>();
+            m_Phone.Tap("A free cookie");
+            m_Phone.Tap(Strings.NornenorMemberOfferPage.OfferAddToOrder);
+
+            m_Phone.WaitFor<CartPage>();
+            Assert.Equal("FREECOOKIE", ApplicationModel.Instance.Cart.DiscountItem?.VoucherCode);
+        }
+
+        [Fact]
+        public void AnEmptyLaterPageOfOffersKeepsThoseListedAndEndsLoadMore()
+        {
+            OpenOffers();
+            lock (m_Phone.Store.Sync)
+                m_Phone.Store.Data.Vouchers.RemoveAt(2);
+
+            m_Phone.Tap(Strings.FindAPeltebex.LoadMore);
+
+            m_Phone.WaitUntil(() => !m_Phone.Screen.Render().Contains(Strings.FindAPeltebex.LoadMore), "load more to go");
+            Assert.Equal(2, m_Phone.Screen.Items.Count(i => i.Text.StartsWith(Strings.CategoriesPage.NornenorMembers)));
         }
 
         [Fact]
@@ -263,6 +299,19 @@ namespace PriroTix.Tests.Jobs
             m_Phone.WaitFor<MenuMorePage>();
             m_Phone.Tap(Strings.Menu.Nornenor);
             m_Phone.WaitFor<MenuMoreNornenorPage>();
+        }
+
+        /// <summary>
+        /// Signs in, chooses a restaurant (the menu's offers tile needs one) and opens its offers:
+        /// the server's first page of two.
+        /// </summary>
+        private void OpenOffers()
+        {
+            SignIn();
+            OrderingTests.ChooseRestaurantForPickup(m_Phone);
+            m_Phone.Tap(Strings.OrderLandingPage.TileOffers);
+            m_Phone.WaitFor<OrderCategoryPage>();
+            m_Phone.WaitForText("A free cookie | A cookie on us.");
         }
 
         /// <summary>Opens Top up from the card menu and waits for the limits it loads.</summary>
