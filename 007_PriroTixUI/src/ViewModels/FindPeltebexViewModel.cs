@@ -1193,7 +1193,7 @@ namespace PriroTix.UI.ViewModels
                             // Allow restaurant results enough time to display at smaller search radius.
 
                             await Task.Delay(500);
-                            UpdateSearchResult(LoadMoreCollection);
+                            await UpdateSearchResult(LoadMoreCollection);
 
                             // Load More is offered only for pickup.
                             ShouldShowLoadMore = ShouldPickup;

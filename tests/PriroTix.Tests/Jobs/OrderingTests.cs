@@ -51,6 +51,69 @@ namespace PriroTix.Tests.Jobs
         }
 
         [Fact]
+        public void DeliveryToAnAddressFindsOnlyARestaurantThatDeliversThereAndHomeShowsIt()
+        {
+            m_Phone.Start();
+            m_Phone.Tap(Strings.LandingPage.Skip);
+            m_Phone.WaitFor<HomePage>();
+            Geolocation.SetLocation(m_NearHarbourStreet);
+            m_Phone.Tap(Strings.HomePage.Select);
+            FindPeltebexViewModel finder = (FindPeltebexViewModel)m_Phone.WaitFor<FindPeltebexPage1>().BindingContext;
+            m_Phone.Tap(Strings.FindAPeltebex.ButtonText_Deliver);
+
+            // Parramatta Station is near this address, but does not deliver.
+            m_Phone.Type(Strings.FindAPeltebex.SearchBar_Placeholder_EnterYourAddress, "Church");
+            m_Phone.Tap("15 Church Street");
+            m_Phone.WaitForText(string.Format(Strings.FindAPeltebex.NoRestaurantsNearAddress, "15 Church Street, Parramatta NSW 2150, Australia"));
+
+            m_Phone.Type(Strings.FindAPeltebex.SearchBar_Placeholder_EnterYourAddress, "George");
+            m_Phone.Tap("200 George Street");
+            m_Phone.WaitFor<FindPeltebexPage2>();
+            m_Phone.WaitForText("Harbour Street", true);
+            Assert.Equal(new[] { "Harbour Street" }, finder.SearchResults.Select(r => r.Name));   // Bondi Beach does not deliver
+            m_Phone.Tap("Harbour Street");
+            m_Phone.WaitFor<FindPeltebexPage3>();
+            m_Phone.Tap(Strings.FindAPeltebex.ButtonText_OrderHere);
+            m_Phone.WaitFor<OrderLandingPage>();
+
+            m_Phone.Tap("Home");
+            m_Phone.WaitFor<HomePage>();
+            m_Phone.WaitForText(string.Format(Strings.HomePage.DeliveryTo, "200 George Street, Sydney NSW 2000, Australia"));
+            Assert.Equal(("1001", true), (ApplicationModel.Instance.SelectedRestaurant.Id, ApplicationModel.Instance.IsDelivery));
+        }
+
+        [Fact]
+        public void AnOrderForALaterDayKeepsItsTimeAndARestaurantClosedSinceGivesTheClosedPopup()
+        {
+            m_Phone.Start();
+            m_Phone.Tap(Strings.LandingPage.Skip);
+            m_Phone.WaitFor<HomePage>();
+            AddItemToCart(m_Phone);
+            m_Phone.WaitUntil(() => ApplicationModel.Instance.Cart.IsOrderValidated, "the server to validate the order");
+
+            m_Phone.Tap(Strings.FindAPeltebex.Change);
+            ChangeOrderDateTimeViewModel time = (ChangeOrderDateTimeViewModel)m_Phone.WaitFor<ChangeOrderDateTimePage>().BindingContext;
+            m_Phone.WaitUntil(() => time.AvailablePickupDays?.Count > 1, "the order days");
+            PickupDay later = time.AvailablePickupDays.Last();
+            m_Phone.Type(Strings.ChangeOrderDateTimePage.Today + " - ", later.DayLabel);   // the day picker
+            m_Phone.WaitUntil(() => time.HeaderLabelDay == later.DayLabel, "the later day's times");
+            m_Phone.Type("12:00", "12:00");                                              // the time picker
+            m_Phone.Tap(Strings.ChangeOrderDateTimePage.UpdateOrder);
+            m_Phone.WaitFor<CartPage>();
+            m_Phone.WaitForText($"{later.DayLabel}, 12:00");
+            m_Phone.WaitUntil(() => ApplicationModel.Instance.Cart.IsOrderValidated, "the server to validate the later order");
+            Cart cart = ApplicationModel.Instance.Cart;
+            Assert.Equal(later.Day.Date.AddHours(12), cart.PickupDate.Date.Value.Add(cart.PickupTime.Time.Value));
+
+            // Harbour Street now keeps Parramatta Station's hours: closed every day.
+            m_Phone.Store.FindRestaurant("1001").LocationHours = m_Phone.Store.FindRestaurant("1003").LocationHours;
+            m_Phone.Screen.Back();
+            m_Phone.Tap(Strings.OrderLandingPage.ViewCart);
+            m_Phone.WaitForText(Strings.ErrorMessages.General_ErrorCodeMessage_24041);
+            Assert.False(ApplicationModel.Instance.Cart.IsOrderValidated);
+        }
+
+        [Fact]
         public void ACustomisedItemKeepsToItsOptionRulesAndGoesIntoTheCartAtItsPrice()
         {
             m_Phone.Start();
