@@ -155,7 +155,9 @@ namespace Simplicity.UI.XF.Popup
         /// </summary>
         public async Task<PopupDialogResult> ShowDialogAsync(CancellationToken cancellationToken)
         {
-            var completion = new TaskCompletionSource<PopupDialogResult>();
+            // The caller goes on in a later turn of the UI thread, after the page's own code that
+            // follows CompleteDialogAsync (the pages set their Result there).
+            var completion = new TaskCompletionSource<PopupDialogResult>(TaskCreationOptions.RunContinuationsAsynchronously);
             m_DialogCompletion = completion;
             m_IsDialogCompleted = false;
 

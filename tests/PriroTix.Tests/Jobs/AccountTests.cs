@@ -62,6 +62,25 @@ namespace PriroTix.Tests.Jobs
         }
 
         [Fact]
+        public void HomeAfterAResumeRenewsATokenDueForRefresh()
+        {
+            m_Phone.Start();
+            HomePage home = m_Phone.SignIn(Member);
+            m_Phone.WaitUntil(() => !((BaseViewModel)home.BindingContext).IsBusy, "home to load");
+            ApplicationState state = ApplicationStateHelper.GetState();
+            string token = state.Token;
+            // A day on: the sign-in is older than the app's refresh interval.
+            state.TokenReceived = DateTime.Now.AddHours(-Config.AppSettings.APIConfig.RefreshTokenIntervalInHours - 1);
+
+            m_Phone.Sleep();
+            m_Phone.Resume();
+            m_Phone.Tap(Strings.Menu.More);
+            m_Phone.Tap(Strings.Menu.Home);
+            m_Phone.WaitUntil(() => ApplicationStateHelper.GetState().Token != token, "a renewed token");
+            Assert.True(SignedIn(ApplicationStateHelper.GetState().Token));
+        }
+
+        [Fact]
         public void SignOutFromMoreAfterConfirmingClearsTheSignInAndShowsLanding()
         {
             m_Phone.Start();

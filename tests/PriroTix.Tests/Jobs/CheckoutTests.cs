@@ -8,6 +8,7 @@ using PhoneHost;
 using PriroTix.UI.Core;
 using PriroTix.UI.Helpers;
 using PriroTix.UI.Models;
+using PriroTix.UI.ViewModels;
 using PriroTix.UI.Views;
 using Xamarin.Forms;
 using Xunit;
@@ -63,6 +64,32 @@ namespace PriroTix.Tests.Jobs
             m_Phone.WaitUntil(() => PhonePlatform.CurrentPage is CheckoutPage, "the checkout page");
             m_Phone.WaitForText("412 345 678");
             Assert.Equal("0412345678", m_Phone.Store.FindAccount(account.Profile.ProfileID).Profile.MobileNumber);
+        }
+
+        [Fact]
+        public void CheckoutSavesAValidNewMobileNumberToTheProfile()
+        {
+            SeedAccount account = SignInWithItemInCart("P300");
+            m_Phone.Tap(Strings.CartPage.Proceed);
+            m_Phone.WaitFor<CheckoutPage>();
+            m_Phone.WaitForText("412 345 678");
+
+            EditPhoneNumber("0412 999 888");
+            m_Phone.WaitUntil(() => m_Phone.Store.FindAccount(account.Profile.ProfileID).Profile.MobileNumber?.EndsWith("412 999 888") == true, "the number saved on the server");
+        }
+
+        [Fact]
+        public void CheckoutDoesNotProceedToPaymentWithoutAValidatedNumber()
+        {
+            SeedAccount account = SignInWithItemInCart("P300");
+            lock (m_Phone.Store.Sync)
+                m_Phone.Store.FindAccount(account.Profile.ProfileID).Profile.MobileNumber = "123";
+            m_Phone.Tap(Strings.CartPage.Proceed);
+            CheckoutPage page = m_Phone.WaitFor<CheckoutPage>();
+            m_Phone.WaitUntil(() => !((BaseViewModel)page.BindingContext).IsBusy, "the profile to load");
+
+            m_Phone.WaitForText("123");
+            Assert.False(m_Phone.WaitForText(Strings.TopUpPage.ProceedToPayment).CanTap);
         }
 
         [Fact]
