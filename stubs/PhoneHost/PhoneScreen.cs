@@ -213,7 +213,7 @@ namespace PhoneHost
 					AddItem("entry", InputText(input) + Disabled(input), input, null, CanTouch(input) ? text => TypeInto(input, text) : (Action<string>)null);
 					return;
 				case Picker picker:
-					AddItem("picker", $"{picker.Title} = {picker.SelectedItem} ({string.Join(", ", picker.Items)})", picker, null, CanTouch(picker) ? text => Select(picker, text) : (Action<string>)null);
+					AddItem("picker", $"{picker.Title} = {(picker.SelectedIndex >= 0 && picker.SelectedIndex < picker.Items.Count ? picker.Items[picker.SelectedIndex] : null)} ({string.Join(", ", picker.Items)})", picker, null, CanTouch(picker) ? text => Select(picker, text) : (Action<string>)null);
 					return;
 				case DatePicker datePicker:
 					AddItem("date", datePicker.Date.ToString(datePicker.Format), datePicker, null, CanTouch(datePicker) ? text => datePicker.Date = DateTime.Parse(text, CultureInfo.InvariantCulture) : (Action<string>)null);
