@@ -103,6 +103,20 @@ namespace PhoneHost
 			return dialog;
 		}
 
+		/// <summary>
+		/// The list dialog Android's PickerRenderer opens when a Picker is focused (or tapped): a press
+		/// on an item selects it; Cancel leaves the choice as it was.
+		/// </summary>
+		internal static PhoneDialog ForPicker(Picker picker)
+		{
+			const string cancel = "Cancel";
+			Element page = picker;
+			while (page != null && !(page is Page))
+				page = page.Parent;
+			return new PhoneDialog((Page)page, picker.Title, null, picker.Items.Concat(new[] { cancel }), cancel, false, null,
+				button => picker.SelectedIndex = button == null || button == cancel ? picker.SelectedIndex : picker.Items.IndexOf(button));
+		}
+
 		/// <summary>Answers with the button pressed (null: none) and takes the dialog off the screen.</summary>
 		private void Close(string button)
 		{

@@ -315,6 +315,16 @@ namespace PhoneHost
 				visual.IsPlatformEnabled = true;
 				if (visual is WebView web)
 					PhoneWebView.Attach(web);
+				if (visual is Picker picker)
+				{
+					// Android's picker opens its list dialog when it gets focus (Focus() included).
+					picker.FocusChangeRequested += (sender, e) =>
+					{
+						if (e.Focus)
+							OpenDialog(PhoneDialog.ForPicker(picker));
+						e.Result = e.Focus;
+					};
+				}
 			}
 		}
 

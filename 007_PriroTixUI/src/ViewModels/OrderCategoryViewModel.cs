@@ -167,6 +167,9 @@ namespace PriroTix.UI.ViewModels
                 var categorySettings = settingsCategories.FirstOrDefault(x => x.Id == categoryId);
 
                 Menu = menu?.Menu;
+                // The sticky cart (the page refreshes it again as it reappears).
+                if (menu != null)
+                    Device.BeginInvokeOnMainThread(() => LoadCartData(PageType.Category));
                 LoadPillNestCategories(categoryId, menu, settingsCategories, appState);
 
                 CategoryType = categoryId == FavouritesCategoryId ? CategoryTypes.Favourites

@@ -98,6 +98,9 @@ namespace PriroTix.UI.ViewModels
         public MenuBuild Build => m_Build;
         public string BuildName => m_Build?.BuildName;
         public bool HasMultipleBuilds => m_Product?.Builds?.Length > 1;
+        /// <summary>The size toggle's texts: the names of the product's first and second builds.</summary>
+        public string FirstBuildName => m_Product?.Builds?.FirstOrDefault()?.BuildName;
+        public string SecondBuildName => m_Product?.Builds?.Skip(1).FirstOrDefault()?.BuildName;
         public bool IsEditing => m_CartItem != null;
 
         public ObservableCollection<BuildOption> BreadOptions => m_Options[ModifierGroupType.Bread];

@@ -45,6 +45,9 @@ namespace PriroTix.UI.Views
         {
             base.OnAppearing();
             MakeActivePillVisible();
+            // The sticky cart, as the order landing page refreshes it (once the menu is loaded).
+            if (m_ViewModel.Menu != null)
+                m_ViewModel.LoadCartData(PriroTix.UI.Core.PageType.Category);
         }
 
         private async void MakeActivePillVisible()

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using PhoneHost;
 using PriroTix.UI.Models;
@@ -186,7 +187,7 @@ namespace PriroTix.Tests.Jobs
             m_Phone.Type(Strings.FindAPeltebex.SearchBar_Placeholder_Restaurant, "Nowhere Town");
 
             m_Phone.WaitForText(string.Format(Strings.SelectRestaurantPage.Restaurants_NotFound, "\"Nowhere Town\""));
-            Assert.Empty(finder.SearchResults);
+            m_Phone.WaitUntil(() => finder.SearchResults.Count == 0, "the list to empty");
         }
 
         [Fact]
@@ -220,17 +221,55 @@ namespace PriroTix.Tests.Jobs
             m_Phone.SignIn(m_Phone.Store.Data.Accounts.First(a => a.RegistrationComplete));
             // Saved as the order confirmation's "add to favourites" saves it (issue 12's pages).
             var saved = new PriroTix.UI.Services.Request().AddMenuFavourites(ApplicationStateHelper.GetState().Token, "B100-6",
-                new MenuFavouriteItemRequestData { Name = "My teriyaki" });
+                new MenuFavouriteItemRequestData { Name = "My teriyaki", Options = new List<FavoriteOptionItem> { new FavoriteOptionItem { OptionId = "BR-WHITE" } } });
             m_Phone.WaitUntil(() => saved.IsCompleted, "the favourite to be saved");
             ChooseRestaurantForPickup(m_Phone);
 
             m_Phone.Tap(Strings.Menu.Favourites);
             m_Phone.WaitFor<OrderCategoryPage>();
             m_Phone.WaitForText("My teriyaki");
+            m_Phone.WaitForText("8.50");   // with its bread it can be ordered here, at its price
             m_Phone.Tap("DeleteOutline");
             m_Phone.Tap(Strings.CategoriesPage.Remove);
 
             m_Phone.WaitUntil(() => m_Phone.Store.FindByEmail("test.user@example.com").Favourites.Count == 0, "the favourite to be removed on the server");
+        }
+
+        [Fact]
+        public void QuantitiesChangedAndItemsRemovedInTheCartRecomputeTheTotalsShown()
+        {
+            m_Phone.Start();
+            m_Phone.Tap(Strings.LandingPage.Skip);
+            m_Phone.WaitFor<HomePage>();
+            m_Phone.WaitForText("Good ");   // a guest's header: the meal time's salutation from the app settings
+            CartViewModel cart = (CartViewModel)AddItemToCart(m_Phone).BindingContext;
+            m_Phone.WaitUntil(() => cart.IsInitialized && !cart.IsBusy, "the cart to be validated");   // the page takes no quantity before
+            m_Phone.WaitForText(string.Format(Strings.CategoriesPage.OrderTotal, "$8.50"));
+
+            m_Phone.Tap(Strings.CartPage.ItemQuantity);   // the row's quantity picker opens its list
+            m_Phone.Tap("2");
+            m_Phone.WaitUntil(() => ApplicationModel.Instance.Cart.IsOrderValidated, "the server to price the order");
+            m_Phone.WaitForText(string.Format(Strings.CategoriesPage.OrderTotal, "$17.00"));
+            m_Phone.WaitForText("2,620 kJ");
+
+            m_Phone.Tap(Strings.Menu.Order);
+            m_Phone.Tap("Subs");
+            m_Phone.Tap("Veggie Delite");
+            m_Phone.WaitFor<OrderCustomisationPage>();
+            m_Phone.WaitForText("880 kJ");
+            m_Phone.WaitForText("Footlong", true);   // the size toggle
+            m_Phone.Tap(Strings.CategoriesPage.AddToOrder);
+            m_Phone.WaitFor<OrderCategoryPage>();
+            m_Phone.Tap(Strings.OrderLandingPage.ViewCart);   // the category page's sticky cart
+            cart = (CartViewModel)m_Phone.WaitFor<CartPage>().BindingContext;
+            m_Phone.WaitUntil(() => cart.IsInitialized && !cart.IsBusy, "the cart to be validated");
+            m_Phone.WaitForText(string.Format(Strings.CategoriesPage.OrderTotal, "$24.00"));
+
+            m_Phone.Tap(Strings.CartPage.Order_Remove);   // the first row's: both Chicken Teriyaki
+            m_Phone.Tap(Strings.CartPage.RemoveItems_Button_OK);
+            m_Phone.WaitForText(string.Format(Strings.CategoriesPage.OrderTotal, "$7.00"));
+            m_Phone.WaitUntil(() => ApplicationModel.Instance.Cart.IsOrderValidated, "the server to price the order");
+            Assert.Equal(("B110-6", 7.00m), (Assert.Single(ApplicationModel.Instance.Cart.CartItems).BuildId, ApplicationModel.Instance.Cart.OrderTotal));
         }
 
         /// <summary>
