@@ -19,7 +19,12 @@ namespace PriroTix.UI.Validations
                 return true;
             }
 
-            var phoneNumber = new PhoneNumber(null, value);
+            return IsAccepted(new PhoneNumber(null, value));
+        }
+
+        /// <summary>Whether a non-empty number passes the rule.</summary>
+        protected virtual bool IsAccepted(PhoneNumber phoneNumber)
+        {
             return phoneNumber.CountryPhoneInfo.IsValid(phoneNumber);
         }
     }
