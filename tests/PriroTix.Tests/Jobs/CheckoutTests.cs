@@ -30,10 +30,8 @@ namespace PriroTix.Tests.Jobs
         public void CheckoutAndPayWithCreditsTakesTheCardBalanceAndShowsTheConfirmation()
         {
             SeedAccount account = SignInWithItemInCart("P300");
-            m_Phone.Tap(Strings.CartPage.Proceed);
-            m_Phone.WaitFor<CheckoutPage>();
+            OpenCheckout();
             m_Phone.WaitForText(account.Profile.FirstName + " " + account.Profile.LastName);
-            m_Phone.WaitForText("412 345 678");
             m_Phone.Tap(Strings.TopUpPage.ProceedToPayment);
             m_Phone.WaitFor<OrderPaymentPage>();
             m_Phone.Tap(Strings.OrderPaymentPage.Apply);
@@ -54,9 +52,7 @@ namespace PriroTix.Tests.Jobs
         public void CheckoutRefusesAMobileNumberTheServerFindsInvalid()
         {
             SeedAccount account = SignInWithItemInCart("P300");
-            m_Phone.Tap(Strings.CartPage.Proceed);
-            m_Phone.WaitFor<CheckoutPage>();
-            m_Phone.WaitForText("412 345 678");
+            OpenCheckout();
 
             EditPhoneNumber("123");
             m_Phone.WaitForText(Strings.CheckoutPage.Validation_Mobile_Invalid);
@@ -70,9 +66,7 @@ namespace PriroTix.Tests.Jobs
         public void CheckoutSavesAValidNewMobileNumberToTheProfile()
         {
             SeedAccount account = SignInWithItemInCart("P300");
-            m_Phone.Tap(Strings.CartPage.Proceed);
-            m_Phone.WaitFor<CheckoutPage>();
-            m_Phone.WaitForText("412 345 678");
+            OpenCheckout();
 
             EditPhoneNumber("0412 999 888");
             m_Phone.WaitUntil(() => m_Phone.Store.FindAccount(account.Profile.ProfileID).Profile.MobileNumber?.EndsWith("412 999 888") == true, "the number saved on the server");
@@ -96,9 +90,7 @@ namespace PriroTix.Tests.Jobs
         public void PayByCardOpensTheGatewayWhoseRedirectShowsTheConfirmationAlsoByLinkAndAddsAFavourite()
         {
             SeedAccount account = SignInWithItemInCart("P300");
-            m_Phone.Tap(Strings.CartPage.Proceed);
-            m_Phone.WaitFor<CheckoutPage>();
-            m_Phone.WaitForText("412 345 678");
+            OpenCheckout();
             m_Phone.Tap(Strings.TopUpPage.ProceedToPayment);
             m_Phone.WaitFor<OrderPaymentPage>();
             m_Phone.WaitForText("XXXX 1111");
@@ -197,11 +189,17 @@ namespace PriroTix.Tests.Jobs
         }
 
         /// <summary>Goes from the cart through checkout to payment and pays all with the card's credits.</summary>
-        private void PayWithCredits()
+        /// <summary>From the cart: Proceed, then the checkout page with the profile's mobile number loaded.</summary>
+        private void OpenCheckout()
         {
             m_Phone.Tap(Strings.CartPage.Proceed);
             m_Phone.WaitFor<CheckoutPage>();
             m_Phone.WaitForText("412 345 678");
+        }
+
+        private void PayWithCredits()
+        {
+            OpenCheckout();
             m_Phone.Tap(Strings.TopUpPage.ProceedToPayment);
             m_Phone.WaitFor<OrderPaymentPage>();
             m_Phone.Tap(Strings.OrderPaymentPage.Apply);

@@ -34,9 +34,7 @@ namespace PriroTix.Tests.Jobs
             m_Phone.WaitForText(string.Format(Strings.HomePage.Nornenor_Balance, "$30.00"));
             m_Phone.WaitForText(Strings.HomePage.SelectYourRestaurantToStart);
 
-            Geolocation.SetLocation(m_NearHarbourStreet);
-            m_Phone.Tap(Strings.HomePage.Select);
-            FindPeltebexViewModel finder = (FindPeltebexViewModel)m_Phone.WaitFor<FindPeltebexPage1>().BindingContext;
+            FindPeltebexViewModel finder = OpenFinder();
             m_Phone.WaitUntil(() => finder.SearchResults.Count == 3, "the restaurants near the phone");
             Assert.Equal(new[] { "Harbour Street", "Bondi Beach", "Parramatta Station" }, finder.SearchResults.Select(r => r.Name));
             m_Phone.WaitForText("0.1 km");
@@ -54,12 +52,8 @@ namespace PriroTix.Tests.Jobs
         [Fact]
         public void DeliveryToAnAddressFindsOnlyARestaurantThatDeliversThereAndHomeShowsIt()
         {
-            m_Phone.Start();
-            m_Phone.Tap(Strings.LandingPage.Skip);
-            m_Phone.WaitFor<HomePage>();
-            Geolocation.SetLocation(m_NearHarbourStreet);
-            m_Phone.Tap(Strings.HomePage.Select);
-            FindPeltebexViewModel finder = (FindPeltebexViewModel)m_Phone.WaitFor<FindPeltebexPage1>().BindingContext;
+            StartAsGuest();
+            FindPeltebexViewModel finder = OpenFinder();
             m_Phone.Tap(Strings.FindAPeltebex.ButtonText_Deliver);
 
             // Parramatta Station is near this address, but does not deliver.
@@ -86,9 +80,7 @@ namespace PriroTix.Tests.Jobs
         [Fact]
         public void AnOrderForALaterDayKeepsItsTimeAndARestaurantClosedSinceGivesTheClosedPopup()
         {
-            m_Phone.Start();
-            m_Phone.Tap(Strings.LandingPage.Skip);
-            m_Phone.WaitFor<HomePage>();
+            StartAsGuest();
             AddItemToCart(m_Phone);
             m_Phone.WaitUntil(() => ApplicationModel.Instance.Cart.IsOrderValidated, "the server to validate the order");
 
@@ -117,9 +109,7 @@ namespace PriroTix.Tests.Jobs
         [Fact]
         public void ACustomisedItemKeepsToItsOptionRulesAndGoesIntoTheCartAtItsPrice()
         {
-            m_Phone.Start();
-            m_Phone.Tap(Strings.LandingPage.Skip);
-            m_Phone.WaitFor<HomePage>();
+            StartAsGuest();
             ChooseRestaurantForPickup(m_Phone);
             m_Phone.Tap("Subs");
             m_Phone.WaitFor<OrderCategoryPage>();
@@ -145,9 +135,7 @@ namespace PriroTix.Tests.Jobs
         [Fact]
         public void AGuestAddsAnItemThroughTheMenuAndGoesFromTheCartToSignIn()
         {
-            m_Phone.Start();
-            m_Phone.Tap(Strings.LandingPage.Skip);
-            m_Phone.WaitFor<HomePage>();
+            StartAsGuest();
 
             AddItemToCart(m_Phone);
             m_Phone.WaitForText("Chicken Teriyaki");
@@ -161,9 +149,7 @@ namespace PriroTix.Tests.Jobs
         [Fact]
         public void AnItemOutOfStockAtTheRestaurantGivesTheOutOfStockPopupInTheCart()
         {
-            m_Phone.Start();
-            m_Phone.Tap(Strings.LandingPage.Skip);
-            m_Phone.WaitFor<HomePage>();
+            StartAsGuest();
             m_Phone.Store.OutOfStock.Add("B100-6");
 
             AddItemToCart(m_Phone);
@@ -176,12 +162,8 @@ namespace PriroTix.Tests.Jobs
         [Fact]
         public void ASearchThatMatchesNoRestaurantShowsThePagesEmptyResult()
         {
-            m_Phone.Start();
-            m_Phone.Tap(Strings.LandingPage.Skip);
-            m_Phone.WaitFor<HomePage>();
-            Geolocation.SetLocation(m_NearHarbourStreet);
-            m_Phone.Tap(Strings.HomePage.Select);
-            FindPeltebexViewModel finder = (FindPeltebexViewModel)m_Phone.WaitFor<FindPeltebexPage1>().BindingContext;
+            StartAsGuest();
+            FindPeltebexViewModel finder = OpenFinder();
             m_Phone.WaitForText("Harbour Street", true);
 
             m_Phone.Type(Strings.FindAPeltebex.SearchBar_Placeholder_Restaurant, "Nowhere Town");
@@ -193,9 +175,7 @@ namespace PriroTix.Tests.Jobs
         [Fact]
         public void AMealDealBuiltStepByStepGoesIntoTheCartWithItsUpcharges()
         {
-            m_Phone.Start();
-            m_Phone.Tap(Strings.LandingPage.Skip);
-            m_Phone.WaitFor<HomePage>();
+            StartAsGuest();
             ChooseRestaurantForPickup(m_Phone);
             m_Phone.Tap("Subs");
             m_Phone.WaitFor<OrderCategoryPage>();
@@ -238,9 +218,7 @@ namespace PriroTix.Tests.Jobs
         [Fact]
         public void QuantitiesChangedAndItemsRemovedInTheCartRecomputeTheTotalsShown()
         {
-            m_Phone.Start();
-            m_Phone.Tap(Strings.LandingPage.Skip);
-            m_Phone.WaitFor<HomePage>();
+            StartAsGuest();
             m_Phone.WaitForText("Good ");   // a guest's header: the meal time's salutation from the app settings
             CartViewModel cart = (CartViewModel)AddItemToCart(m_Phone).BindingContext;
             m_Phone.WaitUntil(() => cart.IsInitialized && !cart.IsBusy, "the cart to be validated");   // the page takes no quantity before
@@ -270,6 +248,22 @@ namespace PriroTix.Tests.Jobs
             m_Phone.WaitForText(string.Format(Strings.CategoriesPage.OrderTotal, "$7.00"));
             m_Phone.WaitUntil(() => ApplicationModel.Instance.Cart.IsOrderValidated, "the server to price the order");
             Assert.Equal(("B110-6", 7.00m), (Assert.Single(ApplicationModel.Instance.Cart.CartItems).BuildId, ApplicationModel.Instance.Cart.OrderTotal));
+        }
+
+        /// <summary>Starts the app and skips sign-in, as a guest does, to home.</summary>
+        private void StartAsGuest()
+        {
+            m_Phone.Start();
+            m_Phone.Tap(Strings.LandingPage.Skip);
+            m_Phone.WaitFor<HomePage>();
+        }
+
+        /// <summary>From home, with the phone near Harbour Street: opens the restaurant finder (Select) and returns its view model.</summary>
+        private FindPeltebexViewModel OpenFinder()
+        {
+            Geolocation.SetLocation(m_NearHarbourStreet);
+            m_Phone.Tap(Strings.HomePage.Select);
+            return (FindPeltebexViewModel)m_Phone.WaitFor<FindPeltebexPage1>().BindingContext;
         }
 
         /// <summary>
