@@ -2,7 +2,8 @@ namespace Simplicity.Internationalization.Telephony
 {
 	/// <summary>
 	/// Kind of service a phone number reaches. The country rules (CountryPhoneInfo.SplitAreaCode
-	/// and its overrides) pick it from the area code; Unknown means they could not tell.
+	/// and its overrides) pick it from the area code; Unknown means they could not tell. Fixed and
+	/// TollFree are the names the app's validation reads for GeographicFixedLine and FreePhone.
 	/// </summary>
 	public enum PhoneNumberCategory
 	{
@@ -14,11 +15,11 @@ namespace Simplicity.Internationalization.Telephony
 		PremiumRate,
 		SharedCharge,
 		SpecialService,
-		Fixed,
 		PersonalNumb,
-		TollFree,
 		Emergency,
 		CustomerCare,
-		Voip
+		Voip,
+		Fixed = GeographicFixedLine,
+		TollFree = FreePhone
 	}
 }

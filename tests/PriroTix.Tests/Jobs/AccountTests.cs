@@ -228,27 +228,28 @@ namespace PriroTix.Tests.Jobs
         }
 
         [Fact]
-        public void AnEditedNameAndNumberAreSavedAndShownAfterANewStartAndAnInvalidNumberIsRefused()
+        public void AnEditedNameAndLandlineAreSavedAndShownAfterANewStartAndAFreePhoneNumberIsRefused()
         {
             m_Phone.Start();
             m_Phone.SignIn(Member);
             OpenEditProfile();
 
             TypeUnder(Strings.EditProfilePage.Firstname, "Tess");
-            TypeUnder(Strings.EditProfilePage.PhoneNumber, "12");
+            // A free-phone number is refused; a landline is accepted.
+            TypeUnder(Strings.EditProfilePage.PhoneNumber, "1800 123 456");
             m_Phone.Tap(Strings.EditProfilePage.SaveChanges);
             m_Phone.WaitForText(Strings.EditProfilePage.Validation_PhoneNumber_Invalid);
             Assert.Equal("Test", Find(Member.Profile.Email).Profile.FirstName);
-            TypeUnder(Strings.EditProfilePage.PhoneNumber, "0412 999 888");
+            TypeUnder(Strings.EditProfilePage.PhoneNumber, "02 9876 5432");
             m_Phone.Tap(Strings.EditProfilePage.SaveChanges);
             m_Phone.WaitForText(Strings.EditProfilePage.UpdateSuccessMessage);
-            Assert.Equal(("Tess", "0412 999 888"), (Find(Member.Profile.Email).Profile.FirstName, Find(Member.Profile.Email).Profile.PhoneNumber));
+            Assert.Equal(("Tess", "02 9876 5432"), (Find(Member.Profile.Email).Profile.FirstName, Find(Member.Profile.Email).Profile.PhoneNumber));
 
             m_Phone.Start();
             m_Phone.WaitFor<HomePage>();
             OpenEditProfile();
             m_Phone.WaitForText("Tess");
-            m_Phone.WaitForText("0412 999 888");
+            m_Phone.WaitForText("02 9876 5432");
         }
 
         [Fact]

@@ -54,7 +54,7 @@ namespace PriroTix.Tests.Jobs
             SeedAccount account = SignInWithItemInCart("P300");
             OpenCheckout();
 
-            EditPhoneNumber("123");
+            EditPhoneNumber("02 9876 5432");
             m_Phone.WaitForText(Strings.CheckoutPage.Validation_Mobile_Invalid);
             m_Phone.Screen.Items.Last(item => item.CanTap).Tap();
             m_Phone.WaitUntil(() => PhonePlatform.CurrentPage is CheckoutPage, "the checkout page");
