@@ -944,12 +944,11 @@ namespace PriroTix.UI.ViewModels
         /// <summary>
         /// Empties the visible list and then refills it with at most RecordsPerPage (10) outlets on
         /// the main thread. In delivery mode only outlets with CanDeliver are taken, so skipped
-        /// outlets do not count toward the 10. The returned task completes once the refill is
-        /// queued, not when it has run.
+        /// outlets do not count toward the 10. The returned task completes once the refill has run.
         /// </summary>
         private Task UpdateSearchResult(List<Restaurant> restaurants)
         {
-            return Task.Run(() =>
+            return Task.Run(async () =>
             {
                 int recordsAdded = 0;
 
@@ -957,7 +956,7 @@ namespace PriroTix.UI.ViewModels
 
                 if (restaurants != null)
                 {
-                    Device.BeginInvokeOnMainThread(() =>
+                    await Device.InvokeOnMainThreadAsync(() =>
                        {
                            foreach (var restaurant in restaurants)
                            {
