@@ -59,6 +59,7 @@ namespace PhoneHost
 			DependencyService.Register<INetworkService, NetworkService>();
 			DependencyService.Register<IFileSystemHelper, FileSystemHelper>();
 			DependencyService.Register<IGameFactory, GameFactory>();
+			DependencyService.Register<IAppRating, AppRating>();
 			m_ServicesRegistered = true;
 		}
 
