@@ -14,7 +14,7 @@ namespace PhoneHost
 	/// <summary>
 	/// Shows the current page as text: its title, then its labels, entries, buttons, switches, list
 	/// items ... numbered, or the open dialog or popup over it; and carries out the user's commands
-	/// on those numbers: tap N, type N text, back, link URL, sleep, resume, quit.
+	/// on those numbers: tap N, type N text, back, link URL, sleep, resume, offline, online, quit.
 	/// </summary>
 	/// <remarks>
 	/// Numbers refer to the last <see cref="Render"/>. Call it and the commands on the UI thread
@@ -25,7 +25,7 @@ namespace PhoneHost
 		#region Fields
 
 		/// <summary>What the commands are, shown for a command the screen doesn't know.</summary>
-		public const string Help = "commands: tap N | type N text | back | link URL | sleep | resume | quit";
+		public const string Help = "commands: tap N | type N text | back | link URL | sleep | resume | offline | online | quit";
 
 		private readonly List<ScreenItem> m_Items = new List<ScreenItem>();
 		private readonly ConditionalWeakTable<ItemsView, Dictionary<object, View>> m_ItemContents = new ConditionalWeakTable<ItemsView, Dictionary<object, View>>();
@@ -163,6 +163,12 @@ namespace PhoneHost
 				case "resume" when words.Length == 1:
 					application.SendResume();
 					return null;
+				case "offline" when words.Length == 1:
+					Xamarin.Essentials.Connectivity.SetNetworkAccess(Xamarin.Essentials.NetworkAccess.None);
+					return "(the phone has no network)";
+				case "online" when words.Length == 1:
+					Xamarin.Essentials.Connectivity.SetNetworkAccess(Xamarin.Essentials.NetworkAccess.Internet);
+					return "(the phone is on the internet)";
 				case "quit" when words.Length == 1:
 					application.SendSleep();
 					PhonePlatform.RequestQuit();
