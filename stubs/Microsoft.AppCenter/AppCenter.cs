@@ -2,7 +2,6 @@
 // given. Nothing is sent anywhere: what the services are given goes to AppCenterLog's file.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace Microsoft.AppCenter
 {
@@ -13,9 +12,6 @@ namespace Microsoft.AppCenter
     {
         const string LogTag = "AppCenter";
         static readonly HashSet<Type> startedServices = new HashSet<Type>();
-
-        /// <summary>Whether Start has been called.</summary>
-        public static bool Configured { get; private set; }
 
         /// <summary>
         /// Starts the given services. The app secret names the back end the reports would go to;
@@ -28,10 +24,6 @@ namespace Microsoft.AppCenter
 
             lock (startedServices)
             {
-                if (!Configured)
-                    AppCenterLog.Info(LogTag, "App Center configured; nothing is sent.");
-
-                Configured = true;
                 foreach (var service in services ?? Type.EmptyTypes)
                 {
                     if (startedServices.Add(service))

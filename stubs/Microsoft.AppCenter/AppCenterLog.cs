@@ -14,7 +14,7 @@ namespace Microsoft.AppCenter
         static readonly object locker = new object();
 
         /// <summary>The log file.</summary>
-        public static string FilePath
+        static string FilePath
         {
             get
             {

@@ -1,7 +1,7 @@
 // Stands in for SkiaSharp.Views.Forms' SKCanvasView and SKPaintSurfaceEventArgs (2.88). The platform
 // renderer's part is done here: when the view is laid out or invalidated, a real SKSurface of the
 // view's size in pixels (size in units times the screen density) is drawn on the UI thread through
-// PaintSurface, and the frame is kept for the host to show.
+// PaintSurface.
 using System;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -17,11 +17,6 @@ namespace SkiaSharp.Views.Forms
 
         /// <summary>Raised to draw the view's surface.</summary>
         public event EventHandler<SKPaintSurfaceEventArgs> PaintSurface;
-
-        /// <summary>
-        /// For the host (the app never reads it): the last frame drawn, or null before the first.
-        /// </summary>
-        public SKImage LastFrame { get; private set; }
 
         /// <summary>
         /// Asks for the surface to be drawn again.
@@ -59,10 +54,6 @@ namespace SkiaSharp.Views.Forms
             {
                 OnPaintSurface(new SKPaintSurfaceEventArgs(surface, info));
                 surface.Canvas.Flush();
-
-                var previous = LastFrame;
-                LastFrame = surface.Snapshot();
-                previous?.Dispose();
             }
         }
     }

@@ -1,6 +1,6 @@
 // Stands in for Xamarin.Essentials 1.8.1: AppInfo. The version is the app package's (the
 // platform head's assembly version: Major.Minor.Build as the version name, Revision as the
-// build); the host may give another with AppInfo.SetVersion.
+// build).
 using System;
 using System.Reflection;
 
@@ -11,20 +11,8 @@ namespace Xamarin.Essentials
     /// </summary>
     public static class AppInfo
     {
-        static string versionString;
-        static string buildString;
-
         /// <summary>The version name, e.g. "3.4.1".</summary>
-        public static string VersionString
-        {
-            get
-            {
-                if (versionString == null)
-                    versionString = HeadVersion().ToString(3);
-
-                return versionString;
-            }
-        }
+        public static string VersionString => HeadVersion().ToString(3);
 
         /// <summary>The version name parsed as a version.</summary>
         public static Version Version
@@ -44,25 +32,7 @@ namespace Xamarin.Essentials
         }
 
         /// <summary>The build number, e.g. "57".</summary>
-        public static string BuildString
-        {
-            get
-            {
-                if (buildString == null)
-                    buildString = Math.Max(HeadVersion().Revision, 0).ToString();
-
-                return buildString;
-            }
-        }
-
-        /// <summary>
-        /// For the host (the app never calls it): sets the installed version name and build number.
-        /// </summary>
-        public static void SetVersion(string versionString, string buildString)
-        {
-            AppInfo.versionString = versionString;
-            AppInfo.buildString = buildString;
-        }
+        public static string BuildString => Math.Max(HeadVersion().Revision, 0).ToString();
 
         static Version HeadVersion() => (Assembly.GetEntryAssembly() ?? typeof(AppInfo).Assembly).GetName().Version;
     }

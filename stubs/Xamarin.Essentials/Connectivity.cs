@@ -1,9 +1,7 @@
-// Stands in for Xamarin.Essentials 1.8.1: Connectivity, NetworkAccess, ConnectionProfile and
-// ConnectivityChangedEventArgs. The phone has the internet over WiFi until the host says otherwise
-// with Connectivity.SetNetworkAccess.
+// Stands in for Xamarin.Essentials 1.8.1: Connectivity, NetworkAccess and
+// ConnectivityChangedEventArgs. The phone has the internet until the host says otherwise with
+// Connectivity.SetNetworkAccess.
 using System;
-using System.Collections.Generic;
-using System.Linq;
 
 namespace Xamarin.Essentials
 {
@@ -16,10 +14,6 @@ namespace Xamarin.Essentials
 
         /// <summary>The current network access.</summary>
         public static NetworkAccess NetworkAccess => networkAccess;
-
-        /// <summary>The connections in use.</summary>
-        public static IEnumerable<ConnectionProfile> ConnectionProfiles =>
-            networkAccess == NetworkAccess.None ? Enumerable.Empty<ConnectionProfile>() : new[] { ConnectionProfile.WiFi };
 
         /// <summary>Raised when the network access changes.</summary>
         public static event EventHandler<ConnectivityChangedEventArgs> ConnectivityChanged;
@@ -34,7 +28,7 @@ namespace Xamarin.Essentials
                 return;
 
             networkAccess = access;
-            ConnectivityChanged?.Invoke(null, new ConnectivityChangedEventArgs(access, ConnectionProfiles));
+            ConnectivityChanged?.Invoke(null, new ConnectivityChangedEventArgs(access));
         }
     }
 
@@ -47,32 +41,16 @@ namespace Xamarin.Essentials
         Internet = 4
     }
 
-    public enum ConnectionProfile
-    {
-        Unknown = 0,
-        Bluetooth = 1,
-        Cellular = 2,
-        Ethernet = 3,
-        WiFi = 4
-    }
-
     /// <summary>
     /// The network state after a change.
     /// </summary>
     public class ConnectivityChangedEventArgs : EventArgs
     {
-        public ConnectivityChangedEventArgs(NetworkAccess access, IEnumerable<ConnectionProfile> connectionProfiles)
+        public ConnectivityChangedEventArgs(NetworkAccess access)
         {
             NetworkAccess = access;
-            ConnectionProfiles = connectionProfiles;
         }
 
         public NetworkAccess NetworkAccess { get; }
-
-        public IEnumerable<ConnectionProfile> ConnectionProfiles { get; }
-
-        public override string ToString() =>
-            $"{nameof(NetworkAccess)}: {NetworkAccess}, " +
-            $"{nameof(ConnectionProfiles)}: [{string.Join(", ", ConnectionProfiles)}]";
     }
 }

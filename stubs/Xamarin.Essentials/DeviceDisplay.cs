@@ -1,5 +1,5 @@
 // Stands in for Xamarin.Essentials 1.8.1: DeviceDisplay, DisplayInfo, DisplayOrientation and DisplayRotation.
-// The screen is a phone's; the host may give another with DeviceDisplay.SetMainDisplayInfo.
+// The screen is a phone's.
 using System;
 
 namespace Xamarin.Essentials
@@ -9,15 +9,8 @@ namespace Xamarin.Essentials
     /// </summary>
     public static class DeviceDisplay
     {
-        static DisplayInfo mainDisplayInfo = new DisplayInfo(1080, 2340, 2.75, DisplayOrientation.Portrait, DisplayRotation.Rotation0);
-
         /// <summary>The screen's size in pixels and its density.</summary>
-        public static DisplayInfo MainDisplayInfo => mainDisplayInfo;
-
-        /// <summary>
-        /// For the host (the app never calls it): sets the screen the phone has.
-        /// </summary>
-        public static void SetMainDisplayInfo(DisplayInfo displayInfo) => mainDisplayInfo = displayInfo;
+        public static DisplayInfo MainDisplayInfo { get; } = new DisplayInfo(1080, 2340, 2.75, DisplayOrientation.Portrait, DisplayRotation.Rotation0);
     }
 
     /// <summary>
