@@ -3,7 +3,6 @@
 //   /auth/  /app/  /profile/  /order/  /config/        (the app's routes, below)
 //   /payment/{rsn}                                     (the payment gateway's page)
 //   /web/...                                           (the web sites the web views open)
-//   POST /test/payments/{rsn}/paid                     (TEST ONLY: the billing service's word that a payment was made)
 // Listens on 127.0.0.1:5080 unless --urls (or ASPNETCORE_URLS) says otherwise; --Seed=path reads
 // another seed file, --TokenLifetimeMinutes=n sets how long a sign-in token lasts.
 //
@@ -99,7 +98,12 @@ namespace PeltebexApi
             }));
             app.MapPost("/auth/password/forgotten", (HttpContext h) => Api.Run(h, store, false, c =>
             {
-                store.RequestPasswordReset((string)c.Json["Email"]);
+                var rsn = store.RequestPasswordReset((string)c.Json["Email"]);
+                if (rsn != null)
+                {
+                    // The mail the real service sends, written to the output instead.
+                    Console.WriteLine($"Mail to {c.Json["Email"]}: reset your password at {c.Origin}/ul/reset-password?rr={rsn}");
+                }
                 return null;
             }));
             app.MapPost("/auth/password/reset", (HttpContext h) => Api.Run(h, store, false, c =>
@@ -639,7 +643,7 @@ namespace PeltebexApi
                 CardNumber = record.CardNumber,
                 RewardBalance = card?.Reward ?? 0,
                 GiftBalance = card?.Gift ?? 0,
-                RewardDelta = record.Paid ? -(record.Totals.RewardValue ?? 0) : 0,
+                RewardDelta = record.Paid ? -record.RewardSpent : 0,
                 GiftDelta = record.Paid ? (topup ? record.TopupAmount : -(record.Totals.GiftValue ?? 0)) : 0,
                 CreatedOn = record.CreatedOn,
                 PaymentLog = new PaymentLog
@@ -671,18 +675,9 @@ namespace PeltebexApi
                     var origin = $"{h.Request.Scheme}://{h.Request.Host}";
                     return Results.Redirect(record.Type == OrderType.TopUpOrder
                         ? $"{origin}/web/top-up" + (record.Paid ? string.Empty : "?paymentstatus=U9")
-                        : $"{origin}/web/order/confirmation-app?rsn={record.Rsn}");
+                        : record.Paid ? $"{origin}/web/order/confirmation-app?rsn={record.Rsn}" : $"{origin}/web/order/confirm-app?paymentstatus=U9");
                 }
             });
-
-            // TEST ONLY: the billing service's notice that the payment was made.
-            app.MapPost("/test/payments/{rsn}/paid", (HttpContext h, string rsn) => Api.Run(h, store, false, c =>
-            {
-                var record = store.FindOrder(rsn, null);
-                if (!record.Confirmed) throw new ApiError(400, 24086, "The order has not been confirmed.");
-                store.MarkPaid(record);
-                return null;
-            }));
 
             app.MapGet("/web/{**page}", (HttpContext h, string page) =>
             {

@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json.Linq;
+using Peltebex.NornenorSettings.Models;
 using Peltebex.Order.Models;
 using Simplicity.Internationalization;
 
@@ -20,6 +21,7 @@ namespace PeltebexApi
         public string CardNumber { get; set; }
         public OrderRequestData Request { get; set; }
         public decimal TopupAmount { get; set; }
+        public decimal RewardSpent { get; set; }
         public Totals Totals { get; set; }
         public ConfirmOrderRequestData Payments { get; set; } = new ConfirmOrderRequestData { Payments = new List<ConfirmOrderPayment>() };
         public bool Confirmed { get; set; }
@@ -104,9 +106,9 @@ namespace PeltebexApi
 
         /// <summary>
         /// Checks an order against the restaurant and the menu (items on the menu and in stock,
-        /// the option rules of each build, opening hours) and prices it: each item and its
-        /// options at menu prices, meal deals at their bundled price plus upcharges, vouchers off,
-        /// the delivery fee on.
+        /// the option rules of each build, opening hours, the delivery minimum) and prices it: each
+        /// item and its options at menu prices and energy, meal deals at their bundled price plus
+        /// upcharges, vouchers off, the delivery fee on.
         /// </summary>
         public (Totals Totals, List<OrderVoucherApplied> Vouchers, LocationSummary Restaurant) PriceOrder(OrderRequestData data)
         {
@@ -129,6 +131,7 @@ namespace PeltebexApi
             }
 
             var menu = Data.Menu;
+            var kcal = Data.AppSettings.AppSettings.RemoteOrder?.NutritionEnergyUnits == EnergyUnits.Calories;
             var outOfStock = new List<string>();
             decimal subTotal = 0;
 
@@ -139,7 +142,8 @@ namespace PeltebexApi
                 outOfStock.AddRange(new[] { lookup.Product.MasterProductId, item.Id }.Concat(options.Select(o => o.Id)).Where(OutOfStock.Contains));
                 CheckOptionRules(lookup.Build, options);
 
-                var unit = menu.CalculateBuildPriceAndNutrition(lookup.Build, options).Price;
+                var built = menu.CalculateBuildPriceAndNutrition(lookup.Build, options);
+                var unit = built.Price;
                 if (item.Combo != null)
                 {
                     var combo = Data.Combos.FirstOrDefault(c => c.Promotion.MasterPromotionId == item.Combo.PromotionId && c.Builds.Contains(item.Id))
@@ -163,6 +167,9 @@ namespace PeltebexApi
                 item.CategoryId = lookup.Product.Categories?.FirstOrDefault()?.Id;
                 item.UnitPrice = item.UnitSubtotal = unit;
                 item.Price = item.Subtotal = unit * quantity;
+                item.UnitSubtotalNutrition = new NutritionInfo { Energy = kcal ? built.Nutrition.EnergyKcal : built.Nutrition.EnergyKj };
+                item.SubtotalNutrition = new NutritionInfo { Energy = item.UnitSubtotalNutrition.Energy * quantity };
+                item.Options = item.Options ?? new List<OrderOption>();
                 foreach (var option in options)
                 {
                     var menuOption = menu.FindOption(option.Id);
@@ -184,6 +191,11 @@ namespace PeltebexApi
                 var voucher = Data.Vouchers.FirstOrDefault(v => (string)v["VoucherCode"] == code);
                 vouchers.Add(new OrderVoucherApplied { VoucherCode = code, IsApplied = voucher != null });
                 discount += (decimal?)voucher?["Discount"] ?? 0;
+            }
+
+            if (delivery && subTotal < (Data.AppSettings.AppSettings.RemoteOrder?.Delivery?.MinimumOrderValue ?? 0))
+            {
+                throw new ApiError(400, 24089, "The order is under the restaurant's minimum for delivery.");
             }
 
             var totals = new Totals { SubTotal = subTotal };
@@ -310,7 +322,8 @@ namespace PeltebexApi
                 if (gift > 0) AddTransaction(card, "Redemption", "Gift Dollars", -gift, 0, 0, null, restaurant.Id, restaurant.Address?.Line1);
                 AddTransaction(card, "Sale", "Sale", 0, 0, record.Totals.Total, null, restaurant.Id, restaurant.Address?.Line1);
             }
-            record.Totals.RewardValue = reward;
+            // Totals.RewardValue is what the order earns; the seed names no earn rate, so it earns none.
+            record.RewardSpent = reward;
             record.Totals.GiftValue = gift;
         }
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
-using System.Net.Http;
 using PeltebexApi;
 using PhoneHost;
 using PriroTix.UI.CustomRenderers;
@@ -120,13 +119,13 @@ namespace PriroTix.Tests.Jobs
             // The member pays on the gateway's page: the billing service's word comes as the page
             // opens, before the web view loads it (the gateway then sends it back to the app).
             OrderRecord paid = null;
-            using HttpClient billing = new HttpClient();
             m_Phone.App.DescendantAdded += (sender, e) =>
             {
                 if (e.Element is WebViewPage && paid == null)
                 {
                     paid = Orders.Single(o => o.Confirmed);
-                    billing.PostAsync($"{m_Phone.Origin}/test/payments/{paid.Rsn}/paid", new StringContent("{}")).GetAwaiter().GetResult().EnsureSuccessStatusCode();
+                    lock (m_Phone.Store.Sync)
+                        m_Phone.Store.MarkPaid(paid);
                 }
             };
 

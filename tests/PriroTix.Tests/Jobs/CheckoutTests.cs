@@ -87,7 +87,7 @@ namespace PriroTix.Tests.Jobs
         }
 
         [Fact]
-        public void PayByCardOpensTheGatewayWhoseRedirectShowsTheConfirmationAlsoByLinkAndAddsAFavourite()
+        public void PayByCardComesBackUnpaidToThePaymentPageThenPaidShowsTheConfirmationAlsoByLinkAndAddsAFavourite()
         {
             SeedAccount account = SignInWithItemInCart("P300");
             OpenCheckout();
@@ -96,19 +96,31 @@ namespace PriroTix.Tests.Jobs
             m_Phone.WaitForText("XXXX 1111");
             m_Phone.Tap(Strings.TopUpPage.ProceedToPayment);
 
-            // The gateway's page takes no payment: it sends the web view back unpaid, and the app
-            // shows the order it placed all the same.
-            m_Phone.WaitFor<OrderConfirmationPage>();
-            OrderRecord order = m_Phone.Store.Orders.Values.Single();
-            m_Phone.WaitForText("#" + order.OrderNumber);
-            Assert.False(order.Paid);
-            Assert.Equal("pay-1", order.Payments.Payments.Single(p => p.Type == ConfirmOrderPaymentType.CreditCard).PaymentId);
+            // The gateway's page takes no payment: it sends the web view back to the payment page
+            // with the payment error, and the order stays unpaid.
+            m_Phone.WaitForText(Strings.ErrorMessages.Payment_Error_Title_ResponseCode_U9);
+            m_Phone.Tap(Strings.Menu.Ok);
+            m_Phone.WaitFor<OrderPaymentPage>();
+            OrderRecord unpaid = m_Phone.Store.Orders.Values.Single();
+            Assert.False(unpaid.Paid);
+            Assert.Equal("pay-1", unpaid.Payments.Payments.Single(p => p.Type == ConfirmOrderPaymentType.CreditCard).PaymentId);
             Assert.Equal(5.0m, m_Phone.Store.Cards[account.Card.CardNumber].Reward);
 
-            // The billing service's word that it was paid; the order then opens from its link.
-            using (var client = new HttpClient())
-                Assert.True(client.PostAsync($"{m_Phone.Origin}/test/payments/{order.Rsn}/paid", null).Result.IsSuccessStatusCode);
-            Assert.True(order.Paid);
+            // Paying again: the billing service's word that it was paid comes as the gateway's
+            // page opens, and the gateway then sends the web view on to the confirmation.
+            OrderRecord order = null;
+            m_Phone.App.DescendantAdded += (sender, e) =>
+            {
+                if (e.Element is WebViewPage && order == null)
+                {
+                    lock (m_Phone.Store.Sync)
+                        m_Phone.Store.MarkPaid(order = m_Phone.Store.Orders.Values.Single(o => o.Confirmed && o != unpaid));
+                }
+            };
+            m_Phone.Tap(Strings.TopUpPage.ProceedToPayment);
+            m_Phone.WaitFor<OrderConfirmationPage>();
+            m_Phone.WaitForText("#" + order.OrderNumber);
+            Assert.False(unpaid.Paid);
             m_Phone.App.SendOnAppLinkRequestReceived(new Uri($"{m_Phone.Origin}/ul/order/confirmation?rsn={order.Rsn}"));
             m_Phone.WaitUntil(() => PhonePlatform.CurrentPage is OrderConfirmationPage page && page.Parent != null, "the confirmation from the link");
             m_Phone.WaitForText("#" + order.OrderNumber);
@@ -154,6 +166,13 @@ namespace PriroTix.Tests.Jobs
         public void ReorderFromRecentOrdersPutsTheItemsInTheCartAtTheMenusPrices()
         {
             SignInWithItemInCart("P410");
+            Open(PageType.Category, "30");   // Sides: a side added from its list goes without options
+            m_Phone.WaitFor<OrderCategoryPage>();
+            m_Phone.Tap("Add");
+            m_Phone.Tap(Strings.CategoriesPage.AddToOrder);
+            m_Phone.WaitUntil(() => ApplicationModel.Instance.Cart.CartItems.Count == 2, "the cookie in the cart");
+            Open(PageType.Cart);
+            m_Phone.WaitForText("Chocolate Chip Cookie");
             PayWithCredits();
             CloseToHome();
 
@@ -163,10 +182,10 @@ namespace PriroTix.Tests.Jobs
             m_Phone.WaitFor<ReorderPage>();
             m_Phone.WaitForText("Cola 600ml");
             m_Phone.WaitForText("$3.50");
+            m_Phone.WaitForText("Chocolate Chip Cookie");
             m_Phone.Tap(Strings.ReorderPage.AddItemsToOrder);
-            m_Phone.WaitUntil(() => ApplicationModel.Instance.Cart.HasItems(), "the item in the cart");
-            CartItem item = ApplicationModel.Instance.Cart.CartItems.Single();
-            Assert.Equal("B410-1", item.BuildId);
+            m_Phone.WaitUntil(() => ApplicationModel.Instance.Cart.CartItems.Count == 2, "the items in the cart");
+            Assert.Equal(new[] { "B410-1", "B300-1" }, ApplicationModel.Instance.Cart.CartItems.Select(i => i.BuildId));
         }
 
         /// <summary>Opens the mobile number's popup with its Update button (the second on the page), types the number and saves it with Update.</summary>

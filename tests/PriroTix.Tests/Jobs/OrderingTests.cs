@@ -75,6 +75,12 @@ namespace PriroTix.Tests.Jobs
             m_Phone.WaitFor<HomePage>();
             m_Phone.WaitForText(string.Format(Strings.HomePage.DeliveryTo, "200 George Street, Sydney NSW 2000, Australia"));
             Assert.Equal(("1001", true), (ApplicationModel.Instance.SelectedRestaurant.Id, ApplicationModel.Instance.IsDelivery));
+
+            // $8.50 is under the delivery minimum: the server refuses the order.
+            CartViewModel cart = (CartViewModel)AddItemToCart(m_Phone, false).BindingContext;
+            m_Phone.WaitUntil(() => cart.IsInitialized && !cart.IsBusy, "the server's answer");
+            m_Phone.WaitForText(string.Format(Strings.CartPage.DeliveryMinOrder_Warning_MustBeOver, "$15.00"));
+            Assert.False(ApplicationModel.Instance.Cart.IsOrderValidated);
         }
 
         [Fact]
@@ -282,13 +288,13 @@ namespace PriroTix.Tests.Jobs
         }
 
         /// <summary>
-        /// From home (signed in or a guest): picks up from Harbour Street (1001), adds a 6 inch
-        /// Chicken Teriyaki with its default options ($8.50) to the cart through the menu, views the
-        /// cart and takes the first order time offered; returns the cart page.
+        /// From home (signed in or a guest): picks up from Harbour Street (1001) (or orders from the
+        /// restaurant chosen), adds a 6 inch Chicken Teriyaki with its default options ($8.50) to the
+        /// cart through the menu, views the cart and takes the first order time offered; returns the cart page.
         /// </summary>
-        internal static CartPage AddItemToCart(PhoneApp phone)
+        internal static CartPage AddItemToCart(PhoneApp phone, bool pickup = true)
         {
-            ChooseRestaurantForPickup(phone);
+            if (pickup) ChooseRestaurantForPickup(phone); else phone.Tap(Strings.Menu.Order);
             phone.Tap("Subs");
             phone.WaitFor<OrderCategoryPage>();
             phone.Tap("Chicken Teriyaki");
