@@ -84,6 +84,15 @@ namespace PriroTix.AppResources {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Our story.
+        /// </summary>
+        public static string FreshStory_Title {
+            get {
+                return ResourceManager.GetString("FreshStory_Title", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Game FAQ.
         /// </summary>
         public static string GameFAQ_Title {
