@@ -33,6 +33,7 @@ namespace PriroTix.UI.ViewModels
 
         private readonly HashSet<OrderStatusType> m_LoadedTabs = new HashSet<OrderStatusType>();
         private string m_SelectedTab;
+        private string m_CustomerEmailAddress;
         private ObservableCollection<UpcomingOrder> m_UpcomingOrders = new ObservableCollection<UpcomingOrder>();
         private ObservableCollection<CompletedOrder> m_CompletedOrders = new ObservableCollection<CompletedOrder>();
         private ObservableCollection<CancelledOrder> m_CancelledOrders = new ObservableCollection<CancelledOrder>();
@@ -151,6 +152,7 @@ namespace PriroTix.UI.ViewModels
                     response.Data?.Items?.Count > 0, response.ErrorCode, response.StatusCode);
 
                 var items = response.Data?.Items ?? new List<HistoryPricedOrderRequestData>();
+                m_CustomerEmailAddress = (await request.GetBaseProfileAsync(appState.Token, CancellationSource?.Token))?.Data?.Email;
                 var restaurants = (await GetRestaurantsWithResponseAsync(PageType.OrderHistory, false, CancellationSource?.Token))?.Data;
                 var menu = LocationMenuCacheHelper.GetSelectedRestaurantData();
 
@@ -210,6 +212,7 @@ namespace PriroTix.UI.ViewModels
                 OrderTotalPrice = FormatHelper.FormatGiftValueWithSymbol(total),
                 OrderSubTotalPrice = FormatHelper.FormatGiftValueWithSymbol(data.Totals?.SubTotal ?? decimal.Zero),
                 OrderRsn = data.Rsn,
+                CustomerEmailAddress = m_CustomerEmailAddress,
                 IsDelivery = order?.FulfilmentMethod == OrderFulfilmentMethod.Delivery,
                 DeliveryAddress = deliveryAddress != null ? GetFullLineAddress(deliveryAddress, true) : null,
                 DeliveryMethod = order?.DeliveryMethod ?? default(OrderDeliveryMethod),

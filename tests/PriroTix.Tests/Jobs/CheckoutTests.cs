@@ -128,10 +128,14 @@ namespace PriroTix.Tests.Jobs
             Open(PageType.OrderHistory);
             m_Phone.WaitFor<OrderHistoryPage>();
             m_Phone.WaitForText(Strings.OrderHistoryPage.InProgress_Tag + " | ");
+            m_Phone.Tap(Strings.OrderHistoryPage.Completed);
+            m_Phone.WaitForText(Strings.TransactionPage.NoTransactions);
+            m_Phone.Tap(Strings.OrderHistoryPage.InProgress_Tag);
             m_Phone.Tap(Strings.OrderHistoryPage.ViewDetails);
             m_Phone.WaitFor<OrderHistoryItemPage>();
             m_Phone.Tap(Strings.OrderHistoryPage.ResendReceipt);
             m_Phone.WaitUntil(() => m_Phone.Store.ReceiptsSent.Count == 1, "the receipt sent");
+            m_Phone.WaitForText(string.Format(Strings.OrderHistoryPage.ReceiptSent, account.Profile.Email));
             Assert.Equal(order.Rsn.ToString(), (string)m_Phone.Store.ReceiptsSent[0]["OrderRSN"]);
             Assert.Equal(account.Profile.Email, (string)m_Phone.Store.ReceiptsSent[0]["Email"]);
         }
