@@ -153,13 +153,16 @@ namespace PriroTix.Tests.Jobs
         }
 
         [Fact]
-        public void HomeShowsTheOrderPlacedForLaterAndOpensIt()
+        public void AfterAnOrderRatingOpensTheStoreAndHomeShowsTheOrderPlacedForLaterAndOpensIt()
         {
             SignInWithItemInCart("P300");
             PayWithCredits();
             OrderRecord order = m_Phone.Store.Orders.Values.Single();
 
-            CloseToHome();
+            m_Phone.Tap(Strings.Menu.Cancel);
+            m_Phone.Tap(Strings.HomePage.ResourceManager.GetString("Popup_Button_Ok_RateApp"));
+            m_Phone.WaitUntil(() => Xamarin.Essentials.ExternalApps.Opened.Contains(m_Phone.Origin + "/web/app-store"), "the store to open");
+            m_Phone.WaitFor<HomePage>();
             m_Phone.WaitForText(string.Format(Strings.HomePage.FuturePickup, "Harbour Street", string.Empty));
             m_Phone.Tap(Strings.CategoriesPage.SeeDetails);
             m_Phone.WaitFor<OrderConfirmationPage>();
