@@ -354,6 +354,14 @@ namespace PriroTix.UI.Helpers
           break;
 
         case PageType.Offers:
+          // The offers are listed with the restaurant's menu: without a restaurant, as Home's Order.
+          if (await RestaurantCacheHelper.GetSelectedRestaurantAsync() == null)
+          {
+            m_LastPageType = PageType.NotSpecified;
+            await PopupMessage.ShowOkCancelMessageAsync(AppResources.HomePage.General_ErrorMessage_Title, AppResources.HomePage.SelectRestaurantMessage,
+              AppResources.HomePage.Button_OK, AppResources.HomePage.Button_Cancel, () => GoTo(PageType.FindPeltebexPage1));
+            break;
+          }
           page = new OrderCategoryPage("Offers");
           break;
         #endregion

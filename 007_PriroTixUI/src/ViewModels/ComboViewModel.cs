@@ -330,7 +330,7 @@ namespace PriroTix.UI.ViewModels
             if (m_TargetPage.HasValue)
                 NavigationHelper.GoTo(m_TargetPage.Value);
             else
-                BackPreviousPageAsync().ConfigureAwait(false);
+                NavigationHelper.ReturnFromCombo();
         }
 
         /// <summary>

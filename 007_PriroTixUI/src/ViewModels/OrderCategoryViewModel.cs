@@ -176,6 +176,8 @@ namespace PriroTix.UI.ViewModels
                     : categoryId == RecentCategoryId ? CategoryTypes.Recent
                     : categoryId == OffersCategoryId ? CategoryTypes.Unknown
                     : categorySettings?.CategoryType ?? CategoryTypes.None;
+                // The menu's products set it again below; a member's list hides the last one's.
+                IsNonBuildableCategory = false;
 
                 // The first load waits a little longer so the navigation from the dashboard can
                 // finish before the list is built.

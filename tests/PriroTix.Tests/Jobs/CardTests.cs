@@ -95,6 +95,10 @@ namespace PriroTix.Tests.Jobs
 
             m_Phone.WaitUntil(() => !m_Phone.Screen.Render().Contains(Strings.FindAPeltebex.LoadMore), "load more to go");
             Assert.Equal(2, m_Phone.Screen.Items.Count(i => i.Text.StartsWith(Strings.CategoriesPage.NornenorMembers)));
+
+            m_Phone.Tap("Subs");   // the offers go with their pill
+            m_Phone.WaitForText("Chicken Teriyaki");
+            Assert.DoesNotContain(Strings.CategoriesPage.NornenorMembers, m_Phone.Screen.Render());
         }
 
         [Fact]

@@ -189,9 +189,17 @@ namespace PriroTix.Tests.Jobs
             m_Phone.Tap("Chips");
             m_Phone.Tap(Strings.CategoriesPage.AddToOrder);
 
-            m_Phone.WaitUntil(() => ApplicationModel.Instance.Cart.CartItems.Any(), "the meal in the cart");
+            m_Phone.WaitFor<OrderCategoryPage>();   // back on the menu
             CartItem meal = Assert.Single(ApplicationModel.Instance.Cart.CartItems);
             Assert.Equal(("B100-6", "C100", 13.50m), (meal.BuildId, meal.Combo?.PromotionId, meal.Price));
+
+            m_Phone.Tap("Drinks");   // drinks have no options: a quantity and Add to order each
+            m_Phone.WaitForText("Water 600ml");
+            m_Phone.Tap("Add");
+            m_Phone.Tap(Strings.CategoriesPage.AddToOrder);
+            m_Phone.WaitUntil(() => ApplicationModel.Instance.Cart.CartItems.Count == 2, "the water in the cart");
+            CartItem water = ApplicationModel.Instance.Cart.CartItems[1];
+            Assert.Equal(("B400-1", 1, 3.00m), (water.BuildId, water.Quantity, water.Price));
         }
 
         [Fact]
@@ -209,6 +217,13 @@ namespace PriroTix.Tests.Jobs
             m_Phone.WaitFor<OrderCategoryPage>();
             m_Phone.WaitForText("My teriyaki");
             m_Phone.WaitForText("8.50");   // with its bread it can be ordered here, at its price
+            m_Phone.Tap("Drinks");   // each pill shows its own list only
+            m_Phone.WaitForText("Water 600ml");
+            Assert.DoesNotContain("My teriyaki", m_Phone.Screen.Render());
+            m_Phone.Tap(Strings.CategoriesPage.Recent);
+            m_Phone.WaitUntil(() => !m_Phone.Screen.Render().Contains("Water 600ml"), "the drinks to go");
+            m_Phone.Tap(Strings.CategoriesPage.Favourites);
+            m_Phone.WaitForText("My teriyaki");
             m_Phone.Tap("DeleteOutline");
             m_Phone.Tap(Strings.CategoriesPage.Remove);
 
@@ -295,7 +310,7 @@ namespace PriroTix.Tests.Jobs
             phone.WaitFor<OrderCustomisationPage>();
             phone.Tap(Strings.CategoriesPage.AddToOrder);
             phone.WaitFor<OrderCategoryPage>();
-            phone.Screen.Back();
+            phone.Tap("ChevronLeftGreen");   // the page's back arrow
             phone.WaitFor<OrderLandingPage>();
             phone.Tap(Strings.OrderLandingPage.ViewCart);
             ChangeOrderDateTimeViewModel time = (ChangeOrderDateTimeViewModel)phone.WaitFor<ChangeOrderDateTimePage>().BindingContext;

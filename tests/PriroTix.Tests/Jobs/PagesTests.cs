@@ -56,7 +56,6 @@ namespace PriroTix.Tests.Jobs
             Open<DeveloperPage>(PageType.Developer);
             Open<OrderCategoryPage>(PageType.Favourites);
             Open<OrderCategoryPage>(PageType.Category, seed.Menu.Categories.First().Id);
-            Open<OrderCategoryPage>(PageType.Offers);
             Open<MenuMoreNornenorPage>(PageType.MenuMoreNornenor);
             Open<MenuMoreMyAccountPage>(PageType.MenuMoreMyAccount);
             Open<NotificationPage>(PageType.Notification);
@@ -69,11 +68,13 @@ namespace PriroTix.Tests.Jobs
             Open<OrderCustomisationPage>(PageType.OrderEdit, product.MasterProductId);
             Open<ComboPage>(PageType.Combo, combo.Builds.First(), combo.Promotion.MasterPromotionId, (decimal?)combo.BundledPrice);
             Open<CartPage>(PageType.Cart);
-            // The order time belongs to a chosen restaurant (without one the page closes itself):
+            // The order time and the offers belong to a chosen restaurant (without one the page
+            // closes itself, the offers ask for one):
             // choose the open-all-day one from the list home loaded, as the restaurant finder does.
             RestaurantCache cache = RestaurantCacheHelper.GetData();
             cache.CurrentSelectedRestaurant = ApplicationModel.Instance.SelectedRestaurant = cache.RestaurantLocationList.First(r => r.Id == "1001");
             RestaurantCacheHelper.SaveDataAsync(cache);
+            Open<OrderCategoryPage>(PageType.Offers);
             Open<ChangeOrderDateTimePage>(PageType.ChangeOrderDateTime);
             Open<ReorderPage>(PageType.Reorder, ApplicationModel.Instance.Cart);
             Open<OrderPaymentPage>(PageType.OrderPayment);
