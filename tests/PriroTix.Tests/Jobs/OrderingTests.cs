@@ -284,7 +284,10 @@ namespace PriroTix.Tests.Jobs
         {
             Geolocation.SetLocation(m_NearHarbourStreet);
             m_Phone.Tap(Strings.HomePage.Select);
-            return (FindPeltebexViewModel)m_Phone.WaitFor<FindPeltebexPage1>().BindingContext;
+            FindPeltebexViewModel finder = (FindPeltebexViewModel)m_Phone.WaitFor<FindPeltebexPage1>().BindingContext;
+            // Its first load (the phone's location) cancels the searches when it ends after the user has typed.
+            m_Phone.WaitUntil(() => !finder.IsBusy, "the finder's first load");
+            return finder;
         }
 
         /// <summary>
