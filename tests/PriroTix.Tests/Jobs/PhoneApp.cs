@@ -44,6 +44,17 @@ namespace PriroTix.Tests.Jobs
         private readonly string m_StateDirectory;
         private readonly string m_PreviousStateDirectory;
 
+        /// <summary>
+        /// Takes the app's statics as a new process has them when this test assembly loads, before
+        /// any test (one that runs app code without a <see cref="PhoneApp"/> too) has changed them.
+        /// </summary>
+        [ModuleInitializer]
+        internal static void TakeFirstStatics()
+        {
+            AppHost.Init();
+            ForgetProcess();
+        }
+
         public PhoneApp()
         {
             m_Server = AppHost.StartServer();
