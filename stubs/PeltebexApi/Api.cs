@@ -90,7 +90,7 @@ namespace PeltebexApi
         public static IResult Error(ApiError error)
         {
             var detail = error.DetailCode == null ? null : new[] { new { code = error.DetailCode, message = error.Message, retry = false, detail = new { Message = error.Message, error.ItemIds } } };
-            return new Envelope(error.Status, Wrap(error.ErrorCode, error.Message, detail, null), null);
+            return new Envelope(error.Status, Wrap(error.ErrorCode, error.Message, detail, error.Answer), null);
         }
 
         public static IResult NotModified() => Results.StatusCode(304);

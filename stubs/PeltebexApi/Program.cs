@@ -472,9 +472,10 @@ namespace PeltebexApi
                 var priced = store.PriceOrder(data);
                 DateTime? start = DateTime.TryParse(c.Query("availableStartTime"), out var s) ? s : (DateTime?)null;
                 var delivery = data.Order.FulfilmentMethod == OrderFulfilmentMethod.Delivery;
-                return new OrderValidateV2Response
+                var answer = new OrderValidateV2Response
                 {
                     ExpectedReadyTime = data.Order.PickupTime ?? Store.LocalNow(priced.Restaurant).AddMinutes(15),
+                    EstimatedDeliveryTime = delivery ? store.EstimateDelivery(data.Order.PickupTime ?? Store.LocalNow(priced.Restaurant)) : null,
                     OrderType = OrderCategory.Order,
                     Vouchers = priced.Vouchers,
                     Totals = priced.Totals,
@@ -482,6 +483,8 @@ namespace PeltebexApi
                     IsOnline = true,
                     AvailableTimes = string.IsNullOrEmpty(c.Query("availableTimesCheck")) ? null : store.AvailableTimes(priced.Restaurant, start, delivery)
                 };
+                store.CheckDeliveryMinimum(data, priced.Totals, answer);
+                return answer;
             }));
             app.MapPost("/order/orders", (HttpContext h) => Api.Run(h, store, false, c =>
             {

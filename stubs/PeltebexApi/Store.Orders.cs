@@ -106,7 +106,7 @@ namespace PeltebexApi
 
         /// <summary>
         /// Checks an order against the restaurant and the menu (items on the menu and in stock,
-        /// the option rules of each build, opening hours, the delivery minimum) and prices it: each
+        /// the option rules of each build, opening hours) and prices it: each
         /// item and its options at menu prices and energy, meal deals at their bundled price plus
         /// upcharges, vouchers off, the delivery fee on.
         /// </summary>
@@ -193,17 +193,45 @@ namespace PeltebexApi
                 discount += (decimal?)voucher?["Discount"] ?? 0;
             }
 
-            if (delivery && subTotal < (Data.AppSettings.AppSettings.RemoteOrder?.Delivery?.MinimumOrderValue ?? 0))
-            {
-                throw new ApiError(400, 24089, "The order is under the restaurant's minimum for delivery.");
-            }
-
             var totals = new Totals { SubTotal = subTotal };
             totals.Discounts.VoucherDiscount = Math.Min(discount, subTotal);
             totals.DeliveryFee = delivery ? (restaurant.Features.HasFranchiseeSelfDelivery ? restaurant.DeliveryFees.SelfDeliveryFee : restaurant.DeliveryFees.WhiteLabelDeliveryFee) : 0;
             totals.Total = subTotal - totals.Discounts.VoucherDiscount + totals.DeliveryFee;
             totals.TotalTax = Math.Round(totals.Total / 11, 2);
             return (totals, vouchers, restaurant);
+        }
+
+        /// <summary>
+        /// A delivery under the minimum order value is refused with 24089; the refusal carries the
+        /// answer given (the validation's Data), so the app still shows the order's totals.
+        /// </summary>
+        public void CheckDeliveryMinimum(OrderRequestData data, Totals totals, object answer = null)
+        {
+            if (data.Order.FulfilmentMethod == OrderFulfilmentMethod.Delivery && totals.SubTotal < (Data.AppSettings.AppSettings.RemoteOrder?.Delivery?.MinimumOrderValue ?? 0))
+            {
+                throw new ApiError(400, 24089, "The order is under the restaurant's minimum for delivery.") { Answer = answer };
+            }
+        }
+
+        /// <summary>
+        /// A delivery's estimated window: the order's time plus the delivery settings' minimum and
+        /// maximum estimated lead times.
+        /// </summary>
+        public EstimatedTime EstimateDelivery(DateTime orderTime)
+        {
+            var settings = Data.AppSettings.AppSettings.RemoteOrder?.Delivery;
+            return new EstimatedTime { From = orderTime + Lead(settings?.MinimumEstimatedDeliveryLeadTime), To = orderTime + Lead(settings?.MaximumEstimatedDeliveryLeadTime) };
+        }
+
+        private static TimeSpan Lead(RemoteOrderScheduleInterval lead)
+        {
+            switch (lead?.Interval)
+            {
+                case null: return TimeSpan.Zero;
+                case RemoteOrderInterval.Hours: return TimeSpan.FromHours(lead.Value);
+                case RemoteOrderInterval.Days: return TimeSpan.FromDays(lead.Value);
+                default: return TimeSpan.FromMinutes(lead.Value);
+            }
         }
 
         /// <summary>
@@ -247,6 +275,7 @@ namespace PeltebexApi
         public OrderRecord CreateOrder(Account account, OrderRequestData data)
         {
             var priced = PriceOrder(data);
+            CheckDeliveryMinimum(data, priced.Totals);
             data.ProfileId = account?.ProfileId;
             data.Order.ExpectedReadyTime = data.Order.PickupTime ?? LocalNow(priced.Restaurant).AddMinutes(15);
             var record = NewOrder(OrderType.ProductOrder, account, priced.Totals);

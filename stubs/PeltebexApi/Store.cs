@@ -51,6 +51,9 @@ namespace PeltebexApi
         public int ErrorCode { get; }
         public string DetailCode { get; }
         public List<string> ItemIds { get; }
+
+        /// <summary>The answer's Data that goes with the refusal, if any.</summary>
+        public object Answer { get; set; }
     }
 
     public partial class Store

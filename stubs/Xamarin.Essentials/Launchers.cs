@@ -26,15 +26,11 @@ namespace Xamarin.Essentials
             }
         }
 
-        /// <summary>Raised with each URI opened.</summary>
-        public static event EventHandler<string> OpenedUri;
-
         internal static Task Open(string uri)
         {
             lock (opened)
                 opened.Add(uri);
 
-            OpenedUri?.Invoke(null, uri);
             return Task.CompletedTask;
         }
     }

@@ -50,9 +50,11 @@ namespace PriroTix.Tests.Jobs
         }
 
         [Fact]
-        public void DeliveryToAnAddressFindsOnlyARestaurantThatDeliversThereAndHomeShowsIt()
+        public void DeliveryToAnAddressFindsOnlyARestaurantThatDeliversThereAndItsOrderIsPricedTimedAndConfirmedThere()
         {
-            StartAsGuest();
+            m_Phone.Start();
+            m_Phone.SignIn(m_Phone.Store.Data.Accounts.First(a => a.RegistrationComplete));
+            m_Phone.WaitForText(Strings.CategoriesPage.Offers, true);   // a member's home offers the offers
             FindPeltebexViewModel finder = OpenFinder();
             m_Phone.Tap(Strings.FindAPeltebex.ButtonText_Deliver);
 
@@ -76,11 +78,32 @@ namespace PriroTix.Tests.Jobs
             m_Phone.WaitForText(string.Format(Strings.HomePage.DeliveryTo, "200 George Street, Sydney NSW 2000, Australia"));
             Assert.Equal(("1001", true), (ApplicationModel.Instance.SelectedRestaurant.Id, ApplicationModel.Instance.IsDelivery));
 
-            // $8.50 is under the delivery minimum: the server refuses the order.
+            // $8.50 is under the delivery minimum: the server refuses the order, with its totals.
             CartViewModel cart = (CartViewModel)AddItemToCart(m_Phone, false).BindingContext;
             m_Phone.WaitUntil(() => cart.IsInitialized && !cart.IsBusy, "the server's answer");
             m_Phone.WaitForText(string.Format(Strings.CartPage.DeliveryMinOrder_Warning_MustBeOver, "$15.00"));
+            m_Phone.WaitForText(string.Format(Strings.FindAPeltebex.DeliveryFee, "$4.95"));
+            m_Phone.WaitForText(string.Format(Strings.CartPage.CartTotalWithDeliveryLabel, "$13.45"));
             Assert.False(ApplicationModel.Instance.Cart.IsOrderValidated);
+
+            // Two are over it: the server's estimated delivery window is the one the order time showed.
+            string orderTime = cart.HeaderLabelTime;
+            m_Phone.Tap(Strings.CartPage.ItemQuantity);
+            m_Phone.Tap("2");
+            m_Phone.WaitUntil(() => ApplicationModel.Instance.Cart.IsOrderValidated && !cart.IsBusy, "the server to price the order");
+            Assert.Equal(orderTime, cart.HeaderLabelTime);
+
+            m_Phone.Tap(Strings.CartPage.Proceed);
+            m_Phone.WaitFor<CheckoutPage>();
+            m_Phone.WaitForText("412 345 678");
+            m_Phone.Tap(Strings.TopUpPage.ProceedToPayment);
+            m_Phone.WaitFor<OrderPaymentPage>();
+            m_Phone.Tap(Strings.OrderPaymentPage.Apply);
+            m_Phone.Tap(Strings.TopUpPage.ProceedToPayment);
+            m_Phone.WaitFor<OrderConfirmationPage>();
+            m_Phone.WaitForText("200 George Street, Sydney, NSW, 2000");
+            string window = orderTime.Substring(orderTime.IndexOf(", ") + 2), delivery = Strings.OrderConfirmationPage.DeliveryTime_FormatString.Split('{')[0];
+            m_Phone.WaitUntil(() => m_Phone.Screen.Render() != null && m_Phone.Screen.Items.Any(i => i.Text.StartsWith(delivery) && i.Text.EndsWith(window)), "the delivery's time");
         }
 
         [Fact]
@@ -241,6 +264,7 @@ namespace PriroTix.Tests.Jobs
         {
             StartAsGuest();
             m_Phone.WaitForText("Good ");   // a guest's header: the meal time's salutation from the app settings
+            Assert.DoesNotContain(m_Phone.Screen.Items, item => item.Text == Strings.CategoriesPage.Offers);   // offers need a member
             CartViewModel cart = (CartViewModel)AddItemToCart(m_Phone).BindingContext;
             m_Phone.WaitUntil(() => cart.IsInitialized && !cart.IsBusy, "the cart to be validated");   // the page takes no quantity before
             m_Phone.WaitForText(string.Format(Strings.CategoriesPage.OrderTotal, "$8.50"));
