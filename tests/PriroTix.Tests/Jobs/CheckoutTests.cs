@@ -29,7 +29,7 @@ namespace PriroTix.Tests.Jobs
         public void CheckoutAndPayWithCreditsTakesTheCardBalanceAndShowsTheConfirmation()
         {
             SeedAccount account = SignInWithItemInCart("P300");
-            OpenCheckout();
+            OpenCheckout(m_Phone);
             m_Phone.WaitForText(account.Profile.FirstName + " " + account.Profile.LastName);
             m_Phone.Tap(Strings.TopUpPage.ProceedToPayment);
             m_Phone.WaitFor<OrderPaymentPage>();
@@ -51,7 +51,7 @@ namespace PriroTix.Tests.Jobs
         public void CheckoutRefusesAMobileNumberTheServerFindsInvalid()
         {
             SeedAccount account = SignInWithItemInCart("P300");
-            OpenCheckout();
+            OpenCheckout(m_Phone);
 
             EditPhoneNumber("02 9876 5432");
             m_Phone.WaitForText(Strings.CheckoutPage.Validation_Mobile_Invalid);
@@ -65,7 +65,7 @@ namespace PriroTix.Tests.Jobs
         public void CheckoutSavesAValidNewMobileNumberToTheProfile()
         {
             SeedAccount account = SignInWithItemInCart("P300");
-            OpenCheckout();
+            OpenCheckout(m_Phone);
 
             EditPhoneNumber("0412 999 888");
             m_Phone.WaitUntil(() => m_Phone.Store.FindAccount(account.Profile.ProfileID).Profile.MobileNumber?.EndsWith("412 999 888") == true, "the number saved on the server");
@@ -89,7 +89,7 @@ namespace PriroTix.Tests.Jobs
         public void PayByCardComesBackUnpaidToThePaymentPageThenPaidShowsTheConfirmationAlsoByLinkAndAddsAFavourite()
         {
             SeedAccount account = SignInWithItemInCart("P300");
-            OpenCheckout();
+            OpenCheckout(m_Phone);
             m_Phone.Tap(Strings.TopUpPage.ProceedToPayment);
             m_Phone.WaitFor<OrderPaymentPage>();
             m_Phone.WaitForText("XXXX 1111");
@@ -133,7 +133,7 @@ namespace PriroTix.Tests.Jobs
         public void OrderHistoryListsTheOrderUnderUpcomingAndResendsItsReceipt()
         {
             SeedAccount account = SignInWithItemInCart("P300");
-            PayWithCredits();
+            PayWithCredits(m_Phone);
             OrderRecord order = m_Phone.Store.Orders.Values.Single();
 
             Open(PageType.OrderHistory);
@@ -155,7 +155,7 @@ namespace PriroTix.Tests.Jobs
         public void AfterAnOrderRatingOpensTheStoreAndHomeShowsTheOrderPlacedForLaterAndOpensIt()
         {
             SignInWithItemInCart("P300");
-            PayWithCredits();
+            PayWithCredits(m_Phone);
             OrderRecord order = m_Phone.Store.Orders.Values.Single();
 
             m_Phone.Tap(Strings.Menu.Cancel);
@@ -179,7 +179,7 @@ namespace PriroTix.Tests.Jobs
             m_Phone.WaitUntil(() => ApplicationModel.Instance.Cart.CartItems.Count == 2, "the cookie in the cart");
             Open(PageType.Cart);
             m_Phone.WaitForText("Chocolate Chip Cookie");
-            PayWithCredits();
+            PayWithCredits(m_Phone);
             CloseToHome();
 
             Open(PageType.Category, "Recent");
@@ -213,25 +213,25 @@ namespace PriroTix.Tests.Jobs
             m_Phone.WaitFor<HomePage>();
         }
 
-        /// <summary>Goes from the cart through checkout to payment and pays all with the card's credits.</summary>
         /// <summary>From the cart: Proceed, then the checkout page with the profile's mobile number loaded.</summary>
-        private void OpenCheckout()
+        private static void OpenCheckout(PhoneApp phone)
         {
-            m_Phone.Tap(Strings.CartPage.Proceed);
-            m_Phone.WaitFor<CheckoutPage>();
-            m_Phone.WaitForText("412 345 678");
+            phone.Tap(Strings.CartPage.Proceed);
+            phone.WaitFor<CheckoutPage>();
+            phone.WaitForText("412 345 678");
         }
 
-        private void PayWithCredits()
+        /// <summary>Goes from the cart through checkout to payment and pays all with the card's credits.</summary>
+        internal static void PayWithCredits(PhoneApp phone)
         {
-            OpenCheckout();
-            m_Phone.Tap(Strings.TopUpPage.ProceedToPayment);
-            m_Phone.WaitFor<OrderPaymentPage>();
-            m_Phone.Tap(Strings.OrderPaymentPage.Apply);
-            m_Phone.Tap(Strings.TopUpPage.ProceedToPayment);
-            m_Phone.WaitFor<OrderConfirmationPage>();
-            m_Phone.WaitForText("#" + m_Phone.Store.Orders.Values.Single().OrderNumber);
-            m_Phone.WaitUntil(() => FutureOrdersCacheHelper.GetDataAsync() is var kept && kept.IsCompleted && kept.Result.Count == 1, "the order kept as a future order");
+            OpenCheckout(phone);
+            phone.Tap(Strings.TopUpPage.ProceedToPayment);
+            phone.WaitFor<OrderPaymentPage>();
+            phone.Tap(Strings.OrderPaymentPage.Apply);
+            phone.Tap(Strings.TopUpPage.ProceedToPayment);
+            phone.WaitFor<OrderConfirmationPage>();
+            phone.WaitForText("#" + phone.Store.Orders.Values.Single().OrderNumber);
+            phone.WaitUntil(() => FutureOrdersCacheHelper.GetDataAsync() is var kept && kept.IsCompleted && kept.Result.Count == 1, "the order kept as a future order");
         }
 
         /// <summary>

@@ -93,17 +93,10 @@ namespace PriroTix.Tests.Jobs
             m_Phone.WaitUntil(() => ApplicationModel.Instance.Cart.IsOrderValidated && !cart.IsBusy, "the server to price the order");
             Assert.Equal(orderTime, cart.HeaderLabelTime);
 
-            m_Phone.Tap(Strings.CartPage.Proceed);
-            m_Phone.WaitFor<CheckoutPage>();
-            m_Phone.WaitForText("412 345 678");
-            m_Phone.Tap(Strings.TopUpPage.ProceedToPayment);
-            m_Phone.WaitFor<OrderPaymentPage>();
-            m_Phone.Tap(Strings.OrderPaymentPage.Apply);
-            m_Phone.Tap(Strings.TopUpPage.ProceedToPayment);
-            m_Phone.WaitFor<OrderConfirmationPage>();
+            CheckoutTests.PayWithCredits(m_Phone);
             m_Phone.WaitForText("200 George Street, Sydney, NSW, 2000");
-            string window = orderTime.Substring(orderTime.IndexOf(", ") + 2), delivery = Strings.OrderConfirmationPage.DeliveryTime_FormatString.Split('{')[0];
-            m_Phone.WaitUntil(() => m_Phone.Screen.Render() != null && m_Phone.Screen.Items.Any(i => i.Text.StartsWith(delivery) && i.Text.EndsWith(window)), "the delivery's time");
+            string deliveryTime = m_Phone.WaitForText(Strings.OrderConfirmationPage.DeliveryTime_FormatString.Split('{')[0]).Text;
+            Assert.EndsWith(orderTime.Substring(orderTime.IndexOf(", ") + 2), deliveryTime);   // "Delivery <day>, <the window>"
         }
 
         [Fact]
