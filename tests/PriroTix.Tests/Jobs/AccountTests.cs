@@ -54,7 +54,9 @@ namespace PriroTix.Tests.Jobs
             m_Phone.Type(Strings.LoginPage.Password, "not-the-password");
             m_Phone.WaitForText(Strings.ErrorMessages.Login_StatusCodeMessage_401);
             m_Phone.Tap(Strings.ErrorMessages.Button_OK);
-            m_Phone.WaitFor<LoginPage>();
+            LoginPage login = m_Phone.WaitFor<LoginPage>();
+            // The refused sign-in ends its busy state after showing the message; a retry before it is ignored.
+            m_Phone.WaitUntil(() => !((BaseViewModel)login.BindingContext).IsBusy, "the refused sign-in to end");
 
             m_Phone.Type(new string('*', "not-the-password".Length), Member.Password);
             m_Phone.WaitFor<HomePage>();
@@ -173,7 +175,8 @@ namespace PriroTix.Tests.Jobs
             m_Phone.Tap(Strings.LandingPage.Login);
             m_Phone.Type(Strings.LoginPage.Email, incomplete.Profile.Email);
             m_Phone.Type(Strings.LoginPage.Password, incomplete.Password);
-            m_Phone.WaitFor<CompleteRegistrationPage>();
+            CompleteRegistrationPage page = m_Phone.WaitFor<CompleteRegistrationPage>();
+            m_Phone.WaitUntil(() => !((BaseViewModel)page.BindingContext).IsBusy, "the profile to load");
             m_Phone.WaitForText(incomplete.Profile.Email);
 
             TypeUnder(Strings.EditProfilePage.Firstname, "Ivy");

@@ -325,7 +325,7 @@ namespace PriroTix.Tests.Jobs
         /// <summary>
         /// From home (signed in or a guest): picks up from Harbour Street (1001) (or orders from the
         /// restaurant chosen), adds a 6 inch Chicken Teriyaki with its default options ($8.50) to the
-        /// cart through the menu, views the cart and takes the first order time offered; returns the cart page.
+        /// cart through the menu, views the cart and takes the first order time offered (tomorrow's when none is left today); returns the cart page.
         /// </summary>
         internal static CartPage AddItemToCart(PhoneApp phone, bool pickup = true)
         {
@@ -340,7 +340,15 @@ namespace PriroTix.Tests.Jobs
             phone.WaitFor<OrderLandingPage>();
             phone.Tap(Strings.OrderLandingPage.ViewCart);
             ChangeOrderDateTimeViewModel time = (ChangeOrderDateTimeViewModel)phone.WaitFor<ChangeOrderDateTimePage>().BindingContext;
-            phone.WaitUntil(() => time.UpdateButtonIsEnabled && !string.IsNullOrEmpty(time.HeaderLabelDay), "the order times");
+            phone.WaitUntil(() => time.UpdateButtonIsEnabled && !string.IsNullOrEmpty(time.HeaderLabelDay)
+                || !time.IsBusy && time.HeaderLabelTime == Strings.ChangeOrderDateTimePage.SelectTime, "the order times");
+            if (!time.UpdateButtonIsEnabled)
+            {
+                // Late in the restaurant's day no time is left today: a user takes the next day.
+                PickupDay next = time.AvailablePickupDays[1];
+                phone.Type(Strings.ChangeOrderDateTimePage.Today + " - ", next.DayLabel);   // the day picker
+                phone.WaitUntil(() => time.UpdateButtonIsEnabled && time.HeaderLabelDay == next.DayLabel, "the next day's times");
+            }
             phone.Tap(Strings.ChangeOrderDateTimePage.Button_Next);
             return phone.WaitFor<CartPage>();
         }
