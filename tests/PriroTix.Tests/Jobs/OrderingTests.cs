@@ -325,7 +325,7 @@ namespace PriroTix.Tests.Jobs
         /// <summary>
         /// From home (signed in or a guest): picks up from Harbour Street (1001) (or orders from the
         /// restaurant chosen), adds a 6 inch Chicken Teriyaki with its default options ($8.50) to the
-        /// cart through the menu, views the cart and takes the first order time offered (tomorrow's when none is left today); returns the cart page.
+        /// cart through the menu, views the cart and takes the order time offered (the next day's, when none is left today); returns the cart page.
         /// </summary>
         internal static CartPage AddItemToCart(PhoneApp phone, bool pickup = true)
         {
