@@ -2157,7 +2157,7 @@ namespace Simplicity.Internationalization.Telephony
         public static CountryPhoneInfo Montserrat { get {
                 if (m_Montserrat == null)
                 {
-                    m_Montserrat = new CountryPhoneInfo(Country.Montserrat, "Montserrat", "MS", "MSR", "99", "382", "0");
+                    m_Montserrat = new CountryPhoneInfo(Country.Montserrat, "Montserrat", "MS", "MSR", "011", "1", "1");
                 }
 
                 return m_Montserrat;

@@ -1090,7 +1090,6 @@ namespace Simplicity.Internationalization.Telephony
 				case "379": ret = Countries.VaticanCity; break;
 				case "380": ret = Countries.Ukraine; break;
 				case "381": ret = Countries.Serbia; break;
-				case "382": ret = Countries.Montserrat; break;
 				case "383": ret = Countries.Kosovo; break;
 				case "385": ret = Countries.Croatia; break;
 				case "386": ret = Countries.Slovenia; break;
