@@ -68,7 +68,7 @@ namespace Simplicity.Internationalization.Telephony
 			int numbersLeft = phoneNumber.Length - position;
 			// These tests look at the start of the whole string and take digits from index 0, not
 			// from position, so they assume position is zero here.
-			if (phoneNumber.StartsWith("1300") && (numbersLeft >= 10))
+			if (phoneNumber.StartsWith("1900") && (numbersLeft >= 10))
 			{	// A Premium rate area code.
 				areaCode = phoneNumber.Substring(0, 4);
 				category = PhoneNumberCategory.PremiumRate;
