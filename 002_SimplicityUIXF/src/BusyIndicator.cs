@@ -178,7 +178,7 @@ namespace Simplicity.UI.XF
 					}
 
 					// Runs when the loop ends, after cancellation or an error.
-					if (IndicatorVisible)
+					if (IndicatorVisible && cancellationToken?.Token == cancellation)
 					{
 						IndicatorVisible = false;
 					}
