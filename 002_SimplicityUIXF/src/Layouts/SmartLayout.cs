@@ -708,7 +708,7 @@ namespace Simplicity.UI.XF.Layouts
 						// leftover, not of what is left after earlier children. For example, with
 						// 200 left and shares 0.5 and 0.25, the children get 100 and 50, and 50
 						// stays for proportional children.
-						sizeChange = Math.Min(availableSize * child.Grow, availableSize);
+						sizeChange = Math.Min(availableSize * child.Grow, remainingSize);
 						switch (Direction)
 						{
 							case SmartLayoutDirection.Row:
