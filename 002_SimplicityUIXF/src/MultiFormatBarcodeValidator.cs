@@ -227,8 +227,8 @@ namespace Simplicity.UI.XF
         /// <returns>True if valid, false if invalid.</returns>
         public static bool IsBarcodeFormatSupported(BarcodeFormat barcodeFormat)
         {
-            // Both branches set true, so every format, including All_1D and those IsBarcodeValid
-            // always rejects, is reported as supported.
+            // Only formats that IsBarcodeValid can accept are reported as supported; All_1D and
+            // those IsBarcodeValid always rejects are not.
             bool supported = false;
 
             switch (barcodeFormat)
@@ -237,6 +237,7 @@ namespace Simplicity.UI.XF
                 case BarcodeFormat.CODABAR:
                 case BarcodeFormat.CODE_128:
                 case BarcodeFormat.CODE_39:
+                case BarcodeFormat.CODE_93:
                 case BarcodeFormat.DATA_MATRIX:
                 case BarcodeFormat.EAN_8:
                 case BarcodeFormat.EAN_13:
@@ -248,7 +249,7 @@ namespace Simplicity.UI.XF
                     supported = true;
                     break;
                 default:
-                    supported = true;
+                    supported = false;
                     break;
             }
 
