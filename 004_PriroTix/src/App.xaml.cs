@@ -463,7 +463,6 @@ namespace PriroTix
                     // Just push the page on top of the current navigation stack
                     INavigation navPage = Application.Current.MainPage.Navigation;
                     await navPage.PushAsync(page);
-                    await Application.Current.MainPage.Navigation.PushAsync(page);
                 }
                 catch
                 {
