@@ -21,11 +21,10 @@ namespace PriroTix.UI.Behaviors
             // Empty or whitespace-only text is left as is.
             if (!string.IsNullOrWhiteSpace(args.NewTextValue))
             {
-                // A listed symbol anywhere drops only the last character, which is taken to be the
-                // one just typed.
+                // Any listed symbol is removed, wherever in the text it was typed or pasted.
                 var isValid = args.NewTextValue.ToCharArray().All(x => !SpecialCharacters.Contains(x));
 
-                ((MaterialEntry) sender).Text = isValid ? args.NewTextValue : args.NewTextValue.Remove(args.NewTextValue.Length - 1);
+                ((MaterialEntry) sender).Text = isValid ? args.NewTextValue : new string(args.NewTextValue.Where(x => !SpecialCharacters.Contains(x)).ToArray());
             }
         }
 
