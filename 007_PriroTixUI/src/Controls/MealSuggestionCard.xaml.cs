@@ -40,8 +40,8 @@ namespace PriroTix.UI.Controls
 
         /// <summary>
         /// The colour callback runs only on a change. A card left at the default Breakfast
-        /// therefore keeps the default values of HeadingColor, SummaryColor and CardColor, not the
-        /// colours from the Breakfast branch of OnTimeOfDayChanged.
+        /// therefore keeps the default values of HeadingColor, SummaryColor and CardColor, which
+        /// match the colours from the Breakfast branch of OnTimeOfDayChanged.
         /// </summary>
         public static readonly BindableProperty MealTimeProperty = BindableProperty.Create(
            propertyName: "MealTime",
@@ -116,7 +116,7 @@ namespace PriroTix.UI.Controls
             propertyName: "SummaryColor",
             returnType: typeof(Color),
             declaringType: typeof(MealSuggestionCard),
-            defaultValue: PeltebexColor.PeltebexYellow400,
+            defaultValue: PeltebexColor.PeltebexGreen400,
             defaultBindingMode: BindingMode.OneWay);
 
         public static readonly BindableProperty CardShadowColorProperty = BindableProperty.Create(
