@@ -332,7 +332,7 @@ namespace PriroTix.UI.Controls
         {
             var options = new List<OrderOption>();
 
-            if (build == null)
+            if (build == null || favouritesItemOptions == null)
             {
                 return options;
             }
