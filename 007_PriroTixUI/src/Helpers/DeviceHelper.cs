@@ -45,7 +45,7 @@ namespace PriroTix.UI.Helpers
 
                 // While the display info has not been set yet, this returns false and caches
                 // nothing, so a later read checks again.
-                if (!m_IsSmallDevice.HasValue && m_DisplayInfo != null)
+                if (!m_IsSmallDevice.HasValue && m_DisplayWidthDp > 0)
                 {
                     if (Xamarin.Essentials.DeviceInfo.Platform == DevicePlatform.iOS)
                     { 
@@ -73,7 +73,7 @@ namespace PriroTix.UI.Helpers
             {
                 bool retVal = false;
 
-                if (!m_IsSmallDevice.HasValue && m_DisplayInfo != null)
+                if (!m_IsSmallDevice.HasValue && m_DisplayWidthDp > 0)
                 {
                     if (Xamarin.Essentials.DeviceInfo.Platform == DevicePlatform.iOS)
                     {
@@ -101,7 +101,7 @@ namespace PriroTix.UI.Helpers
             {
                 bool retVal = false;
 
-                if (!m_IsSmallHeightDevice.HasValue && m_DisplayInfo != null)
+                if (!m_IsSmallHeightDevice.HasValue && m_DisplayHeightDp > 0)
                 {
                     if (Xamarin.Essentials.DeviceInfo.Platform == DevicePlatform.iOS)
                     {
@@ -164,7 +164,7 @@ namespace PriroTix.UI.Helpers
 
             public static bool IsIphone11ProMax()
             {
-                return Device.RuntimePlatform == Device.iOS && m_DisplayWidthDp == 375 && m_DisplayHeightDp == 812;
+                return Device.RuntimePlatform == Device.iOS && m_DisplayWidthDp == 414 && m_DisplayHeightDp == 896;
             }
 
             public static bool SmallHeightDevice()
