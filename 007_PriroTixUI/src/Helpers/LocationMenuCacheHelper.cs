@@ -252,9 +252,11 @@ namespace PriroTix.UI.Helpers
 
         public static async Task ConfirmMenuStillValidAsync(string locationId, OrderFulfilmentMethod fulfilmentMethod, DateTimeOffset? serverTime)
         {
-            // GetData may return null when nothing is cached for this location and method, and the
-            // next line then throws.
+            // GetData may return null when nothing is cached for this location and method, and
+            // then there is nothing to confirm.
             var menuCache = GetData(locationId, fulfilmentMethod);
+            if (menuCache == null)
+                return;
             menuCache.LastChecked = serverTime;
             menuCache.LastConfirmed = serverTime;
             await SaveDataAsync(locationId, fulfilmentMethod, menuCache);
