@@ -150,9 +150,8 @@ namespace PriroTix.UI.Helpers
         public static Restaurant GetRestaurantById(string restaurantId)
         {
             var restaurantCache = GetData();
-            // Throws if a cache exists but its location list is null; when there is no cache, null
-            // is returned.
-            Restaurant retVal = restaurantCache?.RestaurantLocationList.FirstOrDefault(x => x.Id == restaurantId);
+            // When there is no cache or no location list, null is returned.
+            Restaurant retVal = restaurantCache?.RestaurantLocationList?.FirstOrDefault(x => x.Id == restaurantId);
             return retVal;
         }
 
@@ -163,7 +162,7 @@ namespace PriroTix.UI.Helpers
         {
             var restaurantCache = GetData();
             Restaurant retVal = restaurantCache?.RestaurantLocationList
-                .FirstOrDefault(x => x.Id == restaurantId);
+                ?.FirstOrDefault(x => x.Id == restaurantId);
             return retVal;
         }
 
