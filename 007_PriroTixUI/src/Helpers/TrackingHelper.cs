@@ -75,8 +75,11 @@ namespace PriroTix.UI.Helpers
             // nothing.
             if (DeviceInfo.Platform == DevicePlatform.iOS)
             {
-                appTrackingState.TrackOptIn = false;
-                AppTrackingStateHelper.SetState(appTrackingState);
+                if (appTrackingState != null)
+                {
+                    appTrackingState.TrackOptIn = false;
+                    AppTrackingStateHelper.SetState(appTrackingState);
+                }
                 AnalyticsServiceHelper.SetAnalyticsCollectionEnabled(false);
             }
         }
