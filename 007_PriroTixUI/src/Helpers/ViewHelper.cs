@@ -29,7 +29,7 @@ namespace PriroTix.UI.Helpers
                 }
                 else if (visibleTop > itemBoundsTop)
                 {
-                    visiblePortion = 1d - (visibleTop - itemBoundsTop) / itemBoundsHeight;
+                    visiblePortion = 1d - (visibleTop - itemBoundsTop + (visibleBottom < itemBoundsBottom ? itemBoundsBottom - visibleBottom : 0d)) / itemBoundsHeight;
                 }
                 else if (visibleBottom < itemBoundsBottom)
                 {
