@@ -51,9 +51,9 @@ namespace PriroTix.UI.Models
         {
             get
             {
-                // Main items count their energy once whatever their quantity. Additional items are
+                // Main items are multiplied by quantity, with a null quantity counting as one. Additional items are
                 // multiplied by quantity, with a null quantity counting as zero.
-                var energyTotalItems = this.CartItems?.Where(x => x.IsAditionalItem == false)?.Sum(x => x.Energy);
+                var energyTotalItems = this.CartItems?.Where(x => x.IsAditionalItem == false)?.Sum(x => x.Energy * (x.Quantity ?? 1));
                 var energyTotalAdditionalItems = this.CartItems?.Where(x => x.IsAditionalItem == true)?.Sum(x => x.Energy * (x.Quantity ?? 0));
                 return energyTotalItems.GetValueOrDefault() + energyTotalAdditionalItems.GetValueOrDefault();
             }
