@@ -21,10 +21,10 @@ namespace PriroTix.UI.Models
         /// </summary>
         public string AddressLine1 => Address.Split(new[] {','}, 2)[0];
         /// <summary>
-        /// Gives " Springfield, IL" trimmed to "Springfield, IL"; throws IndexOutOfRangeException
+        /// Gives " Springfield, IL" trimmed to "Springfield, IL"; gives an empty string
         /// when Address has no comma.
         /// </summary>
-        public string AddressLine2 => Address.Split(new[] {','}, 2)[1].TrimStart();
+        public string AddressLine2 => Address.Split(new[] {','}, 2).Length > 1 ? Address.Split(new[] {','}, 2)[1].TrimStart() : string.Empty;
 
         public string City { get; set; }
 
