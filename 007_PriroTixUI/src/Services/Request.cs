@@ -14,6 +14,7 @@ using PriroTix.UI.Game;
 using System.Threading;
 using Xamarin.Forms;
 using System.Linq;
+using System.Globalization;
 using CardBalance = PriroTix.UI.Models.CardBalance;
 using Menu = Peltebex.Order.Models.Menu;
 
@@ -519,7 +520,7 @@ namespace PriroTix.UI.Services
             // Otherwise the built query fills its {0}.
             if (parameters.Length == 1)
             {
-                SetOrderEndPoint(string.Format(AppSettings.APIConfig.ValidateOrderV2), token);
+                SetOrderEndPoint(string.Format(AppSettings.APIConfig.ValidateOrderV2, string.Empty), token);
             }
             else
             {
@@ -646,7 +647,7 @@ namespace PriroTix.UI.Services
         /// </summary>
         public async Task<DataResponse<RestaurantData>> GetRestaurantLocationsByGeoSearch(string token, double? latitude = null, double? longitude = null, int numberOfResults = 10, CancellationToken? cancellationToken = null)
         {
-            string parameters = string.Format("?latitude={0}&longitude={1}&NumberOfResults={2}", latitude ?? 0.0, longitude ?? 0.0, numberOfResults);
+            string parameters = string.Format(CultureInfo.InvariantCulture, "?latitude={0}&longitude={1}&NumberOfResults={2}", latitude ?? 0.0, longitude ?? 0.0, numberOfResults);
 
             SetOrderEndPoint(string.Format(AppSettings.APIConfig.LocationByGeoSearch, parameters), token);
 
@@ -721,9 +722,9 @@ namespace PriroTix.UI.Services
 
             if (parameters.Length == 1)
             {
-                // With no query the template gets only the restaurant id. With a query, the id
-                // fills {0} and the query fills {1}.
-                SetOrderEndPoint(string.Format(AppSettings.APIConfig.LocationAvailableTimes, restaurantId), null);
+                // With no query the template gets the restaurant id and an empty query. With a
+                // query, the id fills {0} and the query fills {1}.
+                SetOrderEndPoint(string.Format(AppSettings.APIConfig.LocationAvailableTimes, restaurantId, string.Empty), null);
             }
             else
             {
