@@ -57,8 +57,7 @@ namespace Simplicity.UI.XF.Popup
 
         protected override void OnDisappearing()
         {
-            Result = true;
-            this.CompleteDialogAsync(PopupDialogResult.Confirmed);
+            this.CompleteDialogAsync(Result ? PopupDialogResult.Confirmed : PopupDialogResult.Cancelled);
 
             base.OnDisappearing();
         }
