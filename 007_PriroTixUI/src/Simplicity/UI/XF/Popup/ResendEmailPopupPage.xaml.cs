@@ -48,6 +48,8 @@ namespace Simplicity.UI.XF.Popup
         /// The result of the resend email popup
         /// </summary>
         public bool Result { get; set; }
+
+        private bool m_Cancelled;
         
         /// <summary>
         /// Animate the popup
@@ -71,8 +73,11 @@ namespace Simplicity.UI.XF.Popup
         protected override void OnDisappearing()
         {
             // close page
-            Result = true;
-            CompleteDialogAsync(PopupDialogResult.OK);
+            if (!m_Cancelled)
+            {
+                Result = true;
+                CompleteDialogAsync(PopupDialogResult.OK);
+            }
 
             // call base
             base.OnDisappearing();
@@ -84,6 +89,7 @@ namespace Simplicity.UI.XF.Popup
         private void ClosePopup()
         {
             Result = false;
+            m_Cancelled = true;
             // Taps on the card and on the transparent layout around it both run this command.
             CompleteDialogAsync(PopupDialogResult.Cancel);
         }
