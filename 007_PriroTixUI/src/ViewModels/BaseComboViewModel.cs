@@ -318,9 +318,9 @@ namespace PriroTix.UI.ViewModels
         {
             try
             {
-                // The check uses the given step but the list returned is that of CurrentStep.
+                // The check and the list returned both use the given step.
                 if (step == null || m_SelectedComboChoices == null || !m_SelectedComboChoices.Any() || !m_SelectedComboChoices.ContainsKey(step.ChoiceId)) return null;
-                return m_SelectedComboChoices[CurrentStep.ChoiceId];
+                return m_SelectedComboChoices[step.ChoiceId];
             }
             catch (Exception ex)
             {
@@ -341,10 +341,10 @@ namespace PriroTix.UI.ViewModels
             if (step == null || m_SelectedComboChoices == null || !m_SelectedComboChoices.Any() || !m_SelectedComboChoices.ContainsKey(step.ChoiceId)) return null;
             if (group != null)
             {
-                // Items whose Group is null throw here.
-                return m_SelectedComboChoices[CurrentStep.ChoiceId].Where(x => x.Group.ChoiceGroupId == group.ChoiceGroupId).ToList();
+                // Items whose Group is null are left out.
+                return m_SelectedComboChoices[step.ChoiceId].Where(x => x.Group?.ChoiceGroupId == group.ChoiceGroupId).ToList();
             }
-            return m_SelectedComboChoices[CurrentStep.ChoiceId];
+            return m_SelectedComboChoices[step.ChoiceId];
         }
 
         /// <summary>
@@ -379,7 +379,7 @@ namespace PriroTix.UI.ViewModels
                         // In the current step IsSelected is rewritten from the picked group, so a
                         // change of group drops the earlier group's options from this and later
                         // payloads.
-                        if (comboChoice.Group.ChoiceGroupId == GetSelectedComboChoiceGroup()?.ChoiceGroupId)
+                        if (comboChoice.Group?.ChoiceGroupId == GetSelectedComboChoiceGroup()?.ChoiceGroupId)
                         {
                             comboChoice.IsSelected = true;
                             selectedChoices.Add(comboChoice.BuildId ?? comboChoice.Id);
