@@ -188,9 +188,8 @@ namespace PriroTix.UI.ViewModels
                     // x Cookie" while quantity 1 gives "Cookie".
                     var prefix = comboItem.Quantity > 1 ? $"{comboItem.Quantity} x " : string.Empty;
                     // Combo parts show the name of their first option instead of the product name;
-                    // FirstOrDefault returns null on an empty option list, so reading OptionName
-                    // then throws.
-                    var item = comboItem.BuildType == BuildType.Combo ? comboItem.Options.FirstOrDefault().OptionName : comboItem.ProductName;
+                    // an empty option list falls back to the product name.
+                    var item = comboItem.BuildType == BuildType.Combo ? comboItem.Options?.FirstOrDefault()?.OptionName ?? comboItem.ProductName : comboItem.ProductName;
                     var result = $"{prefix}{item}";
                     returnResult.Add(new ComboDescription()
                     {
