@@ -121,8 +121,8 @@ namespace PriroTix.UI.ViewModels
                                     // fallback can therefore still be flagged unavailable.
                                     bool isAvailable = item.IsAvailableForOrdering(menu);
                                     // A Custom build is treated as a meal. Its description and
-                                    // option lookup read the first saved option, so a meal
-                                    // favourite is expected to carry at least one option.
+                                    // option lookup read the first saved option when one is
+                                    // present; otherwise the item name is used as description.
                                     bool isMeal = item.BuildType == Peltebex.Order.Models.BuildType.Custom;
 
                                     var favouriteItem = new FavouritesItem()
@@ -130,7 +130,7 @@ namespace PriroTix.UI.ViewModels
                                         Id = item.FavoriteId,
                                         Name = item.Name,
                                         ItemId = item.ItemId,
-                                        Description = isMeal ? item.Options.FirstOrDefault().OptionName : item.ItemName,
+                                        Description = isMeal ? item.Options?.FirstOrDefault()?.OptionName ?? item.ItemName : item.ItemName,
                                         BackgroundColor = backgroundColor,
                                         ShadowColor = shadowColor,
                                         NameColor = nameColor,
@@ -150,7 +150,7 @@ namespace PriroTix.UI.ViewModels
 
                                     MenuOption searchOption = null;
 
-                                    if (isMeal)
+                                    if (isMeal && item.Options?.FirstOrDefault() != null)
                                     {
                                         string optionId = item.Options.FirstOrDefault().OptionId;
                                         searchOption = menu?.FindOption(optionId);
