@@ -73,8 +73,14 @@ namespace PriroTix.UI.ViewModels
         public void StickyCartQuantityUpdateAnimation()
         {
             // Restarts the fade from full alpha on every call. A new timer replaces the field each
-            // time, and the old timer's handler stays attached, so rapid calls can leave more than
-            // one timer stepping the same shared index.
+            // time, and the old timer is stopped, detached and disposed first, so only one timer
+            // from this instance steps the shared index.
+            if (m_Timer != null)
+            {
+                m_Timer.Stop();
+                m_Timer.Elapsed -= Timer_Elapsed;
+                m_Timer.Dispose();
+            }
             m_UpdateAnimationIndex = 255;
             // The interval is 2 ms, and it fires on a thread-pool thread rather than the UI
             // thread. How often it really fires depends on the platform timer resolution, not the
@@ -324,10 +330,9 @@ namespace PriroTix.UI.ViewModels
                             bool doesItemExist = ApplicationModel.Instance.Cart?.CartItems?.Any(x => x.BuildId == favouritesItem.ItemId && x.Description == favouritesItem.Description) == true;
                             if (doesItemExist)
                             {
-                                // This match uses only the build ID. The existence check above
-                                // also compared the description, so a different item with the same
-                                // build can be the one whose quantity is increased.
-                                CartItem cartItem = ApplicationModel.Instance.Cart?.CartItems?.FirstOrDefault(x => x.BuildId == favouritesItem.ItemId);
+                                // This match uses the build ID and the description, the same as the
+                                // existence check above.
+                                CartItem cartItem = ApplicationModel.Instance.Cart?.CartItems?.FirstOrDefault(x => x.BuildId == favouritesItem.ItemId && x.Description == favouritesItem.Description);
                                 if (cartItem != null)
                                 {
                                     cartItem.Quantity = cartItem.Quantity + 1;
