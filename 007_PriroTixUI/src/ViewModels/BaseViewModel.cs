@@ -1013,8 +1013,11 @@ namespace PriroTix.UI.ViewModels
                             DialNumber(param.LinkText);
                             break;
                         case "AllergenGuide":
-                            var allergenGuideLink = Config.AppSettings.ExternalLinks.FirstOrDefault(x => x.Name == "AllergenGuide").Url ?? "";
-                            OpenBrowser(new Uri(allergenGuideLink));
+                            var allergenGuideLink = Config.AppSettings.ExternalLinks.FirstOrDefault(x => x.Name == "AllergenGuide")?.Url;
+                            if (!string.IsNullOrEmpty(allergenGuideLink))
+                            {
+                                OpenBrowser(new Uri(allergenGuideLink));
+                            }
                             break;
                         default:
                             break;
