@@ -2082,12 +2082,12 @@ namespace PriroTix.UI.ViewModels
         {
             if (ShouldPickup)
             {
-                CartTotal = CartProductItems.Sum(x => x.Price * x.Quantity);
+                CartTotal = CartProductItems.Sum(x => x.ItemPrice * x.Quantity);
             }
             else
             {
 
-                CartSubTotal = CartProductItems.Sum(x => x.Price * x.Quantity);
+                CartSubTotal = CartProductItems.Sum(x => x.ItemPrice * x.Quantity);
                 CartTotal = CartSubTotal + CartDeliveryFee;
             }
             m_Cart.IsOrderValidated = false;
