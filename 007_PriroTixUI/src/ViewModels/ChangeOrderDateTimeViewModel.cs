@@ -568,10 +568,7 @@ namespace PriroTix.UI.ViewModels
             if (!days.Contains(selectedDate.Date))
             {
                 // The label returned here is the same kind the tap handler matches against.
-                // ChangePickupDays starts in the background, so it may finish after this method
-                // returns.
                 selectedPickupDay = GetRestaurantSelectedDay(days.Last());
-                ChangePickupDays(selectedPickupDay);
             }
 
             var availablePickupDays = new List<PickupDay>();
@@ -583,6 +580,13 @@ namespace PriroTix.UI.ViewModels
             }));
 
             AvailablePickupDays = availablePickupDays.ToObservableCollection();
+
+            if (!days.Contains(selectedDate.Date))
+            {
+                // Started once the day list is assigned, so the lookup finds the day. It runs in
+                // the background, so it may finish after this method returns.
+                ChangePickupDays(selectedPickupDay);
+            }
 
             Device.BeginInvokeOnMainThread(() =>
             {
@@ -647,10 +651,6 @@ namespace PriroTix.UI.ViewModels
                     return retVal;
                 }
 
-                // Times are cleared before the request. If the request fails or returns no data,
-                // the empty branch below runs instead of showing the previous day's times.
-                m_AvailableTimes = null;
-
                 var restaurantTimeNow = LocalTimeToRestaurantTime(m_SelectedRestaurant.TimeZone, DateTime.Now);
 
                
@@ -685,15 +685,20 @@ namespace PriroTix.UI.ViewModels
                 else if (day.Contains(ChangeOrderDateTimePage.Today))
                 {
                     // Today is built from the restaurant's current date rather than the list
-                    // entry. The pickup day is left unchanged here, so the request below uses the
-                    // current selection.
+                    // entry. The pickup day is moved to today as well, so the request below asks
+                    // for today's times.
                     dateTimeBeforeValidation = restaurantTimeNow.Date.Add(m_SelectedPickupTime?.TimeOfDay ?? m_Cart?.PickupTime?.Time ?? m_ExpectedReadyTime?.TimeOfDay ?? restaurantTimeNow.TimeOfDay);
+                    m_SelectedPickupDay = restaurantTimeNow.Date;
                 }
                 else
                 {
                     dateTimeBeforeValidation = pickupDay.Value.Date.Add(m_SelectedPickupTime?.TimeOfDay ?? m_Cart?.PickupTime?.Time ?? m_ExpectedReadyTime?.TimeOfDay ?? restaurantTimeNow.TimeOfDay);
                     m_SelectedPickupDay = pickupDay.Value.Date;
                 }
+
+                // Times are cleared before the request. If the request fails or returns no data,
+                // the empty branch below runs instead of showing the previous day's times.
+                m_AvailableTimes = null;
 
                 var result = await CheckRestaurantAvailableTimesBeforeValidateAsync(m_SelectedRestaurant, m_SelectedPickupDay, PageType.ChangeOrderDateTime, isCatering: m_IsCatering, isOnline: m_IsOnline, fulfilmentMethod: GetFulfilmentMethod(ApplicationModel.Instance.OrderFulfilmentMethod));
 

@@ -112,6 +112,10 @@ namespace PriroTix.Tests.Jobs
             PickupDay later = time.AvailablePickupDays.Last();
             m_Phone.Type(Strings.ChangeOrderDateTimePage.Today + " - ", later.DayLabel);   // the day picker
             m_Phone.WaitUntil(() => time.HeaderLabelDay == later.DayLabel, "the later day's times");
+            m_Phone.Type(later.DayLabel, time.AvailablePickupDays.First().DayLabel);   // back to today: today's times
+            m_Phone.WaitUntil(() => time.HeaderLabelDay == Strings.ChangeOrderDateTimePage.Today, "today's times");
+            m_Phone.Type(Strings.ChangeOrderDateTimePage.Today + " - ", later.DayLabel);
+            m_Phone.WaitUntil(() => time.HeaderLabelDay == later.DayLabel, "the later day's times");
             m_Phone.Type("12:00", "12:00");                                              // the time picker
             m_Phone.Tap(Strings.ChangeOrderDateTimePage.UpdateOrder);
             m_Phone.WaitFor<CartPage>();
