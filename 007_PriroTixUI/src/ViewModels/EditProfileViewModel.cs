@@ -461,8 +461,8 @@ namespace PriroTix.UI.ViewModels
 
                     SetProfilePerConfig(memberDetail);
                     // The date of birth is set after SetProfilePerConfig, so config handling never
-                    // overrides it. If no birth date was loaded, this sends DateTime.MinValue.
-                    memberDetail.DateOfBirth = DateOfBirth.Value;
+                    // overrides it. If no birth date was loaded, this leaves it empty.
+                    memberDetail.DateOfBirth = DateOfBirth.Value == DateTime.MinValue ? (DateTime?)null : DateOfBirth.Value;
 
                     DataResponse<ServiceResponse> updateResult = await request.UpdateBaseProfileAsync(appState.Token, memberDetail, CancellationSource.Token);
                     if (await VerifyServiceResponse(updateResult))
