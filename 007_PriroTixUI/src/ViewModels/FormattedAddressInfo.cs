@@ -13,28 +13,38 @@ namespace PriroTix.UI.ViewModels
 		public FormattedString FormattedStringMainText => GetHeavyFormattedString();
 
 		/// <summary>
-		/// Wraps each matched substring in highlight tags; on any failure the text returned may be
-		/// untagged or only partly tagged.
+		/// Wraps each matched range in highlight tags; on any failure the text is returned untagged.
 		/// </summary>
 		private string GetFormattedText()
 		{
 			string mainText = AddressInfo.FormattedAddress.MainText;
 			try
 			{
-				List<string> highlights = new List<string>();
+				bool[] highlights = new bool[mainText.Length];
 
 				foreach (PlacesMatchedSubstring matches in AddressInfo.FormattedAddress.MainTextMatchedSubstrings)
 				{
-					highlights.Add(mainText.Substring(matches.Offset, matches.Length));
+					for (int i = matches.Offset; i < (matches.Offset + matches.Length); i++)
+					{
+						highlights[i] = true;
+					}
 				}
 
-				foreach (string sub in highlights)
+				System.Text.StringBuilder builder = new System.Text.StringBuilder();
+				for (int i = 0; i < mainText.Length; i++)
 				{
-					// Replace tags every occurrence, not just the matched offset, and a substring
-					// repeated in highlights gets tagged twice.
-					mainText = mainText.Replace(sub, "<highlight>" + sub + "</highlight>");
-
+					// Tags wrap only the matched offsets; overlapping matches share one tag.
+					if (highlights[i] && (i == 0 || !highlights[i - 1]))
+					{
+						builder.Append("<highlight>");
+					}
+					builder.Append(mainText[i]);
+					if (highlights[i] && (i == mainText.Length - 1 || !highlights[i + 1]))
+					{
+						builder.Append("</highlight>");
+					}
 				}
+				mainText = builder.ToString();
 			}
 			catch (System.Exception)
 			{
