@@ -2118,13 +2118,13 @@ namespace PriroTix.UI.ViewModels
 
                 var promptForVersionUpdate = true;
 
-                // The optional prompt is skipped when the user already dismissed it for a
-                // different recorded version, or less than 7 days ago; for example, a dismissal on
+                // The optional prompt is skipped when the user already dismissed it for the
+                // same recorded version less than 7 days ago; for example, a dismissal on
                 // the 1st suppresses it until after the 8th.
                 if (ApplicationModel.Instance.AppState != null &&
                     !string.IsNullOrEmpty(ApplicationModel.Instance.AppState.LastOptionalUpdateVersionNumber) &&
                     ApplicationModel.Instance.AppState.LastOptionalVersionUpdatePromptedOn > DateTime.MinValue &&
-                    (ApplicationModel.Instance.AppState.LastOptionalUpdateVersionNumber != (ApplicationModel.Instance.ApplicationSettings?.AppSettings?.VersionCompatibility?.CurrentVersion.ToString() ?? string.Empty) ||
+                    (ApplicationModel.Instance.AppState.LastOptionalUpdateVersionNumber == (ApplicationModel.Instance.ApplicationSettings?.AppSettings?.VersionCompatibility?.CurrentVersion.ToString() ?? string.Empty) &&
                     ApplicationModel.Instance.AppState.LastOptionalVersionUpdatePromptedOn.AddDays(7) > DateTime.Now))
                 {
                     promptForVersionUpdate = false;
