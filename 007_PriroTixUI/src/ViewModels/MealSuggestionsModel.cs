@@ -232,7 +232,7 @@ namespace PriroTix.UI.ViewModels
                             // This branch covers every other failure. If the cached menu has not
                             // expired, it is reused. If it has expired, the user is only offered a
                             // retry when the response carries no data; otherwise menu stays null.
-                            if (cache?.Expired ?? false)/* handling old cached menus */
+                            if (cache?.Expired ?? true)/* handling old cached menus */
                             {
                                 if (response.Data == null)
                                 {
