@@ -254,7 +254,7 @@ namespace PriroTix.UI.ViewModels
             {
                 menuItem = TabBarMenuItem3;
                 menuItem.IsActive = false;
-                menuItem.IsVisible = true;
+                menuItem.IsVisible = Modules.StoreLocator;
                 TabBarMenuItem3 = menuItem;
             }
             if (TabBarMenuItem4 != null)
@@ -292,7 +292,7 @@ namespace PriroTix.UI.ViewModels
             {
                 menuItem = TabBarMenuItem3;
                 menuItem.IsActive = false;
-                menuItem.IsVisible = true;
+                menuItem.IsVisible = Modules.StoreLocator;
                 TabBarMenuItem3 = menuItem;
             }
             if (TabBarMenuItem4 != null)
@@ -329,7 +329,7 @@ namespace PriroTix.UI.ViewModels
             {
                 menuItem = TabBarMenuItem3;
                 menuItem.IsActive = true;
-                menuItem.IsVisible = true;
+                menuItem.IsVisible = Modules.StoreLocator;
                 TabBarMenuItem3 = menuItem;
             }
             if (TabBarMenuItem4 != null)
@@ -366,7 +366,7 @@ namespace PriroTix.UI.ViewModels
             {
                 menuItem = TabBarMenuItem3;
                 menuItem.IsActive = false;
-                menuItem.IsVisible = true;
+                menuItem.IsVisible = Modules.StoreLocator;
                 TabBarMenuItem3 = menuItem;
             }
             if (TabBarMenuItem4 != null)
