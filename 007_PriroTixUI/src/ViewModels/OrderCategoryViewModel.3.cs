@@ -91,6 +91,10 @@ namespace PriroTix.UI.ViewModels
                                     // with only that single option selected, so an entry shows the
                                     // price of that choice, not the product minimum.
                                     var pricePair = menu?.Menu?.FindOption(cookieItem.Id);
+                                    if (pricePair == null)
+                                    {
+                                        continue;
+                                    }
                                     List<MenuOption> cookieOption = new List<MenuOption> { pricePair };
                                     var priceNutritionCookie = menu?.Menu?.CalculateBuildPriceAndNutrition(build, cookieOption);
                                     // Nutrition is passed even when null, so GetEnergyValue has to
@@ -179,8 +183,8 @@ namespace PriroTix.UI.ViewModels
                     var productItem = new ProductItem
                     {
                         ImageUri = imageUri ?? placeholder,
-                        ImageWidth = GetItemImageWidth(product.Builds.FirstOrDefault()),
-                        ImageHeight = GetItemImageHeight(product.Builds.FirstOrDefault()),
+                        ImageWidth = GetItemImageWidth(product.Builds?.FirstOrDefault()),
+                        ImageHeight = GetItemImageHeight(product.Builds?.FirstOrDefault()),
                         PlaceholderImageResource = placeholder,
                         Name = product.Name,
                         LowestPriceAndEnergy = string.Format(CategoriesPage.FromPriceAndEnergy_FormatString, priceValue.FormatGiftValueWithSymbol(), energyValue.FormatEnergyWithSymbol()),

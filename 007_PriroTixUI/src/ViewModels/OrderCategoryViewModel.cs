@@ -320,15 +320,15 @@ namespace PriroTix.UI.ViewModels
         }
 
         /// <summary>
-        /// Wraps and bowls use a 135x180 image, and everything else uses 128x96.
+        /// Wraps and bowls use a 135x180 image, and everything else, or no build, uses 128x96.
         /// </summary>
         private int GetItemImageWidth(MenuBuild build)
         {
             int imageWidth = 128;
 
-            if (build.BuildType == BuildType.Wrap ||
-                build.BuildType == BuildType.BurritoBowl ||
-                build.BuildType == BuildType.Bowl)
+            if (build?.BuildType == BuildType.Wrap ||
+                build?.BuildType == BuildType.BurritoBowl ||
+                build?.BuildType == BuildType.Bowl)
             {
                 imageWidth = 135;
             }
@@ -341,9 +341,9 @@ namespace PriroTix.UI.ViewModels
         {
             int imageHeight = 96;
 
-            if (build.BuildType == BuildType.Wrap ||
-                build.BuildType == BuildType.BurritoBowl ||
-                build.BuildType == BuildType.Bowl)
+            if (build?.BuildType == BuildType.Wrap ||
+                build?.BuildType == BuildType.BurritoBowl ||
+                build?.BuildType == BuildType.Bowl)
             {
                 imageHeight = 180;
             }
