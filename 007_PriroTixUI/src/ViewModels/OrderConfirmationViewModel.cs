@@ -556,9 +556,8 @@ namespace PriroTix.UI.ViewModels
                                                     var energy = Math.Ceiling(priceAndNutrition.TotalNutrition.Energy);
                                                     // The build is matched by id across every product's
                                                     // builds in the restaurant menu. If no build
-                                                    // matches, build is null and reading build.Id below
-                                                    // throws inside the main-thread callback, not inside
-                                                    // this method's try block.
+                                                    // matches, build is null and the build fields below
+                                                    // take their default values.
                                                     var build = menu
                                                                ?.Products?.FirstOrDefault(p =>
                                                                                               p?.Builds?.FirstOrDefault(b => b.Id == item.Id) != null)
@@ -572,9 +571,9 @@ namespace PriroTix.UI.ViewModels
                                                                           GetIngredientsFromOptions(item.Options),
                                                                       Energy = energy,
                                                                       Price = price,
-                                                                      BuildId = build.Id,
+                                                                      BuildId = build?.Id ?? default,
                                                                       BuildType =
-                                                                          build.BuildType,
+                                                                          build?.BuildType ?? default,
                                                                       Combo = item.Combo
                                                                   };
                                                     // Each item's price comes from its own
