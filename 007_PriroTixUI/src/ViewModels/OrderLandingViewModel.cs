@@ -606,12 +606,12 @@ namespace PriroTix.UI.ViewModels
         }
 
         /// <summary>
-        /// Cancels any open popup tokens. VerifyOrder and ForceSelectRestaurant replace the
-        /// cancelled source once their dialog returns.
+        /// Cancels any open popup tokens and starts a fresh source for later popup commands.
         /// </summary>
         public void Disappearing()
         {
             m_Cts?.Cancel();
+            m_Cts = new CancellationTokenSource();
         }
 
         private void OnSelectedRestaurantMenuDownloaded(EventArgs e)
@@ -816,8 +816,8 @@ namespace PriroTix.UI.ViewModels
 
         /// <summary>
         /// This also stores the current meal time in ApplicationModel, which
-        /// CheckMealTimeAndAppDate compares against later. If no layout matches, both the header
-        /// and the stored meal time keep their old values.
+        /// CheckMealTimeAndAppDate compares against later. If no layout matches, the header keeps
+        /// its old value and the stored meal time becomes None.
         /// </summary>
         private void GetMealTimeHeader(ApplicationSettings settings)
         {
@@ -828,6 +828,7 @@ namespace PriroTix.UI.ViewModels
 
             if (m_CurrentMealTime == null)
             {
+                ApplicationModel.Instance.AppCurrentMealTime = MealTimes.None;
                 return;
             }
 
@@ -847,7 +848,7 @@ namespace PriroTix.UI.ViewModels
 
                 default:
                     header = m_IsAuthenticated ? m_CurrentMealTime.Salutation?.Authenticated : m_CurrentMealTime.Salutation?.Unauthenticated;
-                    ApplicationModel.Instance.AppCurrentMealTime = MealTimes.None;
+                    ApplicationModel.Instance.AppCurrentMealTime = m_CurrentMealTime.MealTime;
                     break;
             }
 
