@@ -1130,9 +1130,9 @@ namespace PriroTix.UI.ViewModels
                     // Pickup always shows subtotals after an update, before UpdateTotalAsync
                     // recomputes the flag.
                     ShowSubTotals = true;
-                    // For pickup, CartTotal includes the discount, and this is the limit passed
+                    // For pickup, CartTotal is the amount owed, and this is the limit passed
                     // for the reward cap.
-                    CartTotal = ApplicationModel.Instance.Cart.OrderTotal + ApplicationModel.Instance.Cart.Discount;
+                    CartTotal = ApplicationModel.Instance.Cart.OrderTotal;
                     //Adjust Available reward and gift dollars correctly
                     CalculateRewardAndGiftUsed(rewardDollarsToUse, CartTotal);
                     //Update the total using the available nornenor ballance
@@ -1340,8 +1340,8 @@ namespace PriroTix.UI.ViewModels
                         #endregion
                         //Create Order
                         Cart cart = ApplicationModel.Instance.Cart;
-                        // A ConfirmOrder cancellation is swallowed by the catch below, and the
-                        // payment button is not re-enabled there.
+                        // A ConfirmOrder failure is handled by the catches below, which
+                        // re-enable the payment button.
                         Services.DataResponse<OrderConfirmResponseData> result = await request.ConfirmOrder(appState.Token, cart.OrderRSN, orderRequestData, CancellationSource?.Token);
                         if (result.ErrorCode == 0)
                         {
@@ -1377,18 +1377,29 @@ namespace PriroTix.UI.ViewModels
             }
             catch (OperationCanceledException)
             {
-                //Nothing here, Move along
+                EnablePaymentButton();
+                if (!IsDisposed && !(CancellationSource?.IsCancellationRequested ?? false))
+                {
+                    NotBusy();
+                    await PopupMessage.ConnectionTimeout();
+                }
             }
             catch (ConnectivityException)
             {
+                EnablePaymentButton();
                 await PopupMessage.ConnectionError();
             }
             catch (Exception ex)
             {
+                EnablePaymentButton();
                 if (!NetworkHelper.IsNetworkException(ex))
                 {
                     AppCenterHelper.TrackException(ex, PageType.OrderPayment);
                     await PopupMessage.Error(int.MinValue, int.MinValue, PageType.Nornenor, null, null);
+                }
+                else
+                {
+                    await PopupMessage.ConnectionError();
                 }
             }
             return true;

@@ -48,6 +48,39 @@ namespace PriroTix.Tests.Jobs
         }
 
         [Fact]
+        public void CreditsTypedAboveWhatAnOrderWithAnOfferOwesPayOnlyWhatItOwes()
+        {
+            m_Phone.Start();
+            m_Phone.SignIn(m_Phone.Store.Data.Accounts.First(a => a.RegistrationComplete));
+            OrderingTests.ChooseRestaurantForPickup(m_Phone);
+            m_Phone.Tap(Strings.OrderLandingPage.TileOffers);
+            m_Phone.WaitFor<OrderCategoryPage>();
+            m_Phone.WaitForText("$3 off your order");   // the offers loaded: the pills take taps
+            m_Phone.Tap("Subs");
+            m_Phone.Tap("Chicken Teriyaki");   // $8.50
+            m_Phone.WaitFor<OrderCustomisationPage>();
+            m_Phone.Tap(Strings.CategoriesPage.AddToOrder);
+            m_Phone.WaitFor<OrderCategoryPage>();
+            m_Phone.WaitForText(Strings.OrderLandingPage.ViewCart);   // the sticky cart, refreshed
+            m_Phone.Tap("Offers");
+            m_Phone.Tap("$3 off your order");
+            m_Phone.Tap(Strings.NornenorMemberOfferPage.OfferAddToOrder);
+            m_Phone.WaitFor<CartPage>();
+            m_Phone.WaitUntil(() => ApplicationModel.Instance.Cart.IsOrderValidated && ApplicationModel.Instance.Cart.OrderTotal == 5.50m, "the offer priced by the server");
+            OpenCheckout(m_Phone);
+            m_Phone.Tap(Strings.TopUpPage.ProceedToPayment);
+            m_Phone.WaitFor<OrderPaymentPage>();
+            m_Phone.Type("0.50", "3.50");   // gift dollars: $3.00 more than the page offers beside the $5.00 reward
+            m_Phone.Tap(Strings.OrderPaymentPage.Apply);
+            m_Phone.Tap(Strings.TopUpPage.ProceedToPayment);
+
+            m_Phone.WaitFor<OrderConfirmationPage>();
+            OrderRecord order = m_Phone.Store.Orders.Values.Single();
+            Assert.True(order.Paid);
+            Assert.Equal(5.50m, order.Payments.Payments.Sum(payment => payment.Value));
+        }
+
+        [Fact]
         public void CheckoutRefusesAMobileNumberTheServerFindsInvalid()
         {
             SeedAccount account = SignInWithItemInCart("P300");
