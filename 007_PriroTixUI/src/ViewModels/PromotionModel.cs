@@ -186,11 +186,11 @@ namespace PriroTix.UI.ViewModels
                                         var cart = ApplicationModel.Instance.Cart;
 
                                         // Cart lines are matched by MasterProductId against the
-                                        // promotion ItemId, so repeated taps add to the quantity
+                                        // product's MasterProductId, so repeated taps add to the quantity
                                         // of one line instead of adding duplicates.
-                                        if (cart.CartItems?.Any(x => x.MasterProductId == promotionItem.ItemId) == true)
+                                        if (cart.CartItems?.Any(x => x.MasterProductId == product.MasterProductId) == true)
                                         {
-                                            var cartItem = cart.CartItems?.FirstOrDefault(x => x.MasterProductId == promotionItem.ItemId);
+                                            var cartItem = cart.CartItems?.FirstOrDefault(x => x.MasterProductId == product.MasterProductId);
                                             if (cartItem != null)
                                                 cartItem.Quantity = cartItem.Quantity + 1;
                                         }
@@ -198,7 +198,7 @@ namespace PriroTix.UI.ViewModels
                                         {
                                             var newCartItem = new CartItem
                                             {
-                                                MasterProductId = promotionItem.ItemId,
+                                                MasterProductId = product.MasterProductId,
                                                 BuildId = build.Id,
                                                 Name = product.Name,
                                                 Quantity = 1,
