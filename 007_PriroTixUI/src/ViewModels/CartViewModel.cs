@@ -2052,7 +2052,7 @@ namespace PriroTix.UI.ViewModels
                     }
 
                     foundItem.Quantity = item.Quantity;
-                    foundItem.Energy = item.ItemEnergy;
+                    foundItem.Energy = item.ItemEnergyUnit;
                     isUpdated = true;
                 }
             }

@@ -168,11 +168,12 @@ namespace PriroTix.UI.ViewModels
                         if (isReload)
                         {
                             // Rows added for meal-deal parts carry new ids that match no cart
-                            // item, so cartItem is null for them and every value read from it
-                            // falls back.
+                            // item, so cartItem is null for them and they keep their values.
                             foreach (var item in CartProductItems)
                             {
                                 var cartItem = cart.CartItems.FirstOrDefault(x => x.CartItemId == item.CartItemId);
+                                if (cartItem == null)
+                                    continue;
                                 item.Ingredients = await GetIngredientInfoAsync(menu, cartItem?.BuildId, cartItem?.Options, PageType.Reorder);
                                 var menuPrice = menu.Menu?.CalculateBuildPriceAndNutrition(item.BuildId, item.Options);
 
@@ -201,6 +202,8 @@ namespace PriroTix.UI.ViewModels
                             // already returned true.
                             Xamarin.Forms.Device.BeginInvokeOnMainThread(async () =>
                             {
+                                try
+                                {
                                 CartProductItems.Clear();
 
                                 foreach (var cartItem in cart.CartItems)
@@ -265,6 +268,12 @@ namespace PriroTix.UI.ViewModels
                                 // The toggle text is still "select all" at this point, so every
                                 // row starts selected and the total is recalculated.
                                 ToggleItemsSelection();
+                                }
+                                catch (Exception ex)
+                                {
+                                    AppCenterHelper.TrackException(ex, PageType.Reorder);
+                                    await PopupMessage.Error(int.MinValue, int.MinValue, PageType.Reorder, null, null);
+                                }
                             });
                         }
                     }
@@ -582,7 +591,7 @@ namespace PriroTix.UI.ViewModels
                     continue;
 
                 cartItem.Quantity = item.Quantity;
-                cartItem.Energy = item.ItemEnergy;
+                cartItem.Energy = item.ItemEnergyUnit;
                 cartItem.Price = item.ItemPrice;
                 hasSelectedItems = true;
             }
