@@ -521,10 +521,11 @@ namespace PriroTix.UI.ViewModels
                         AnalyticsServiceHelper.TrackApiError(PageType.eGift, ApiEndpoint.GetProfile, getProfileResult.ErrorCode, getProfileResult.StatusCode);
                         await PopupMessage.Error(getProfileResult.ErrorCode, (int)getProfileResult.StatusCode, PageType.eGift, getProfileResult.ErrorDetail, getProfileResult.ErrorDescription);
                         await BackPreviousPageAsync();
+                        return true;
                     }
 
-                    // The card designs are requested after the profile step, whatever that step
-                    // returned.
+                    // The card designs are requested after the profile step, once that step
+                    // returned no error.
                     var getMetaDataResult = await request.GetEGiftMetadata(appState.Token);
 
                     if (getMetaDataResult.ErrorCode == 0)
