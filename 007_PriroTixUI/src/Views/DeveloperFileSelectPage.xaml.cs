@@ -15,6 +15,8 @@ namespace PriroTix.UI.Views
         public DeveloperFileSelectPage(DeveloperPageViewModel viewModel)
         {
             InitializeComponent();
+            m_ViewModel = viewModel;
+            BindingContext = m_ViewModel;
             NavigationPage.SetHasNavigationBar(this, false);
         }
 
