@@ -23,6 +23,18 @@ namespace PriroTix.UI.Views
         {
             base.OnAppearing();
 
+            UpdatePopupLayout();
+        }
+
+        protected override void OnSizeAllocated(double width, double height)
+        {
+            base.OnSizeAllocated(width, height);
+
+            UpdatePopupLayout();
+        }
+
+        private void UpdatePopupLayout()
+        {
             var infoLocation = ElementHelpers.GetElementLocation(Info);
 
             TestBox.TranslationY = infoLocation.Y - TestBox.HeightRequest;
