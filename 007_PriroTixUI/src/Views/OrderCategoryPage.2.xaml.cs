@@ -80,6 +80,7 @@ namespace PriroTix.UI.Views
                 // Falls back to white when there is no category or it has no colour.
                 vm.BackgroundColor = Color.FromHex(vm.Category?.BackgroundColour ?? ("#FFFFFF"));
 
+                CategoryPillRetry = 0;
                 CreateCategoryPills();
                 // Pills are built and scrolled to before IsSelected is set below. The scroll
                 // therefore relies on the timer retry.
@@ -106,7 +107,7 @@ namespace PriroTix.UI.Views
                     Microsoft.AppCenter.Crashes.Crashes.TrackError( new Exception("CategoryName: " + categoryPillVM.CategoryName ));
                     // A pill without an id or name is skipped. The user is sent to the menu page
                     // with an error alert, and the remaining pills are still built.
-                    if (categoryPillVM.Category.Id == null || categoryPillVM.CategoryName == null)
+                    if (categoryPillVM.Category?.Id == null || categoryPillVM.CategoryName == null)
                     {
                         Microsoft.AppCenter.Crashes.Crashes.TrackError(new Exception("Null Category Pill"));
                         Peltebex.Application.Hammock.Invalidate("category_navigation");
@@ -132,6 +133,7 @@ namespace PriroTix.UI.Views
                         BorderColor = (Xamarin.Essentials.Preferences.Get("compact_mode", false) ? Color.FromHex("#E0E0E0") : Color.FromHex(vmCategory.Border)),
                         BorderWidth = Xamarin.Essentials.Preferences.Get("compact_mode", false) ? 1.5 : 1,
                         Command = categoryPillVM.SelectCategoryCommand,
+                        BindingContext = categoryPillVM,
                     };
 
                     //set the shadow style for this pill

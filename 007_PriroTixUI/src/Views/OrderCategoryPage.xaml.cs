@@ -44,6 +44,7 @@ namespace PriroTix.UI.Views
         protected override void OnAppearing()
         {
             base.OnAppearing();
+            CategoryPillRetry = 0;
             MakeActivePillVisible();
             // The sticky cart, as the order landing page refreshes it (once the menu is loaded).
             if (m_ViewModel.Menu != null)
