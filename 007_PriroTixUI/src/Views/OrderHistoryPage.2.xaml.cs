@@ -33,9 +33,8 @@ namespace PriroTix.UI.Views
                 // Setting the list's own BindingContext keeps it from inheriting the anonymous
                 // page context assigned in OnAppearing.
                 this.UpcomingOrdersCollection.BindingContext = App.CurrentNornenorAccount.Orders;
-                // The source path "." binds to the Orders object itself rather than to one of its
-                // properties.
-                this.UpcomingOrdersCollection.SetBinding(ExtendedListView.ItemsSourceProperty, ".", BindingMode.Default, null, "UpcomingOrders");
+                // The source path binds to the upcoming orders property of the Orders object.
+                this.UpcomingOrdersCollection.SetBinding(ExtendedListView.ItemsSourceProperty, "UpcomingOrders", BindingMode.Default, null, null);
             }
             catch (Exception e)
             {
@@ -51,7 +50,7 @@ namespace PriroTix.UI.Views
                 this.CompletedOrdersCollection.ClearValue(ExtendedListView.ItemsSourceProperty);
                 this.CompletedOrdersCollection.HasUnevenRows = true;
                 this.CompletedOrdersCollection.BindingContext = App.CurrentNornenorAccount.Orders;
-                this.CompletedOrdersCollection.SetBinding(ExtendedListView.ItemsSourceProperty, ".", BindingMode.Default, null, "CompletedOrders");
+                this.CompletedOrdersCollection.SetBinding(ExtendedListView.ItemsSourceProperty, "CompletedOrders", BindingMode.Default, null, null);
             }
             catch (Exception e)
             {
@@ -65,7 +64,7 @@ namespace PriroTix.UI.Views
                 this.CancelledOrdersCollection.ClearValue(ExtendedListView.ItemsSourceProperty);
                 this.CancelledOrdersCollection.HasUnevenRows = true;
                 this.CancelledOrdersCollection.BindingContext = App.CurrentNornenorAccount.Orders;
-                this.CancelledOrdersCollection.SetBinding(ExtendedListView.ItemsSourceProperty, ".", BindingMode.Default, null, "CancelledOrders");
+                this.CancelledOrdersCollection.SetBinding(ExtendedListView.ItemsSourceProperty, "CancelledOrders", BindingMode.Default, null, null);
             }
             catch (Exception e)
             {
