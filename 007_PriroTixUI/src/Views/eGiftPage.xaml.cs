@@ -132,8 +132,9 @@ namespace PriroTix.UI.Views
             UnCheckGroup(AmountLayout);
 
             // Set before the text is cleared so Amount_TextChanged, raised by clearing the field,
-            // leaves the preset box checked and does not overwrite GiftDollarValue.
-            m_AmountClicked = true;
+            // leaves the preset box checked and does not overwrite GiftDollarValue. An empty
+            // field raises no change when cleared, so the flag stays false then.
+            m_AmountClicked = !string.IsNullOrEmpty(AmountField.Text);
             AmountField.Text = string.Empty;
 
             CustomCheckBox checkBox = (CustomCheckBox)sender;
