@@ -246,6 +246,7 @@ namespace Peltebex.Order.Models
         private DateTimeOffset? m_Today = null;
         private List<Models.OperatingHour> m_TodaysOperatingHours = null;
         private List<Models.OperatingHour> m_TodaysDeliveryHours = null;
+        private DateTimeOffset? m_DeliveryToday = null;
 
         [DataMember()]
         public Features Features { get; set; } = new Features();
@@ -326,9 +327,8 @@ namespace Peltebex.Order.Models
             get
             {
                 DateTimeOffset locationTimeNow = LocationTimeNow;
-                // The hours list is cached per store-local calendar day. m_Today is shared with
-                // TodaysDeliveryHours, so when the day changes, rebuilding one list can mark the
-                // day as current while the other list is still stale.
+                // The hours list is cached per store-local calendar day. TodaysDeliveryHours keeps
+                // its own day marker, so each list is refreshed on its own.
                 if (m_TodaysOperatingHours != null && m_Today.GetValueOrDefault().Date == locationTimeNow.Date) return m_TodaysOperatingHours;
 
                 m_Today = locationTimeNow.Date;
@@ -358,9 +358,9 @@ namespace Peltebex.Order.Models
             get
             {
                 DateTimeOffset locationTimeNow = LocationTimeNow;
-                if (m_TodaysDeliveryHours != null && m_Today.GetValueOrDefault().Date == locationTimeNow.Date) return m_TodaysDeliveryHours;
+                if (m_TodaysDeliveryHours != null && m_DeliveryToday.GetValueOrDefault().Date == locationTimeNow.Date) return m_TodaysDeliveryHours;
 
-                m_Today = locationTimeNow.Date;
+                m_DeliveryToday = locationTimeNow.Date;
                 return m_TodaysDeliveryHours = GetDeliveryHours(locationTimeNow);
             }
         }
@@ -378,10 +378,10 @@ namespace Peltebex.Order.Models
                     OperatingHour opHours2 = GetOperatingHour(opHours, opDate, true);
                     if (opHours2 == null)
                     {
-                        // The fallback only looks at tomorrow. Adding a day to a DateTime gives an
-                        // Unspecified value, which is turned into an offset using this machine's
-                        // zone. GetNextDeliveryWindow searches up to six more days instead.
-                        opDate = LocationTimeNow.Date.AddDays(1);
+                        // The fallback only looks at tomorrow. Tomorrow's midnight keeps the
+                        // store's current offset. GetNextDeliveryWindow searches up to six more
+                        // days instead.
+                        opDate = new DateTimeOffset(opDate.Date.AddDays(1), opDate.Offset);
                         opHours = GetDeliveryHours(opDate);
                         // opDate is at midnight, so any window on the next day that has started or
                         // is still to come qualifies, and the earliest of those wins.
