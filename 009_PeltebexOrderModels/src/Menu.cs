@@ -52,13 +52,13 @@ namespace Peltebex.Order.Models
 			// thread safe lazy loading
 			if (m_ProductBuildLookup == null)
 			{
-				// Checked again under the lock so only one thread builds the dictionary. Fields
-				// are assigned before filling, so another thread may see a partly filled lookup.
+				// Checked again under the lock so only one thread builds the dictionary. The field
+				// is assigned only after filling, so no thread sees a partly filled lookup.
 				lock (m_SyncRoot)
 				{
 					if (m_ProductBuildLookup == null)
 					{
-						m_ProductBuildLookup = new Dictionary<string, MenuProductBuildLookup>();
+						Dictionary<string, MenuProductBuildLookup> lookup = new Dictionary<string, MenuProductBuildLookup>();
 
 						// populate the product build lookup
 						if (Products != null)
@@ -69,11 +69,13 @@ namespace Peltebex.Order.Models
 								{
 									foreach (MenuBuild build in product.Builds)
 									{
-										m_ProductBuildLookup[build.Id] = new MenuProductBuildLookup(product, build);
+										lookup[build.Id] = new MenuProductBuildLookup(product, build);
 									}
 								}
 							}
 						}
+
+						m_ProductBuildLookup = lookup;
 					}
 				}
 			}
@@ -100,7 +102,7 @@ namespace Peltebex.Order.Models
 				{
 					if (m_ProductLookup == null)
 					{
-						m_ProductLookup = new Dictionary<string, MenuProduct>();
+						Dictionary<string, MenuProduct> lookup = new Dictionary<string, MenuProduct>();
 
 						// populate the product lookup
 						if (Products != null)
@@ -108,9 +110,11 @@ namespace Peltebex.Order.Models
 							foreach (MenuProduct prod in Products)
 							{
 								// A product with a null MasterProductId throws here.
-								m_ProductLookup[prod.MasterProductId] = prod;
+								lookup[prod.MasterProductId] = prod;
 							}
 						}
+
+						m_ProductLookup = lookup;
 					}
 				}
 			}
@@ -174,12 +178,14 @@ namespace Peltebex.Order.Models
 							}
 						}
 
-						// create the lookup instance if we have not already done so
-						if (m_ProductsByCategory == null)
-						{ m_ProductsByCategory = new Dictionary<string, MenuProductCategoryLookup[]>(); }
+						// copy the lookup so readers outside the lock never see it change
+						Dictionary<string, MenuProductCategoryLookup[]> updated = m_ProductsByCategory == null
+							? new Dictionary<string, MenuProductCategoryLookup[]>()
+							: new Dictionary<string, MenuProductCategoryLookup[]>(m_ProductsByCategory);
 
 						// cache the fetch by category lookup operation for the given category
-						m_ProductsByCategory[categoryId] = cachedResult.OrderBy(lookup => lookup.ProductCategory.SortOrder).ToArray();
+						updated[categoryId] = cachedResult.OrderBy(lookup => lookup.ProductCategory.SortOrder).ToArray();
+						m_ProductsByCategory = updated;
 					}
 				}
 			}
@@ -414,6 +420,10 @@ namespace Peltebex.Order.Models
 		#region Lock Object
 		// used for thread safe lazy loading
 		private object m_SyncRoot = new object();
+
+		[OnDeserializing]
+		private void OnDeserializing(StreamingContext context)
+		{ m_SyncRoot = new object(); }
 		#endregion
 	}
 }
