@@ -11,7 +11,7 @@ namespace Peltebex.Order.Models
     /// read-only views over them.
     /// </summary>
     [Serializable]
-    [DataContract]
+    [CollectionDataContract]
     [JsonDictionary]
     public class MenuNutrition : Dictionary<string, decimal>
     {
