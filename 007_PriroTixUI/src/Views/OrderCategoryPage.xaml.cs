@@ -19,7 +19,7 @@ namespace PriroTix.UI.Views
     public partial class OrderCategoryPage : BasePage
     {
         private OrderCategoryViewModel m_ViewModel;
-        // Declared in OrderCategoryPage.2, which is left out of the build; the values are its own.
+        // Declared in OrderCategoryPage.OtherAppPills, which is left out of the build; the values are its own.
         private static int CategoryPillRetryLimit = 3;
         private static int CategoryPillRetry = 0;
         public OrderCategoryPage(string categoryId)
