@@ -12,7 +12,8 @@ namespace PriroTix.UI.Views
         public OrderHistoryPage()
         {
             InitializeComponent();
-            // The order cards of each tab are built in code (.3 upcoming, .5 completed, .7 cancelled).
+            // The order cards of each tab are built in code (OrderHistoryPage.UpcomingOrderCard,
+            // .CompletedOrderCard, .CancelledOrderCard).
             UpcomingOrdersCollection.ItemTemplate = new DataTemplate(new cd { parentValues = new object[] { this } }.LoadDataTemplate);
             CompletedOrdersCollection.ItemTemplate = CreateOrderItemTemplate();
             CancelledOrdersCollection.ItemTemplate = new DataTemplate(CreateOrderCell);
