@@ -43,8 +43,9 @@ namespace PriroTix.UI.Views
         }
 
         /// <summary>
-        /// The choice groups and their option tiles are built in code (.3, .2); the groups find
-        /// the tile template as the "DefaultTemplate" resource.
+        /// The choice groups and their option tiles are built in code (ComboPage.ComboChoiceItemsTemplate,
+        /// ComboPage.ComboOptionTemplate); the groups find the tile template as the "DefaultTemplate"
+        /// resource.
         /// </summary>
         private void LoadTemplates()
         {

@@ -37,7 +37,7 @@ namespace PriroTix.UI.Views
         protected HomePageViewModel ViewModel => BindingContext as HomePageViewModel;
 
         /// <summary>
-        /// The promotion and favourite items are built in code (.4).
+        /// The promotion and favourite items are built in code (HomePage.PromotionAndFavouriteItems).
         /// </summary>
         private void LoadTemplates()
         {

@@ -54,7 +54,8 @@ namespace PriroTix.UI.Views
         }
 
         /// <summary>
-        /// The option tiles are built in code (.2); each option layout shows its list with them.
+        /// The option tiles are built in code (OrderCustomisationPage.OptionItemTemplate); each option
+        /// layout shows its list with them.
         /// </summary>
         private void LoadTemplates()
         {

@@ -90,8 +90,8 @@ namespace PriroTix.UI.Views
                 comboLayout.Spacing = 8;
                 comboLayout.Margin = new Thickness(0, 8, 0, 0);
                 comboLayout.HorizontalOptions = LayoutOptions.Start;
-                // Each combo entry is built by CreateDescriptionTemplate (.4), with the combo item
-                // as its context.
+                // Each combo entry is built by CreateDescriptionTemplate (CartPage.DescriptionTemplate),
+                // with the combo item as its context.
                 BindableLayout.SetItemTemplate(comboLayout, CreateDescriptionTemplate());
                 contentLayout.Children.Add(comboLayout);
 

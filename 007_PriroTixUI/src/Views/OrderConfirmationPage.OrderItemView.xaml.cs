@@ -113,8 +113,8 @@ namespace PriroTix.UI.Views
             // ComboDisplayItems leaves no leftover top margin.
             comboLayout.SetBinding(VisualElement.IsVisibleProperty, "HasComboDisplayItems");
             comboLayout.SetBinding(BindableLayout.ItemsSourceProperty, "ComboDisplayItems");
-            // Each combo entry is built by CreateDescriptionItemTemplate (.3), with that entry as its
-            // binding context.
+            // Each combo entry is built by CreateDescriptionItemTemplate
+            // (OrderConfirmationPage.DescriptionItemTemplate), with that entry as its binding context.
             BindableLayout.SetItemTemplate(comboLayout, CreateDescriptionItemTemplate());
             detailsLayout.Children.Add(comboLayout);
 
