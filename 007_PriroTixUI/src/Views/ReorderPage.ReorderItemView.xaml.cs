@@ -99,8 +99,8 @@ namespace PriroTix.UI.Views
                 HorizontalOptions = LayoutOptions.Start
             };
             comboStack.SetBinding(BindableLayout.ItemsSourceProperty, "ComboDisplayItems");
-            // Each combo part gets its own view from CreateTextItemTemplate (.5). An empty
-            // ComboDisplayItems leaves the stack empty.
+            // Each combo part gets its own view from CreateTextItemTemplate (ReorderPage.TextItemTemplate).
+            // An empty ComboDisplayItems leaves the stack empty.
             BindableLayout.SetItemTemplate(comboStack, CreateTextItemTemplate());
 
             var quantityLabel = new UILabel

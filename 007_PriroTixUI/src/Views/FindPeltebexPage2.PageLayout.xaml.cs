@@ -14,8 +14,8 @@ namespace PriroTix.UI.Views
         private StackLayout Restaurants;
 
         /// <summary>
-        /// Builds the whole page in code. CreateLocationTemplate (.4) builds the restaurant list
-        /// template.
+        /// Builds the whole page in code. CreateLocationTemplate (FindPeltebexPage2.LocationTemplate)
+        /// builds the restaurant list template.
         /// </summary>
         private void InitializeComponent()
         {

@@ -5,7 +5,7 @@ namespace PriroTix.UI.Views
 {
     public partial class ReorderPage : BasePage
     {
-        // The page itself under its XAML name (ReorderPage.3, left out, declared it).
+        // The page itself under its XAML name (ReorderPage.OtherVersionXamlLoader, left out, declared it).
         private ReorderPage ReorderItemsPage;
 
         /// <summary>
