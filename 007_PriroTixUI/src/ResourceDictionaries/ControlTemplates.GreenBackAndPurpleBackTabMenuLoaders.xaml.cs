@@ -5,7 +5,7 @@ namespace PriroTix.UI.ResourceDictionaries {
 
 	public partial class ControlTemplates : ResourceDictionary {
 
-		private sealed partial class xf {
+		private sealed partial class NavigationBarGreenBackTemplateLoader {
 			internal object[] parentValues;
 			internal ControlTemplates root;
 
@@ -52,11 +52,11 @@ namespace PriroTix.UI.ResourceDictionaries {
 			}
 		}
 
-		private sealed partial class xg {
+		private sealed partial class NavigationBarPurpleBackTabMenuTemplateLoader {
 			internal object[] parentValues;
 			internal ControlTemplates root;
 
-			public xg() {
+			public NavigationBarPurpleBackTabMenuTemplateLoader() {
 			}
 
 			internal object LoadDataTemplate() => root.CreateNavigationBarPageContent();

@@ -33,7 +33,7 @@ namespace PriroTix.UI.ResourceDictionaries {
             throw new KeyNotFoundException($"StaticResource not found for key {key}");
         }
 
-        private sealed partial class xn {
+        private sealed partial class NavigationBarWhiteBackLeftCloseRightTemplateLoader {
             internal object[] parentValues;
             internal ControlTemplates root;
 
@@ -77,7 +77,7 @@ namespace PriroTix.UI.ResourceDictionaries {
             }
         }
 
-        private sealed class xo {
+        private sealed class NavigationBarGreenCloseNoLineTemplateLoader {
             internal object[] parentValues;
             internal ControlTemplates root;
 

@@ -7,7 +7,7 @@ using Xamarin.Forms.Xaml.Internals;
 
 namespace PriroTix.UI.ResourceDictionaries {
 	public partial class ControlTemplates : global::Xamarin.Forms.ResourceDictionary {
-		private sealed partial class wz {
+		private sealed partial class NavigationProgressBarBackTemplateLoader {
 			internal object LoadDataTemplate()
 			{
 				var layout = new StackLayout ();
@@ -68,11 +68,11 @@ namespace PriroTix.UI.ResourceDictionaries {
 			}
 		}
 
-		private sealed partial class wz {
+		private sealed partial class NavigationProgressBarBackTemplateLoader {
 			internal object[] parentValues;
 			internal ControlTemplates root;
 
-			public wz ()
+			public NavigationProgressBarBackTemplateLoader ()
 			{
 			}
 		}

@@ -20,11 +20,11 @@ namespace PriroTix.UI.ResourceDictionaries
             Add("TabMenuTemplate", tabMenuTemplate);
 
             var navigationBarBackTemplate = new ControlTemplate();
-            ((IDataTemplate)navigationBarBackTemplate).LoadTemplate = new wy { parentValues = new object[] { navigationBarBackTemplate, this }, root = this }.LoadDataTemplate;
+            ((IDataTemplate)navigationBarBackTemplate).LoadTemplate = new NavigationBarBackTemplateLoader { parentValues = new object[] { navigationBarBackTemplate, this }, root = this }.LoadDataTemplate;
             Add("NavigationBarBackTemplate", navigationBarBackTemplate);
 
             var navigationProgressBarBackTemplate = new ControlTemplate();
-            ((IDataTemplate)navigationProgressBarBackTemplate).LoadTemplate = new wz { parentValues = new object[] { navigationProgressBarBackTemplate, this }, root = this }.LoadDataTemplate;
+            ((IDataTemplate)navigationProgressBarBackTemplate).LoadTemplate = new NavigationProgressBarBackTemplateLoader { parentValues = new object[] { navigationProgressBarBackTemplate, this }, root = this }.LoadDataTemplate;
             Add("NavigationProgressBarBackTemplate", navigationProgressBarBackTemplate);
 
             var navigationProgressBarCancelTemplate = new ControlTemplate();
@@ -48,11 +48,11 @@ namespace PriroTix.UI.ResourceDictionaries
             Add("NavigationBarBackTabMenuTemplate", navigationBarBackTabMenuTemplate);
 
             var navigationBarGreenBackTemplate = new ControlTemplate();
-            ((IDataTemplate)navigationBarGreenBackTemplate).LoadTemplate = new xf { parentValues = new object[] { navigationBarGreenBackTemplate, this }, root = this }.LoadDataTemplate;
+            ((IDataTemplate)navigationBarGreenBackTemplate).LoadTemplate = new NavigationBarGreenBackTemplateLoader { parentValues = new object[] { navigationBarGreenBackTemplate, this }, root = this }.LoadDataTemplate;
             Add("NavigationBarGreenBackTemplate", navigationBarGreenBackTemplate);
 
             var navigationBarPurpleBackTabMenuTemplate = new ControlTemplate();
-            ((IDataTemplate)navigationBarPurpleBackTabMenuTemplate).LoadTemplate = new xg { parentValues = new object[] { navigationBarPurpleBackTabMenuTemplate, this }, root = this }.LoadDataTemplate;
+            ((IDataTemplate)navigationBarPurpleBackTabMenuTemplate).LoadTemplate = new NavigationBarPurpleBackTabMenuTemplateLoader { parentValues = new object[] { navigationBarPurpleBackTabMenuTemplate, this }, root = this }.LoadDataTemplate;
             Add("NavigationBarPurpleBackTabMenuTemplate", navigationBarPurpleBackTabMenuTemplate);
 
             var navigationBarPurpleBackTemplate = new ControlTemplate();
@@ -80,11 +80,11 @@ namespace PriroTix.UI.ResourceDictionaries
             Add("NavigationBarWhiteCloseRightTemplate", navigationBarWhiteCloseRightTemplate);
 
             var navigationBarWhiteBackLeftCloseRightTemplate = new ControlTemplate();
-            ((IDataTemplate)navigationBarWhiteBackLeftCloseRightTemplate).LoadTemplate = new xn { parentValues = new object[] { navigationBarWhiteBackLeftCloseRightTemplate, this }, root = this }.LoadDataTemplate;
+            ((IDataTemplate)navigationBarWhiteBackLeftCloseRightTemplate).LoadTemplate = new NavigationBarWhiteBackLeftCloseRightTemplateLoader { parentValues = new object[] { navigationBarWhiteBackLeftCloseRightTemplate, this }, root = this }.LoadDataTemplate;
             Add("NavigationBarWhiteBackLeftCloseRightTemplate", navigationBarWhiteBackLeftCloseRightTemplate);
 
             var navigationBarGreenCloseNoLineTemplate = new ControlTemplate();
-            ((IDataTemplate)navigationBarGreenCloseNoLineTemplate).LoadTemplate = new xo { parentValues = new object[] { navigationBarGreenCloseNoLineTemplate, this }, root = this }.LoadDataTemplate;
+            ((IDataTemplate)navigationBarGreenCloseNoLineTemplate).LoadTemplate = new NavigationBarGreenCloseNoLineTemplateLoader { parentValues = new object[] { navigationBarGreenCloseNoLineTemplate, this }, root = this }.LoadDataTemplate;
             Add("NavigationBarGreenCloseNoLineTemplate", navigationBarGreenCloseNoLineTemplate);
 
             var navigationBarGreenTemplate = new ControlTemplate();
@@ -142,7 +142,7 @@ namespace PriroTix.UI.ResourceDictionaries
                 page.RightButtonTapped(e);
         }
 
-        sealed partial class wy
+        sealed partial class NavigationBarBackTemplateLoader
         {
             internal object[] parentValues;
             internal ControlTemplates root;

@@ -5,7 +5,7 @@ namespace PriroTix.UI.Views
 {
 	public partial class OrderCategoryPage : BasePage
 	{
-		private sealed partial class bp
+		private sealed partial class RecentOrderTemplateLoader
 		{
 			// The page whose resources and named elements the card uses.
 			internal object root;

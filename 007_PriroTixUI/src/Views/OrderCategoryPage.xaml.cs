@@ -29,7 +29,7 @@ namespace PriroTix.UI.Views
             BindableLayout.SetItemTemplate(ProductPairs, CreateProductItemPairTemplate());
             BindableLayout.SetItemTemplate(Vouchers, LoadDataTemplate());
             BindableLayout.SetItemTemplate(Favourites, new DataTemplate(LoadFavouritesItemTemplate));
-            BindableLayout.SetItemTemplate(RecentOrders, new DataTemplate(new bp { root = this }.LoadDataTemplate));
+            BindableLayout.SetItemTemplate(RecentOrders, new DataTemplate(new RecentOrderTemplateLoader { root = this }.LoadDataTemplate));
             this.BindingContext = m_ViewModel = new OrderCategoryViewModel(categoryId);
             Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
             m_ViewModel.CategoryChanged += OnCategoryChanged;

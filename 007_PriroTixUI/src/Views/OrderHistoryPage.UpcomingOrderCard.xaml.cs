@@ -6,7 +6,7 @@ namespace PriroTix.UI.Views
 {
 	public partial class OrderHistoryPage : BasePage
 	{
-		private sealed partial class cd
+		private sealed partial class UpcomingOrderTemplateLoader
 		{
 			// The elements above the card, nearest first; the page is among them.
 			internal object[] parentValues;

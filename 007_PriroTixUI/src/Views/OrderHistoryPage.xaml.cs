@@ -14,7 +14,7 @@ namespace PriroTix.UI.Views
             InitializeComponent();
             // The order cards of each tab are built in code (OrderHistoryPage.UpcomingOrderCard,
             // .CompletedOrderCard, .CancelledOrderCard).
-            UpcomingOrdersCollection.ItemTemplate = new DataTemplate(new cd { parentValues = new object[] { this } }.LoadDataTemplate);
+            UpcomingOrdersCollection.ItemTemplate = new DataTemplate(new UpcomingOrderTemplateLoader { parentValues = new object[] { this } }.LoadDataTemplate);
             CompletedOrdersCollection.ItemTemplate = CreateOrderItemTemplate();
             CancelledOrdersCollection.ItemTemplate = new DataTemplate(CreateOrderCell);
             BindingContext = m_ViewModel = new OrderHistoryViewModel();
