@@ -13,7 +13,7 @@ using Strings = PriroTix.AppResources;
 
 namespace PriroTix.Tests.Jobs
 {
-    /// <summary>Issue 10: the account jobs, from sign-in to deleting the account.</summary>
+    /// <summary>The account jobs, from sign-in to deleting the account.</summary>
     public class AccountTests : IDisposable
     {
         private readonly PhoneApp m_Phone = new PhoneApp();

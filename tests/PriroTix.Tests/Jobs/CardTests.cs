@@ -17,7 +17,7 @@ using Strings = PriroTix.AppResources;
 
 namespace PriroTix.Tests.Jobs
 {
-    /// <summary>Issue 13: the loyalty card and wallet jobs.</summary>
+    /// <summary>The loyalty card and wallet jobs.</summary>
     public class CardTests : IDisposable
     {
         private readonly PhoneApp m_Phone = new PhoneApp();

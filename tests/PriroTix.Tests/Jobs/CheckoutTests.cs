@@ -15,7 +15,7 @@ using Strings = PriroTix.AppResources;
 
 namespace PriroTix.Tests.Jobs
 {
-    /// <summary>Issue 12: checkout, payment, confirmation, order status, history and reorder.</summary>
+    /// <summary>Checkout, payment, confirmation, order status, history and reorder.</summary>
     public class CheckoutTests : IDisposable
     {
         private readonly PhoneApp m_Phone = new PhoneApp();

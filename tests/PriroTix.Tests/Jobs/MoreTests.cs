@@ -15,7 +15,7 @@ using Strings = PriroTix.AppResources;
 
 namespace PriroTix.Tests.Jobs
 {
-    /// <summary>Issue 14: the More tab and its pages, web pages, the version check, offline, the developer page and the game.</summary>
+    /// <summary>The More tab and its pages, web pages, the version check, offline, the developer page and the game.</summary>
     public class MoreTests : IDisposable
     {
         private readonly PhoneApp m_Phone = new PhoneApp();

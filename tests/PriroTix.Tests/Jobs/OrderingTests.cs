@@ -13,7 +13,7 @@ using Strings = PriroTix.AppResources;
 
 namespace PriroTix.Tests.Jobs
 {
-    /// <summary>Issue 11: ordering, part 1 (home, find a restaurant, menu, customise, combo, favourites, cart, order time).</summary>
+    /// <summary>Ordering (home, find a restaurant, menu, customise, combo, favourites, cart, order time).</summary>
     public class OrderingTests : IDisposable
     {
         /// <summary>Where the phone is: a street away from the open-all-day restaurant 1001 (Harbour Street).</summary>
@@ -233,7 +233,7 @@ namespace PriroTix.Tests.Jobs
         {
             m_Phone.Start();
             m_Phone.SignIn(m_Phone.Store.Data.Accounts.First(a => a.RegistrationComplete));
-            // Saved as the order confirmation's "add to favourites" saves it (issue 12's pages).
+            // Saved as the order confirmation's "add to favourites" saves it (see CheckoutTests).
             var saved = new PriroTix.UI.Services.Request().AddMenuFavourites(ApplicationStateHelper.GetState().Token, "B100-6",
                 new MenuFavouriteItemRequestData { Name = "My teriyaki", Options = new List<FavoriteOptionItem> { new FavoriteOptionItem { OptionId = "BR-WHITE" } } });
             m_Phone.WaitUntil(() => saved.IsCompleted, "the favourite to be saved");

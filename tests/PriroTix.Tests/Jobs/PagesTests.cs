@@ -16,7 +16,7 @@ using Xunit;
 
 namespace PriroTix.Tests.Jobs
 {
-    /// <summary>Issue 8: every page of the program opens with its view model on the phone stand-in.</summary>
+    /// <summary>Every page of the program opens with its view model on the phone stand-in.</summary>
     public class PagesTests : IDisposable
     {
         private readonly PhoneApp m_Phone = new PhoneApp();

@@ -9,7 +9,7 @@ using Strings = PriroTix.AppResources;
 
 namespace PriroTix.Tests.Jobs
 {
-    /// <summary>Issue 9: the app starts on the phone stand-in as it starts on a phone.</summary>
+    /// <summary>The app starts on the phone stand-in as it starts on a phone.</summary>
     public class StartTests : IDisposable
     {
         private readonly PhoneApp m_Phone = new PhoneApp();
