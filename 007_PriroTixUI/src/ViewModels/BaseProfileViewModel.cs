@@ -552,20 +552,20 @@ namespace PriroTix.UI.ViewModels
             // The flag is reset on every run, so a previous "too young" result cannot stick after
             // the year is corrected.
             m_DateOfBirth_TooYoung = false;
-            int i = 0;
-            bool retVal = !string.IsNullOrEmpty(m_BirthYear.Value) && int.TryParse(m_BirthYear.Value, out i);
+            int birthYear = 0;
+            bool retVal = !string.IsNullOrEmpty(m_BirthYear.Value) && int.TryParse(m_BirthYear.Value, out birthYear);
             if (retVal)
             {
                 // The age here is only the difference in calendar years and ignores month and day.
                 // With MinimumAge 18, a year 17 below the current one fails and sets the too-young
                 // flag.
-                int birthyear = this.GetAge(i);
+                int age = this.GetAge(birthYear);
                 // Accepted ages run from MinimumAge up to 120 inclusive. A future year gives a
                 // negative age and is also marked too young.
-                retVal = birthyear >= Config.AppSettings.MinimumAge && birthyear <= 120;
+                retVal = age >= Config.AppSettings.MinimumAge && age <= 120;
                 if (!retVal)
                 {
-                    if (birthyear < Config.AppSettings.MinimumAge) { m_DateOfBirth_TooYoung = true; }
+                    if (age < Config.AppSettings.MinimumAge) { m_DateOfBirth_TooYoung = true; }
                 }
             }
             BirthYear.Error = retVal ? string.Empty : "Error";
@@ -592,10 +592,10 @@ namespace PriroTix.UI.ViewModels
         protected bool ValidateDateOfBirth(ValidationType validationType)
         {
             bool retVal = false;
-            bool b1 = ValidateBirthYear(validationType);
-            bool b2 = ValidateBirthMonth(validationType);
-            bool b3 = ValidateBirthDay(validationType);
-            if (b1 && b2 && b3)
+            bool isYearValid = ValidateBirthYear(validationType);
+            bool isMonthValid = ValidateBirthMonth(validationType);
+            bool isDayValid = ValidateBirthDay(validationType);
+            if (isYearValid && isMonthValid && isDayValid)
             {
                 // This cannot see an impossible day, because all three parts passed. The day was
                 // checked against DaysInMonth for this same year and month.
