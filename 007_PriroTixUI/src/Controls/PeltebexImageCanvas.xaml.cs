@@ -944,47 +944,47 @@ namespace PriroTix.UI.Controls
         /// <param name="deviceDensity">Device density.</param>
         ImageLyaoutData GetImageLayout(SKImageInfo canvasInfo, double deviceDensity)
         {
-            ImageLyaoutData imageLyaoutData;
+            ImageLyaoutData imageLayoutData;
 
             // Unlisted layout types, including Default, use the 1x1 category tile layout.
             switch (ImageLayout)
             {
                 case ImageLayoutType.FavoriteTile:
-                    imageLyaoutData = GetFavorite_Tile_ImageLayout(canvasInfo, deviceDensity);
+                    imageLayoutData = GetFavorite_Tile_ImageLayout(canvasInfo, deviceDensity);
                     break;
 
                 case ImageLayoutType.FavoriteCard:
-                    imageLyaoutData = GetFavorite_Card_ImageLayout(canvasInfo, deviceDensity);
+                    imageLayoutData = GetFavorite_Card_ImageLayout(canvasInfo, deviceDensity);
                     break;
 
                 case ImageLayoutType.MealSuggestionCard:
-                    imageLyaoutData = GetMealSuggestion_Card_ImageLayout(canvasInfo, deviceDensity);
+                    imageLayoutData = GetMealSuggestion_Card_ImageLayout(canvasInfo, deviceDensity);
                     break;
 
                 case ImageLayoutType.ListTile:
-                    imageLyaoutData = GetListTile_ImageLayout(canvasInfo, deviceDensity);
+                    imageLayoutData = GetListTile_ImageLayout(canvasInfo, deviceDensity);
                     break;
 
                 case ImageLayoutType.CategoryBanner_Hero:
-                    imageLyaoutData = GetCategoryBanner_Hero_ImageLayout(canvasInfo, deviceDensity);
+                    imageLayoutData = GetCategoryBanner_Hero_ImageLayout(canvasInfo, deviceDensity);
                     break;
 
                 case ImageLayoutType.CategoryTile_1x2:
-                    imageLyaoutData = GetCategoryTile_1x2_ImageLayout(canvasInfo, deviceDensity);
+                    imageLayoutData = GetCategoryTile_1x2_ImageLayout(canvasInfo, deviceDensity);
                     break;
 
                 case ImageLayoutType.CategoryTile_2x1:
-                    imageLyaoutData = GetCategoryTile_2x1_ImageLayout(canvasInfo, deviceDensity);
+                    imageLayoutData = GetCategoryTile_2x1_ImageLayout(canvasInfo, deviceDensity);
                     break;
 
                 case ImageLayoutType.CategoryTile_1x1:
 
                 default:
-                    imageLyaoutData = GetCategoryTile_1x1_ImageLayout(canvasInfo, deviceDensity);
+                    imageLayoutData = GetCategoryTile_1x1_ImageLayout(canvasInfo, deviceDensity);
                     break;
             }
 
-            return imageLyaoutData;
+            return imageLayoutData;
         }
 
 
@@ -996,10 +996,10 @@ namespace PriroTix.UI.Controls
         /// <param name="deviceDensity">Device density.</param>
         ImageLyaoutData GetFavorite_Card_ImageLayout(SKImageInfo canvasInfo, double deviceDensity)
         {
-            ImageLyaoutData imageLyaoutData;
+            ImageLyaoutData imageLayoutData;
             float imageWidth, imageHeight, imageMarginTop, imageMarginLeft, imageMarginRight;
 
-            imageLyaoutData = new ImageLyaoutData();
+            imageLayoutData = new ImageLyaoutData();
 
             // CategoryType is used first, and the build type only as a fallback.
             CategoryTypes category = CategoryType;
@@ -1058,7 +1058,7 @@ namespace PriroTix.UI.Controls
                     imageMarginRight = (float)(canvasInfo.Width * 0.128);
                     imageMarginLeft = canvasInfo.Width - imageWidth - imageMarginRight;
 
-                    imageLyaoutData.ImageRect = new SKRect(imageMarginLeft, imageMarginTop, imageMarginLeft + imageWidth, imageMarginTop + imageHeight);
+                    imageLayoutData.ImageRect = new SKRect(imageMarginLeft, imageMarginTop, imageMarginLeft + imageWidth, imageMarginTop + imageHeight);
                     break;
 
                 case CategoryTypes.WRAP:
@@ -1070,7 +1070,7 @@ namespace PriroTix.UI.Controls
                     imageMarginTop = 0;
                     imageMarginLeft = (canvasInfo.Width - imageWidth) / 2;
 
-                    imageLyaoutData.ImageRect = new SKRect(imageMarginLeft, imageMarginTop, imageMarginLeft + imageWidth, imageMarginTop + imageHeight);
+                    imageLayoutData.ImageRect = new SKRect(imageMarginLeft, imageMarginTop, imageMarginLeft + imageWidth, imageMarginTop + imageHeight);
                     break;
 
                 default:
@@ -1081,11 +1081,11 @@ namespace PriroTix.UI.Controls
                     imageMarginTop = (canvasInfo.Height - imageHeight) / 2;
                     imageMarginLeft = (canvasInfo.Width - imageWidth) / 2;
 
-                    imageLyaoutData.ImageRect = new SKRect(imageMarginLeft, imageMarginTop, imageMarginLeft + imageWidth, imageMarginTop + imageHeight);
+                    imageLayoutData.ImageRect = new SKRect(imageMarginLeft, imageMarginTop, imageMarginLeft + imageWidth, imageMarginTop + imageHeight);
                     break;
             }
 
-            return imageLyaoutData;
+            return imageLayoutData;
         }
 
         /// <summary>
@@ -1096,10 +1096,10 @@ namespace PriroTix.UI.Controls
         /// <param name="deviceDensity">Device density.</param>
         ImageLyaoutData GetFavorite_Tile_ImageLayout(SKImageInfo canvasInfo, double deviceDensity)
         {
-            ImageLyaoutData imageLyaoutData;
+            ImageLyaoutData imageLayoutData;
             float imageWidth, imageHeight, imageMarginTop, imageMarginLeft, imageMarginRight;
 
-            imageLyaoutData = new ImageLyaoutData();
+            imageLayoutData = new ImageLyaoutData();
 
             // Category resolution follows the same rules as the favourite card layout.
             CategoryTypes category = CategoryType;
@@ -1151,7 +1151,7 @@ namespace PriroTix.UI.Controls
                     imageMarginRight = (float)(canvasInfo.Width * 0.166);
                     imageMarginLeft = canvasInfo.Width - imageWidth - imageMarginRight;
 
-                    imageLyaoutData.ImageRect = new SKRect(imageMarginLeft, imageMarginTop, imageMarginLeft + imageWidth, imageMarginTop + imageHeight);
+                    imageLayoutData.ImageRect = new SKRect(imageMarginLeft, imageMarginTop, imageMarginLeft + imageWidth, imageMarginTop + imageHeight);
                     break;
 
                 case CategoryTypes.WRAP:
@@ -1163,7 +1163,7 @@ namespace PriroTix.UI.Controls
                     imageMarginRight = -imageMarginLeft;
                     imageMarginTop = imageMarginLeft;
 
-                    imageLyaoutData.ImageRect = new SKRect(imageMarginLeft, imageMarginTop, imageMarginLeft + canvasInfo.Width + imageMarginRight,
+                    imageLayoutData.ImageRect = new SKRect(imageMarginLeft, imageMarginTop, imageMarginLeft + canvasInfo.Width + imageMarginRight,
                                                            imageMarginTop + (canvasInfo.Width - imageMarginLeft + imageMarginRight) / 3 * 4);
                     break;
 
@@ -1175,11 +1175,11 @@ namespace PriroTix.UI.Controls
                     imageMarginTop = (canvasInfo.Height - imageHeight) / 2;
                     imageMarginLeft = (canvasInfo.Width - imageWidth) / 2;
 
-                    imageLyaoutData.ImageRect = new SKRect(imageMarginLeft, imageMarginTop, imageMarginLeft + imageWidth, imageMarginTop + imageHeight);
+                    imageLayoutData.ImageRect = new SKRect(imageMarginLeft, imageMarginTop, imageMarginLeft + imageWidth, imageMarginTop + imageHeight);
                     break;
             }
 
-            return imageLyaoutData;
+            return imageLayoutData;
         }
 
 
@@ -1191,10 +1191,10 @@ namespace PriroTix.UI.Controls
         /// <param name="deviceDensity">Device density.</param>
         ImageLyaoutData GetCategoryBanner_Hero_ImageLayout(SKImageInfo canvasInfo, double deviceDensity)
         {
-            ImageLyaoutData imageLyaoutData;
+            ImageLyaoutData imageLayoutData;
             float imageMarginLeft, imageMarginRight, imageMarginTop;
 
-            imageLyaoutData = new ImageLyaoutData();
+            imageLayoutData = new ImageLyaoutData();
 
             CategoryTypes category = CategoryType;
             //Check if the category needs to be set based on the product build type
@@ -1231,7 +1231,7 @@ namespace PriroTix.UI.Controls
                     imageMarginRight = (float)(canvasInfo.Width * 0.344);
                     imageMarginTop = (float)(-7 * deviceDensity);
 
-                    imageLyaoutData.ImageRect = new SKRect(imageMarginLeft, imageMarginTop, canvasInfo.Width + imageMarginRight,
+                    imageLayoutData.ImageRect = new SKRect(imageMarginLeft, imageMarginTop, canvasInfo.Width + imageMarginRight,
                                                            imageMarginTop + (canvasInfo.Width - imageMarginLeft + imageMarginRight) / 3 * 4);
                     break;
 
@@ -1244,7 +1244,7 @@ namespace PriroTix.UI.Controls
                     imageMarginRight = (float)(canvasInfo.Width * 0.333);
                     imageMarginTop = (float)(1 * deviceDensity);
 
-                    imageLyaoutData.ImageRect = new SKRect(imageMarginLeft, imageMarginTop, canvasInfo.Width + imageMarginRight, 
+                    imageLayoutData.ImageRect = new SKRect(imageMarginLeft, imageMarginTop, canvasInfo.Width + imageMarginRight, 
                                                            imageMarginTop + (canvasInfo.Width - imageMarginLeft + imageMarginRight) / 3 * 4);
                     break;
 
@@ -1256,12 +1256,12 @@ namespace PriroTix.UI.Controls
                     imageMarginRight = (float)(canvasInfo.Width * 0.453);
                     imageMarginTop = (float)(17 * deviceDensity);
 
-                    imageLyaoutData.ImageRect = new SKRect(imageMarginLeft, imageMarginTop, canvasInfo.Width + imageMarginRight, 
+                    imageLayoutData.ImageRect = new SKRect(imageMarginLeft, imageMarginTop, canvasInfo.Width + imageMarginRight, 
                                                            imageMarginTop + (canvasInfo.Width - imageMarginLeft + imageMarginRight) / 4 * 3);
                     break;
             }
 
-            return imageLyaoutData;
+            return imageLayoutData;
         }
 
         /// <summary>
@@ -1272,10 +1272,10 @@ namespace PriroTix.UI.Controls
         /// <param name="deviceDensity">Device density.</param>
         ImageLyaoutData GetCategoryTile_1x1_ImageLayout(SKImageInfo canvasInfo, double deviceDensity)
         {
-            ImageLyaoutData imageLyaoutData;
+            ImageLyaoutData imageLayoutData;
             float imageMarginLeft, imageMarginRight, imageMarginTop;
 
-            imageLyaoutData = new ImageLyaoutData();
+            imageLayoutData = new ImageLyaoutData();
 
             // Tile layouts take CategoryType first and fall back to the build type.
             CategoryTypes category = GetCategoryFromCategoryAndProductBuildType();
@@ -1291,7 +1291,7 @@ namespace PriroTix.UI.Controls
                     imageMarginRight = -imageMarginLeft;
                     imageMarginTop = (float)(canvasInfo.Height * 0.222);
 
-                    imageLyaoutData.ImageRect = new SKRect(imageMarginRight, imageMarginTop, canvasInfo.Width + imageMarginLeft,
+                    imageLayoutData.ImageRect = new SKRect(imageMarginRight, imageMarginTop, canvasInfo.Width + imageMarginLeft,
                                                            imageMarginTop + (canvasInfo.Width + 2 * imageMarginLeft) / 3 * 4);
                     break;
 
@@ -1302,7 +1302,7 @@ namespace PriroTix.UI.Controls
                     // 79.5 and the bottom 479.5.
                     imageMarginTop = (float)(canvasInfo.Height * 0.265);
 
-                    imageLyaoutData.ImageRect = new SKRect(0, imageMarginTop, canvasInfo.Width, imageMarginTop + (canvasInfo.Width) / 3 * 4);
+                    imageLayoutData.ImageRect = new SKRect(0, imageMarginTop, canvasInfo.Width, imageMarginTop + (canvasInfo.Width) / 3 * 4);
                     break;
 
                 default:
@@ -1313,12 +1313,12 @@ namespace PriroTix.UI.Controls
                     imageMarginRight = -imageMarginLeft;
                     imageMarginTop = (float)(canvasInfo.Height * 0.301);
 
-                    imageLyaoutData.ImageRect = new SKRect(imageMarginLeft, imageMarginTop, canvasInfo.Width - imageMarginLeft, canvasInfo.Height - imageMarginLeft);
+                    imageLayoutData.ImageRect = new SKRect(imageMarginLeft, imageMarginTop, canvasInfo.Width - imageMarginLeft, canvasInfo.Height - imageMarginLeft);
 
                     break;
             }
 
-            return imageLyaoutData;
+            return imageLayoutData;
         }
 
         /// <summary>
@@ -1329,10 +1329,10 @@ namespace PriroTix.UI.Controls
         /// <param name="deviceDensity">Device density.</param>
         ImageLyaoutData GetCategoryTile_1x2_ImageLayout(SKImageInfo canvasInfo, double deviceDensity)
         {
-            ImageLyaoutData imageLyaoutData;
+            ImageLyaoutData imageLayoutData;
             float imageMarginLeft, imageMarginRight, imageMarginTop;
 
-            imageLyaoutData = new ImageLyaoutData();
+            imageLayoutData = new ImageLyaoutData();
 
             CategoryTypes category = GetCategoryFromCategoryAndProductBuildType();
             switch (category)
@@ -1346,7 +1346,7 @@ namespace PriroTix.UI.Controls
                     imageMarginRight = imageMarginLeft;
                     imageMarginTop = (float)(canvasInfo.Height * 0.145);
 
-                    imageLyaoutData.ImageRect = new SKRect(imageMarginLeft, -imageMarginTop, canvasInfo.Width - imageMarginRight,
+                    imageLayoutData.ImageRect = new SKRect(imageMarginLeft, -imageMarginTop, canvasInfo.Width - imageMarginRight,
                                                            -imageMarginTop + (canvasInfo.Width - 2 * imageMarginLeft) / 4 * 3);
                     break;
 
@@ -1355,12 +1355,12 @@ namespace PriroTix.UI.Controls
                     // rect spans the full width and follows the tile's shape.
                     imageMarginTop = (float)(canvasInfo.Width * 0.093);
 
-                    imageLyaoutData.ImageRect = new SKRect(0, imageMarginTop, canvasInfo.Width, canvasInfo.Height - imageMarginTop);
+                    imageLayoutData.ImageRect = new SKRect(0, imageMarginTop, canvasInfo.Width, canvasInfo.Height - imageMarginTop);
 
                     break;
             }
 
-            return imageLyaoutData;
+            return imageLayoutData;
         }
 
         /// <summary>
@@ -1371,10 +1371,10 @@ namespace PriroTix.UI.Controls
         /// <param name="deviceDensity">Device density.</param>
         ImageLyaoutData GetCategoryTile_2x1_ImageLayout(SKImageInfo canvasInfo, double deviceDensity)
         {
-            ImageLyaoutData imageLyaoutData;
+            ImageLyaoutData imageLayoutData;
             float imageMarginLeft, imageMarginRight, imageMarginTop;
 
-            imageLyaoutData = new ImageLyaoutData();
+            imageLayoutData = new ImageLyaoutData();
 
             CategoryTypes category = GetCategoryFromCategoryAndProductBuildType();
 
@@ -1390,7 +1390,7 @@ namespace PriroTix.UI.Controls
                     imageMarginRight = imageMarginLeft;
                     imageMarginTop = (float)(canvasInfo.Height * 0.093);
 
-                    imageLyaoutData.ImageRect = new SKRect(-imageMarginLeft, imageMarginTop, canvasInfo.Width + imageMarginRight,
+                    imageLayoutData.ImageRect = new SKRect(-imageMarginLeft, imageMarginTop, canvasInfo.Width + imageMarginRight,
                                                            imageMarginTop + (canvasInfo.Width + 2 * imageMarginLeft) / 3 * 4);
                     break;
 
@@ -1402,7 +1402,7 @@ namespace PriroTix.UI.Controls
                     imageMarginRight = imageMarginLeft;
                     imageMarginTop = (float)(canvasInfo.Height * 0.116);
 
-                    imageLyaoutData.ImageRect = new SKRect(-imageMarginLeft, imageMarginTop, canvasInfo.Width + imageMarginRight,
+                    imageLayoutData.ImageRect = new SKRect(-imageMarginLeft, imageMarginTop, canvasInfo.Width + imageMarginRight,
                                                            imageMarginTop + (canvasInfo.Width + 2 * imageMarginLeft) / 3 * 4);
                     break;
 
@@ -1411,12 +1411,12 @@ namespace PriroTix.UI.Controls
                     // full width, following the tile's shape.
                     imageMarginTop = (float)(32 * deviceDensity);
 
-                    imageLyaoutData.ImageRect = new SKRect(0, imageMarginTop, (float)canvasInfo.Width, canvasInfo.Height - imageMarginTop);
+                    imageLayoutData.ImageRect = new SKRect(0, imageMarginTop, (float)canvasInfo.Width, canvasInfo.Height - imageMarginTop);
 
                     break;
             }
 
-            return imageLyaoutData;
+            return imageLayoutData;
         }
 
         /// <summary>
@@ -1427,10 +1427,10 @@ namespace PriroTix.UI.Controls
         /// <param name="deviceDensity">Device density.</param>
         ImageLyaoutData GetMealSuggestion_Card_ImageLayout(SKImageInfo canvasInfo, double deviceDensity)
         {
-            ImageLyaoutData imageLyaoutData;
+            ImageLyaoutData imageLayoutData;
             float imageWidth, imageHeight, imageMarginTop, imageMarginLeft, imageMarginRight;
 
-            imageLyaoutData = new ImageLyaoutData();
+            imageLayoutData = new ImageLyaoutData();
 
             //If we only have the build type, see if we can get the category from that.
             CategoryTypes category = GetCategoryFromProductBuildType();
@@ -1453,7 +1453,7 @@ namespace PriroTix.UI.Controls
                     imageMarginRight = (float)(canvasInfo.Width * 0.502);
                     imageMarginLeft = canvasInfo.Width - imageWidth - imageMarginRight;
 
-                    imageLyaoutData.ImageRect = new SKRect(imageMarginLeft, imageMarginTop, imageMarginLeft + imageWidth, imageMarginTop + imageHeight);
+                    imageLayoutData.ImageRect = new SKRect(imageMarginLeft, imageMarginTop, imageMarginLeft + imageWidth, imageMarginTop + imageHeight);
                     break;
 
                 case CategoryTypes.WRAP:
@@ -1467,7 +1467,7 @@ namespace PriroTix.UI.Controls
                     imageMarginLeft = (float)(-14 * deviceDensity);
                     imageMarginRight = imageMarginLeft + imageWidth;
 
-                    imageLyaoutData.ImageRect = new SKRect(imageMarginLeft, imageMarginTop, imageMarginLeft + imageWidth, imageMarginTop + imageHeight);
+                    imageLayoutData.ImageRect = new SKRect(imageMarginLeft, imageMarginTop, imageMarginLeft + imageWidth, imageMarginTop + imageHeight);
                     break;
 
                 default:
@@ -1478,14 +1478,14 @@ namespace PriroTix.UI.Controls
                     // vertically.
                     imageMarginLeft = (float)(4 * deviceDensity);
 
-                    imageLyaoutData.ImageRect = new SKRect(imageMarginLeft, imageMarginTop, imageMarginLeft + imageWidth, imageMarginTop + imageHeight);
+                    imageLayoutData.ImageRect = new SKRect(imageMarginLeft, imageMarginTop, imageMarginLeft + imageWidth, imageMarginTop + imageHeight);
                     break;
             }
 
             //Offset the gradient so it's overlaying the image
-            imageLyaoutData.VerticalGradientOffset = (int)(103 * deviceDensity) / 2;
+            imageLayoutData.VerticalGradientOffset = (int)(103 * deviceDensity) / 2;
 
-            return imageLyaoutData;
+            return imageLayoutData;
         }
 
         /// <summary>
@@ -1496,10 +1496,10 @@ namespace PriroTix.UI.Controls
         /// <param name="deviceDensity">Device density.</param>
         ImageLyaoutData GetListTile_ImageLayout(SKImageInfo canvasInfo, double deviceDensity)
         {
-            ImageLyaoutData imageLyaoutData;
+            ImageLyaoutData imageLayoutData;
             float imageWidth, imageHeight, imageMarginTop, imageMarginLeft, imageMarginRight;
 
-            imageLyaoutData = new ImageLyaoutData();
+            imageLayoutData = new ImageLyaoutData();
 
             //If we only have the build type, see if we can get the category from that.
             CategoryTypes category = GetCategoryFromProductBuildType();
@@ -1520,7 +1520,7 @@ namespace PriroTix.UI.Controls
                     imageMarginRight = (float)(canvasInfo.Width * 0.109);
                     imageMarginLeft = canvasInfo.Width - imageWidth - imageMarginRight;
 
-                    imageLyaoutData.ImageRect = new SKRect(imageMarginLeft, imageMarginTop, imageMarginLeft + imageWidth, imageMarginTop + imageHeight);
+                    imageLayoutData.ImageRect = new SKRect(imageMarginLeft, imageMarginTop, imageMarginLeft + imageWidth, imageMarginTop + imageHeight);
                     break;
 
                 case CategoryTypes.WRAP:
@@ -1533,7 +1533,7 @@ namespace PriroTix.UI.Controls
                     imageMarginTop = (float)(canvasInfo.Height * 0.063);
                     imageMarginLeft = (canvasInfo.Width - imageWidth) / 2;
 
-                    imageLyaoutData.ImageRect = new SKRect(imageMarginLeft, imageMarginTop, imageMarginLeft + imageWidth, imageMarginTop + imageHeight);
+                    imageLayoutData.ImageRect = new SKRect(imageMarginLeft, imageMarginTop, imageMarginLeft + imageWidth, imageMarginTop + imageHeight);
                     break;
 
                 default:
@@ -1543,14 +1543,14 @@ namespace PriroTix.UI.Controls
                     imageMarginTop = (canvasInfo.Height - imageHeight) / 2;
                     imageMarginLeft = (canvasInfo.Width - imageWidth) / 2;
 
-                    imageLyaoutData.ImageRect = new SKRect(imageMarginLeft, imageMarginTop, imageMarginLeft + imageWidth, imageMarginTop + imageHeight);
+                    imageLayoutData.ImageRect = new SKRect(imageMarginLeft, imageMarginTop, imageMarginLeft + imageWidth, imageMarginTop + imageHeight);
                     break;
             }
 
             //Offset the gradient so it's overlaying the image
-            imageLyaoutData.VerticalGradientOffset = (int)(103 * deviceDensity) / 2;
+            imageLayoutData.VerticalGradientOffset = (int)(103 * deviceDensity) / 2;
 
-            return imageLyaoutData;
+            return imageLayoutData;
         }
 
         /// <summary>

@@ -428,9 +428,9 @@ namespace PriroTix.UI.Services
             return await _requestService.GetAsync2<RestaurantAvailability>(_req, cancellationToken);
         }
 
-        public async Task<DataResponse<LocationMenu>> GetOrderMenuDataAsync(string locationId, string language, string fulfilmentMenthod, string menuId, DateTimeOffset? lastModified, CancellationToken? cancellationToken = null)
+        public async Task<DataResponse<LocationMenu>> GetOrderMenuDataAsync(string locationId, string language, string fulfilmentMethod, string menuId, DateTimeOffset? lastModified, CancellationToken? cancellationToken = null)
         {
-            SetOrderEndPointAsync(string.Format(AppSettings.APIConfig.PeltebexOrderLocationsMenu, locationId, language, fulfilmentMenthod, menuId), lastModified);
+            SetOrderEndPointAsync(string.Format(AppSettings.APIConfig.PeltebexOrderLocationsMenu, locationId, language, fulfilmentMethod, menuId), lastModified);
 
             return await _requestService.GetAsync2<LocationMenu>(_req, cancellationToken);
         }

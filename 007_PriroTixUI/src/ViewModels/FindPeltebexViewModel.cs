@@ -55,7 +55,7 @@ namespace PriroTix.UI.ViewModels
         private const string STEP3 = "Step 3";
         private string m_ContentHeaderText;
         private string m_ApartmentSuiteOrFloor;
-        private bool m_RestarantsAreLoading;
+        private bool m_RestaurantsAreLoading;
         private bool m_DisplayOrderButton;
         private bool m_ToggleDefault;
         private bool m_ShowNoPredictionResultText;
@@ -343,11 +343,11 @@ namespace PriroTix.UI.ViewModels
         {
             set
             {
-                m_RestarantsAreLoading = value;
+                m_RestaurantsAreLoading = value;
                 OnPropertyChanged("RestaurantsAreLoading");
                 OnPropertyChanged("BlockWhileLoading");
             }
-            get { return m_RestarantsAreLoading; }
+            get { return m_RestaurantsAreLoading; }
         }
 
         public string SearchPlaceHolder => ShouldDeliver ? AppResources.FindAPeltebex.SearchBar_Placeholder_EnterYourAddress : AppResources.FindAPeltebex.SearchBar_Placeholder_Restaurant;
@@ -1377,7 +1377,7 @@ namespace PriroTix.UI.ViewModels
         {
             if (!CacheSearchAddress(searchString))
             {
-                GoogleAddresSearch(searchString);
+                GoogleAddressSearch(searchString);
             }
         }
 
@@ -1428,7 +1428,7 @@ namespace PriroTix.UI.ViewModels
         /// Fetches address predictions for the text. Only non-empty result lists are cached, and
         /// only the first result for a given text is kept. Empty text clears the predictions.
         /// </summary>
-        public async void GoogleAddresSearch(string searchString)
+        public async void GoogleAddressSearch(string searchString)
         {
             SearchPredictionIsBusy = true;
             var predictedAddresses = new ObservableCollection<FormattedAddressInfo>();

@@ -18,7 +18,7 @@ namespace PriroTix.UI.ViewModels
 		private ValidatableObject<string> m_Email;
 		private string m_ErrorMessage;
 		private bool m_IsValid;
-		private bool m_IsEanbled;
+		private bool m_IsEnabled;
 		private string m_SuccessMessage;
 		private bool m_ShowSuccess;
 		private string m_ButtonText;
@@ -74,10 +74,10 @@ namespace PriroTix.UI.ViewModels
 
 		public bool IsEnabled
 		{
-			get => m_IsEanbled;
+			get => m_IsEnabled;
 			set
 			{
-				m_IsEanbled = value;
+				m_IsEnabled = value;
 				OnPropertyChanged(nameof(IsEnabled));
 			}
 		}

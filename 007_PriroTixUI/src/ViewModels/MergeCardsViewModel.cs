@@ -173,7 +173,7 @@ namespace PriroTix.UI.ViewModels
             {
                 // The merge request is only started when both the new card number and the access
                 // code are non-empty.
-                BeginWorkAsync(MergCardsAsync);
+                BeginWorkAsync(MergeCardsAsync);
             }
         }
 
@@ -203,7 +203,7 @@ namespace PriroTix.UI.ViewModels
             return true;
         }
 
-        private async Task<bool> MergCardsAsync()
+        private async Task<bool> MergeCardsAsync()
         {
             // The request object is created outside the try, so a failure while building it is not
             // caught by the handlers below.

@@ -58,7 +58,7 @@ namespace PriroTix.UI.ViewModels
         {
             m_CurrentCategoryId = categoryId;
             SubscribeToCartItemQuantityChanges();
-            LoadCatagory(categoryId);
+            LoadCategory(categoryId);
         }
 
         /// <summary>
@@ -640,7 +640,7 @@ namespace PriroTix.UI.ViewModels
                     {
                         m_CurrentCategoryId = category;
                         CategoryChanged?.Invoke(this, category);
-                        LoadCatagory(category);
+                        LoadCategory(category);
                     }
                 }
             }
@@ -656,7 +656,7 @@ namespace PriroTix.UI.ViewModels
         /// loads categories whenever loaded
         /// </summary>
         /// <param name="categoryId"></param>
-        private void LoadCatagory(string categoryId)
+        private void LoadCategory(string categoryId)
         {
             // run the page loading in the background
             this.BeginWorkAsync(this.LoadDataAsync, categoryId).ConfigureAwait(false);

@@ -371,7 +371,7 @@ namespace PriroTix.UI.Views
                 var shadowColor = unchecked((int)0xCC990900);
                 var TextColor = unchecked((int)0xFFFFFFFF);
 
-                var tilepPres = new TilePresentation
+                var tilePresentation = new TilePresentation
                 {
                     Name = AppResources.OrderLandingPage.TileRecentOrders,
                     BackgroundColor = (uint)backgroundColor,
@@ -379,7 +379,7 @@ namespace PriroTix.UI.Views
                     TextColor = (uint)TextColor,
                 };
 
-                AddTile(tile, tilepPres, "Recent");
+                AddTile(tile, tilePresentation, "Recent");
             }
         }
 
@@ -392,7 +392,7 @@ namespace PriroTix.UI.Views
                 var shadowColor = unchecked((int)0xCC0057A9);
                 var TextColor = unchecked((int)0xFFFFFFFF);
 
-                var tilepPres = new TilePresentation
+                var tilePresentation = new TilePresentation
                 {
                     Name = AppResources.OrderLandingPage.TileOffers,
                     BackgroundColor = (uint)backgroundColor,
@@ -400,7 +400,7 @@ namespace PriroTix.UI.Views
                     TextColor = (uint)TextColor,
                 };
 
-                AddTile(tile, tilepPres, "Offers");
+                AddTile(tile, tilePresentation, "Offers");
             }
         }
 
@@ -412,7 +412,7 @@ namespace PriroTix.UI.Views
                 var shadowColor = unchecked((int)0xCC120023);
                 var TextColor = unchecked((int)0xFFFFFFFF);
 
-                var tilepPres = new TilePresentation
+                var tilePresentation = new TilePresentation
                 {
                     Name = AppResources.OrderLandingPage.TileFavourites,
                     BackgroundColor = (uint)backgroundColor,
@@ -420,7 +420,7 @@ namespace PriroTix.UI.Views
                     TextColor = (uint)TextColor,
                 };
 
-                AddTile(tile, tilepPres, "Favourites");
+                AddTile(tile, tilePresentation, "Favourites");
             }
         }
 
@@ -488,7 +488,7 @@ namespace PriroTix.UI.Views
         private void CreateCategoryTile(MenuCategory category, TileLayoutSettings tile, ApplicationSettings appSettings, CategorySettings categorySettings)
         { 
             if (string.IsNullOrEmpty(category.Id)) return;
-            var tilepPres = (TilePresentation)null;
+            TilePresentation tilePresentation = null;
             var name = string.Empty;
 
             if (category != null && categorySettings != null)
@@ -508,7 +508,7 @@ namespace PriroTix.UI.Views
 
             if (categorySettings != null)
             {
-                tilepPres = new TilePresentation {
+                tilePresentation = new TilePresentation {
                     Name = name,
                     ImageUrl = categorySettings.ImageUrl,  
                     BackgroundColor = SetBackgroundColor((uint?)categorySettings?.Presentation?.BackgroundColor),
@@ -523,20 +523,20 @@ namespace PriroTix.UI.Views
                     // two rows is treated as 1x2.
                     if (tile.ColumnSpan == 2)
                     {
-                        tilepPres.TileLayout = ImageLayoutType.CategoryTile_1x2;
+                        tilePresentation.TileLayout = ImageLayoutType.CategoryTile_1x2;
                     }
                     else if (tile.RowSpan == 2)
                     {
-                        tilepPres.TileLayout = ImageLayoutType.CategoryTile_2x1;
+                        tilePresentation.TileLayout = ImageLayoutType.CategoryTile_2x1;
                     }
                     else
                     {
-                        tilepPres.TileLayout = ImageLayoutType.CategoryTile_1x1;
+                        tilePresentation.TileLayout = ImageLayoutType.CategoryTile_1x1;
                     }
                 }
                 else
                 {
-                    tilepPres.TileLayout = ImageLayoutType.CategoryTile_1x1;
+                    tilePresentation.TileLayout = ImageLayoutType.CategoryTile_1x1;
                 }
 
                 switch (categorySettings.CategoryType)
@@ -544,51 +544,51 @@ namespace PriroTix.UI.Views
                     case CategoryTypes.Breakfast:
                         // Breakfast and subs use the wide image only for 1x2 tiles. Every other
                         // shape, including 2x1 and square tiles, gets the vertical image.
-                        if(tilepPres.TileLayout == ImageLayoutType.CategoryTile_1x2)
+                        if(tilePresentation.TileLayout == ImageLayoutType.CategoryTile_1x2)
                         {
                             // The placeholder is given as an embedded resource name, a comma, and
                             // then the assembly name.
-                            tilepPres.PlaceholderImageResource = $"{m_ResourceAssemblyName}" + ".Media.Menu.PlaceholderImages.SubFootlong_Breakfast.png, " + $"{m_ResourceAssemblyName}";
+                            tilePresentation.PlaceholderImageResource = $"{m_ResourceAssemblyName}" + ".Media.Menu.PlaceholderImages.SubFootlong_Breakfast.png, " + $"{m_ResourceAssemblyName}";
                         }
                         else
                         {
-                            tilepPres.PlaceholderImageResource = $"{m_ResourceAssemblyName}" + ".Media.Menu.PlaceholderImages.SubFootlong_Breakfast_Vertical.png, " + $"{m_ResourceAssemblyName}";
+                            tilePresentation.PlaceholderImageResource = $"{m_ResourceAssemblyName}" + ".Media.Menu.PlaceholderImages.SubFootlong_Breakfast_Vertical.png, " + $"{m_ResourceAssemblyName}";
                         }
                         break;
 
                     case CategoryTypes.Catering:
-                        tilepPres.PlaceholderImageResource = $"{m_ResourceAssemblyName}" + ".Media.Menu.PlaceholderImages.Catering.png, " + $"{m_ResourceAssemblyName}";
+                        tilePresentation.PlaceholderImageResource = $"{m_ResourceAssemblyName}" + ".Media.Menu.PlaceholderImages.Catering.png, " + $"{m_ResourceAssemblyName}";
                         break;
 
                     case CategoryTypes.Combos:
-                        tilepPres.PlaceholderImageResource = $"{m_ResourceAssemblyName}" + ".Media.Menu.PlaceholderImages.KidsPak_Tile.png, " + $"{m_ResourceAssemblyName}";
+                        tilePresentation.PlaceholderImageResource = $"{m_ResourceAssemblyName}" + ".Media.Menu.PlaceholderImages.KidsPak_Tile.png, " + $"{m_ResourceAssemblyName}";
                         break;
 
                     case CategoryTypes.Salads:
-                        tilepPres.PlaceholderImageResource = $"{m_ResourceAssemblyName}" + ".Media.Menu.PlaceholderImages.Salad.png, " + $"{m_ResourceAssemblyName}";
+                        tilePresentation.PlaceholderImageResource = $"{m_ResourceAssemblyName}" + ".Media.Menu.PlaceholderImages.Salad.png, " + $"{m_ResourceAssemblyName}";
                         break;
 
                     case CategoryTypes.Sides:
-                        tilepPres.PlaceholderImageResource = $"{m_ResourceAssemblyName}" + ".Media.Menu.PlaceholderImages.Sides.png, " + $"{m_ResourceAssemblyName}";
+                        tilePresentation.PlaceholderImageResource = $"{m_ResourceAssemblyName}" + ".Media.Menu.PlaceholderImages.Sides.png, " + $"{m_ResourceAssemblyName}";
                         break;
 
                     case CategoryTypes.Subs:                        
-                        if(tilepPres.TileLayout == ImageLayoutType.CategoryTile_1x2)
+                        if(tilePresentation.TileLayout == ImageLayoutType.CategoryTile_1x2)
                         {
-                            tilepPres.PlaceholderImageResource = $"{m_ResourceAssemblyName}" + ".Media.Menu.PlaceholderImages.SubFootlong.png, " + $"{m_ResourceAssemblyName}";
+                            tilePresentation.PlaceholderImageResource = $"{m_ResourceAssemblyName}" + ".Media.Menu.PlaceholderImages.SubFootlong.png, " + $"{m_ResourceAssemblyName}";
                         }
                         else
                         {
-                            tilepPres.PlaceholderImageResource = $"{m_ResourceAssemblyName}" + ".Media.Menu.PlaceholderImages.SubFootlong_Vertical.png, " + $"{m_ResourceAssemblyName}";
+                            tilePresentation.PlaceholderImageResource = $"{m_ResourceAssemblyName}" + ".Media.Menu.PlaceholderImages.SubFootlong_Vertical.png, " + $"{m_ResourceAssemblyName}";
                         }
                         break;
 
                     case CategoryTypes.Wraps:
-                        tilepPres.PlaceholderImageResource = $"{m_ResourceAssemblyName}" + ".Media.Menu.PlaceholderImages.Wrap.png, " + $"{m_ResourceAssemblyName}";
+                        tilePresentation.PlaceholderImageResource = $"{m_ResourceAssemblyName}" + ".Media.Menu.PlaceholderImages.Wrap.png, " + $"{m_ResourceAssemblyName}";
                         break;
 
                     case CategoryTypes.Drinks:
-                        tilepPres.PlaceholderImageResource = $"{m_ResourceAssemblyName}" + ".Media.Menu.PlaceholderImages.Drink.png, " + $"{m_ResourceAssemblyName}";
+                        tilePresentation.PlaceholderImageResource = $"{m_ResourceAssemblyName}" + ".Media.Menu.PlaceholderImages.Drink.png, " + $"{m_ResourceAssemblyName}";
                         break;
                     default:
                         break;
@@ -597,21 +597,21 @@ namespace PriroTix.UI.Views
                     // This replaces the settings ImageUrl set above. When the category has no
                     // matching image, the tile ends up with an empty URL and relies on the
                     // placeholder.
-                    tilepPres.ImageUrl = GetCategoryImageUrl(category, tilepPres.TileLayout);                
+                    tilePresentation.ImageUrl = GetCategoryImageUrl(category, tilePresentation.TileLayout);                
             }
             else if(appSettings.RemoteOrder.Presentation?.DefaultColors != null)
             {
-                tilepPres = new TilePresentation {
+                tilePresentation = new TilePresentation {
                     Name = name,
-                    ImageUrl = GetCategoryImageUrl(category, tilepPres.TileLayout),
+                    ImageUrl = GetCategoryImageUrl(category, tilePresentation.TileLayout),
                     BackgroundColor = (uint)appSettings.RemoteOrder.Presentation?.DefaultColors?.BackgroundColor,
                     ShadowColor = (uint)appSettings.RemoteOrder.Presentation?.DefaultColors?.ShadowColor,
                     TextColor = (uint)appSettings.RemoteOrder.Presentation?.DefaultColors?.TextColor,
                 };
             }
 
-            if (tilepPres != null)
-            AddTile(tile, tilepPres, category.Id);
+            if (tilePresentation != null)
+            AddTile(tile, tilePresentation, category.Id);
         }
 
         private string GetCategoryImageUrl(MenuCategory category, ImageLayoutType tileLayout)
