@@ -512,12 +512,7 @@ namespace PriroTix
 
         public bool ParentIsPage(View view)
         {
-            var myObject = view.Parent as Page;
-            if (myObject != null)
-            {
-                return true; 
-            }
-            return false;
+            return view.Parent is Page;
         }
         private void NavigationBar_RightActionTapped(object sender, EventArgs e)
         {

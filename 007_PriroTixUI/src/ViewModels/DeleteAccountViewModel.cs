@@ -209,7 +209,7 @@ namespace PriroTix.UI.ViewModels
                             result.ErrorCode,
                             result.StatusCode);
 
-                        await PopupMessage.Error((int)result.ErrorCode,
+                        await PopupMessage.Error(result.ErrorCode,
                                                  (int)result.StatusCode,
                                                  PageType.DeleteAccount,
                                                  errorDetail: result.ErrorDetail,

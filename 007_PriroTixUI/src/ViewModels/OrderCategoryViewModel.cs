@@ -504,24 +504,24 @@ namespace PriroTix.UI.ViewModels
             {
                 pillCategories.Add(new CategoryPill()
                 {
-                    CategoryId = "Favourites",
+                    CategoryId = FavouritesCategoryId,
                     CategoryName = AppResources.CategoriesPage.Favourites,
-                    IsActive = "Favourites" == categoryId
+                    IsActive = FavouritesCategoryId == categoryId
                 });
                 if (Modules.Voucher)
                 {
                     pillCategories.Add(new CategoryPill()
                     {
-                        CategoryId = "Offers",
+                        CategoryId = OffersCategoryId,
                         CategoryName = AppResources.CategoriesPage.Offers,
-                        IsActive = "Offers" == categoryId
+                        IsActive = OffersCategoryId == categoryId
                     });
                 }
                 pillCategories.Add(new CategoryPill()
                 {
-                    CategoryId = "Recent",
+                    CategoryId = RecentCategoryId,
                     CategoryName = AppResources.CategoriesPage.Recent,
-                    IsActive = "Recent" == categoryId
+                    IsActive = RecentCategoryId == categoryId
                 });
             }
 
