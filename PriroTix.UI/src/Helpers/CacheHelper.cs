@@ -375,8 +375,7 @@ namespace PriroTix.UI.Helpers
             {
                 if (File.Exists(filePath))
                 {
-                    var text = File.ReadAllText(filePath);
-                    return text;
+                    return File.ReadAllText(filePath);
                 }
             }
             catch(Exception ex) { }

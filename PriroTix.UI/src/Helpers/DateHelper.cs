@@ -58,8 +58,7 @@ namespace PriroTix.UI.Helpers
 
         public static string GetTimeLabel(DateTime fromDate, DateTime toDate, PageType callerPageType = PageType.NotSpecified)
         {
-            string retVal = DeliveryHelper.GetDeliveryTimeRange(fromDate.TimeOfDay, toDate.TimeOfDay, callerPageType);
-            return retVal;
+            return DeliveryHelper.GetDeliveryTimeRange(fromDate.TimeOfDay, toDate.TimeOfDay, callerPageType);
         }
 
         /// <summary>

@@ -49,8 +49,7 @@ namespace PriroTix.UI.Helpers
                 return null;
 
             var sType = GetPromotionType(promotionTypeId).ToString();
-            var nameAndSizeString =  PromotionTypes.ResourceManager.GetString($"PromotionType_{sType}");
-            return nameAndSizeString;
+            return PromotionTypes.ResourceManager.GetString($"PromotionType_{sType}");
         }
 
         private static MenuComboType GetPromotionType(string promotionTypeId)

@@ -46,8 +46,7 @@ namespace PriroTix.UI.Helpers
             IPushNotificationService pushNotificationService = DependencyService.Get<IPushNotificationService>();
             if (pushNotificationService != null)
             {
-                bool enabled = pushNotificationService.AreNotificationsEnabled();
-                return enabled;
+                return pushNotificationService.AreNotificationsEnabled();
             }
 
             return false;

@@ -65,8 +65,7 @@ namespace PriroTix.UI.Helpers
         /// </summary>
         public static List<int> IgnoreErrorCodes()
         {
-            List<int> _ignoreErrorCodes = new List<int>();
-            return _ignoreErrorCodes;
+            return new List<int>();
         }
 
         #endregion Public Methods

@@ -136,9 +136,7 @@ namespace PriroTix.UI.Helpers
                     break;
             }
 
-            bool isExpired = expiry < currentTime;
-
-            return isExpired;
+            return expiry < currentTime;
         }
 
         #endregion Private Methods

@@ -143,16 +143,14 @@ namespace PriroTix.UI.Helpers
         public static List<Restaurant> GetRestaurantList()
         {
             var restaurantCache = GetData();
-            List<Restaurant> retVal = restaurantCache?.RestaurantLocationList;
-            return retVal;
+            return restaurantCache?.RestaurantLocationList;
         }
 
         public static Restaurant GetRestaurantById(string restaurantId)
         {
             var restaurantCache = GetData();
             // When there is no cache or no location list, null is returned.
-            Restaurant retVal = restaurantCache?.RestaurantLocationList?.FirstOrDefault(x => x.Id == restaurantId);
-            return retVal;
+            return restaurantCache?.RestaurantLocationList?.FirstOrDefault(x => x.Id == restaurantId);
         }
 
         /// <summary>

@@ -12,8 +12,7 @@ namespace PriroTix.UI.Models
         public override string ToString()
         {
             var strId = Enum.GetName(typeof(AppPaymentType), Mode);
-            var text = OrderSuccessPage.ResourceManager.GetString(strId);
-            return text;
+            return OrderSuccessPage.ResourceManager.GetString(strId);
         }
     }
 }

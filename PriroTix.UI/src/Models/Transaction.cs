@@ -173,9 +173,7 @@ namespace PriroTix.UI.Models
 			}
 
 			// If the chosen key is also missing, val is empty and the result is an empty string.
-			var text = string.Format(val, formattedValue);
-
-			return text;
+			return string.Format(val, formattedValue);
 		}
 
         /// <summary>

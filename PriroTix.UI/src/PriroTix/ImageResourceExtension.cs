@@ -19,9 +19,7 @@ namespace PriroTix
 
             // The resource is looked up in this extension's own assembly, so Source must name a
             // resource embedded there.
-            var imageSource = ImageSource.FromResource(Source, typeof(ImageResourceExtension).GetTypeInfo().Assembly);
-
-            return imageSource;
+            return ImageSource.FromResource(Source, typeof(ImageResourceExtension).GetTypeInfo().Assembly);
         }
     }
 }
