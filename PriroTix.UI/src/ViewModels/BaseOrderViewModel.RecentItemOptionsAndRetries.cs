@@ -295,8 +295,7 @@ namespace PriroTix.UI.ViewModels
 
             // The result tells the caller whether the user chose to retry or cancel; the caller
             // does any retrying itself.
-            PopupDialogResult result = await popupPage.ShowDialogAsync();
-            return result;
+            return await popupPage.ShowDialogAsync();
         }
 
         public static async Task<PopupDialogResult> RetryGetLocationsAsync(int errorCode, HttpStatusCode statusCode, PageType pageType)
@@ -314,8 +313,7 @@ namespace PriroTix.UI.ViewModels
                       cancelButtonText,
                       simplifiedErrorCode: simplifiedError);
 
-            PopupDialogResult result = await popupPage.ShowDialogAsync();
-            return result;
+            return await popupPage.ShowDialogAsync();
         }
 
         public static string GetFulfilmentMethod(OrderFulfilmentMethod fulfilmentMethod)

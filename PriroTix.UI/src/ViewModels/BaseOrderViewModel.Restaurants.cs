@@ -373,8 +373,7 @@ namespace PriroTix.UI.ViewModels
             TimeZoneInfo localTimeZoneInfo = TimeZoneInfo.Local;
             // Must be unspecified time sent to ConvertTime()
             var restTimeUnspecified = new DateTime(restaurantTime.Year, restaurantTime.Month, restaurantTime.Day, restaurantTime.Hour, restaurantTime.Minute, restaurantTime.Second, DateTimeKind.Unspecified);
-            var localTime = TimeZoneInfo.ConvertTime(restTimeUnspecified, restaurantTimeZoneInfo, localTimeZoneInfo);
-            return localTime;
+            return TimeZoneInfo.ConvertTime(restTimeUnspecified, restaurantTimeZoneInfo, localTimeZoneInfo);
         }
 
         /// <summary>
@@ -387,8 +386,7 @@ namespace PriroTix.UI.ViewModels
             TimeZoneInfo restaurantTimeZoneInfo = TimeZoneConverter.GetTimeZoneInfoFromIanaTimeZone(restaurantTimeZone);
             // Must be unspecified time sent to ConvertTime()
             var localTimeUnspecified = new DateTime(localTime.Year, localTime.Month, localTime.Day, localTime.Hour, localTime.Minute, localTime.Second, DateTimeKind.Unspecified);
-            var restaurantTime = TimeZoneInfo.ConvertTime(localTimeUnspecified, localTimeZoneInfo, restaurantTimeZoneInfo);
-            return restaurantTime;
+            return TimeZoneInfo.ConvertTime(localTimeUnspecified, localTimeZoneInfo, restaurantTimeZoneInfo);
         }
 
         /// <summary>

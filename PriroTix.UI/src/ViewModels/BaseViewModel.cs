@@ -544,9 +544,7 @@ namespace PriroTix.UI.ViewModels
         {
             // Returns null when no state is stored, the same case in which InvalidAppState returns
             // true.
-            var applicationState = ApplicationStateHelper.GetState();
-
-            return applicationState;
+            return ApplicationStateHelper.GetState();
         }
 
         /// <summary>

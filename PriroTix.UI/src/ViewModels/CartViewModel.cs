@@ -1657,8 +1657,7 @@ namespace PriroTix.UI.ViewModels
 
         private string GetRestaurantSelectedDay(DateTime date)
         {
-            string dayLabel = GetDayHeaderLabel(date);
-            return dayLabel;
+            return GetDayHeaderLabel(date);
         }
 
         private static string GetHeaderTimeLabel(DateTime time, RemoteOrderSettings settings, bool isDelivery = false)

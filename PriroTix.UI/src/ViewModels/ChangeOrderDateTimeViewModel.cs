@@ -916,14 +916,12 @@ namespace PriroTix.UI.ViewModels
 
         private string GetRestaurantSelectedDay(DateTime date)
         {
-            var retVal = GetDayHeaderLabel(date);
-            return retVal;
+            return GetDayHeaderLabel(date);
         }
 
         private static string GetHeaderTimeLabel(DateTime time, RemoteOrderSettings settings, bool isDelivery = false)
         {
-            var retVal = DateHelper.GetTimeLabel(time, settings, isDelivery, PageType.ChangeOrderDateTime);
-            return retVal;
+            return DateHelper.GetTimeLabel(time, settings, isDelivery, PageType.ChangeOrderDateTime);
         }
 
         /// <summary>

@@ -230,8 +230,7 @@ namespace PriroTix.UI.ViewModels
 
         public override List<int> IgnoreErrorCodes()
         {
-            var errorCodes = new List<int> { 24071 };
-            return errorCodes;
+            return new List<int> { 24071 };
         }
     }
 }

@@ -344,8 +344,7 @@ namespace PriroTix.UI.ViewModels
             // Raised after every field's error has been set, including those set by the
             // country-aware checks above.
             TriggerValidationComplete();
-            var result = passes && mobilePasses && phonePasses && postCodePasses;
-            return result;
+            return passes && mobilePasses && phonePasses && postCodePasses;
         }
 
         private void Update()

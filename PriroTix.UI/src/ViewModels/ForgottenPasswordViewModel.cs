@@ -208,8 +208,7 @@ namespace PriroTix.UI.ViewModels
 
 		private bool Validate()
 		{
-			bool isValidEmail = ValidateEmail(ValidationType.All);
-			return isValidEmail;
+			return ValidateEmail(ValidationType.All);
 		}
 	}
 }

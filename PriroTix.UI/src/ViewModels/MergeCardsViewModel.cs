@@ -146,14 +146,12 @@ namespace PriroTix.UI.ViewModels
 
         private bool ValidateCardNumber(ValidationType validationType)
         {
-            var validationResult = NewNornenorNumber.Validate(validationType);
-            return validationResult;
+            return NewNornenorNumber.Validate(validationType);
         }
 
         private bool ValidateAccessCode(ValidationType validationType)
         {
-            var validationResult = AccessCode.Validate(validationType);
-            return validationResult;
+            return AccessCode.Validate(validationType);
         }
 
         private bool Validate()

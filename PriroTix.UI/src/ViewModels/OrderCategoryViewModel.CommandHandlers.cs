@@ -111,8 +111,7 @@ namespace PriroTix.UI.ViewModels
 
 		private Cart GetCartData()
 		{
-			Cart cart = ApplicationModel.Instance.Cart;
-			return cart;
+			return ApplicationModel.Instance.Cart;
 		}
 
 		private void AddCateringToOrder(object obj)

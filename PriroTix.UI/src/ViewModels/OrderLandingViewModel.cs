@@ -484,8 +484,7 @@ namespace PriroTix.UI.ViewModels
         {
             // Example: a TimeSpan of 1:05:00 gives "01   05". Hours and minutes are each padded to
             // two digits with three spaces between them, and days are dropped.
-            string label = $"{timeSpan.Hours:00}   {timeSpan.Minutes:00}";
-            return label;
+            return $"{timeSpan.Hours:00}   {timeSpan.Minutes:00}";
         }
 
         public ApplicationSettings GetApplicationSettings()
@@ -509,8 +508,7 @@ namespace PriroTix.UI.ViewModels
 
         public async Task<Restaurant> GetCurrentRestaurantAsync()
         {
-            var selectedRestaurant = await RestaurantCacheHelper.GetSelectedRestaurantAsync();
-            return selectedRestaurant;
+            return await RestaurantCacheHelper.GetSelectedRestaurantAsync();
         }
 
         public bool IsLocationEnabled()

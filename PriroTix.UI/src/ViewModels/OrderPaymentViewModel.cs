@@ -1056,8 +1056,7 @@ namespace PriroTix.UI.ViewModels
             validationList.Add(ValidateRewardDollarsToUse(ValidationType.Basic));
             validationList.Add(ValidateGiftDollarsToUse(ValidationType.Basic));
             // Both validators run before combining, so both fields show their messages at once.
-            bool isValid = !validationList.Any(x => !x);
-            return isValid;
+            return !validationList.Any(x => !x);
         }
 
         public void ValidateReward()

@@ -304,9 +304,7 @@ namespace PriroTix.UI.ViewModels
 
         private Models.Cart GetCartData()
         {
-            var cart = ApplicationModel.Instance.Cart;
-
-            return cart;
+            return ApplicationModel.Instance.Cart;
         }
 
         /// <summary>
