@@ -32,9 +32,8 @@ namespace PriroTix.UI.Helpers
                     pushNotificationService.RegisterPushNotification();
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string temp = ex.ToString();
             }
         }
 

@@ -52,9 +52,8 @@ namespace PriroTix.UI.Helpers
                     return isAuthorized;
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                _ = ex;
             }
 
             return true;

@@ -1205,26 +1205,23 @@ namespace PriroTix.UI.ViewModels
 
                 return null;
             }
-            catch (FeatureNotSupportedException fnsEx)
+            catch (FeatureNotSupportedException)
             {
                 // Handle not supported on device exception
-                _ = fnsEx;
                 return null;
             }
-            catch (FeatureNotEnabledException fneEx)
+            catch (FeatureNotEnabledException)
             {
                 // Handle not enabled on device exception
-                _ = fneEx;
 
                 AnalyticsHelper.TrackPopup(PromptType.Error, GeneralPromptType.Error);
                 PopupMessage.ShowMessage(ErrorMessages.Location_Error_FeatureNotEnabled_Title,
                                          ErrorMessages.Location_Error_FeatureNotEnabled_Message);
                 return null;
             }
-            catch (PermissionException pEx)
+            catch (PermissionException)
             {
                 // Handle permission exception
-                _ = pEx;
 
                 AnalyticsHelper.TrackPopup(PromptType.Error, GeneralPromptType.Error);
                 PopupMessage.ShowMessage(ErrorMessages.Location_Error_PermissionRequired_Title,
