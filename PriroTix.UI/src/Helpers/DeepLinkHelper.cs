@@ -25,10 +25,10 @@ namespace PriroTix.UI.Helpers
             // usually null, instead of throwing to the caller.
             try
             {
-                if (uri.LocalPath.StartsWith("/ul/reset-password"))
+                if (uri.LocalPath.StartsWith(AppLinkPath.RESET_PASSWORD))
                 {
-                    Dictionary<string, string> parameters = GetParameterValues(uri.Query, new List<string> { "rr" });
-                    parameters.TryGetValue("rr", out string code);
+                    Dictionary<string, string> parameters = GetParameterValues(uri.Query, new List<string> { QueryKey.REQUEST_RSN });
+                    parameters.TryGetValue(QueryKey.REQUEST_RSN, out string code);
 
                     if (!string.IsNullOrEmpty(code))
                     {
@@ -44,7 +44,7 @@ namespace PriroTix.UI.Helpers
                         };
                     }
                 }
-                else if (uri.LocalPath.StartsWith("/ul/unsubscribe"))
+                else if (uri.LocalPath.StartsWith(AppLinkPath.UNSUBSCRIBE))
                 {
                     // The unsubscribe values come from the path through the regex groups, not from
                     // the query string.
@@ -73,11 +73,11 @@ namespace PriroTix.UI.Helpers
                         }
                     }
                 }
-                else if(uri.LocalPath.StartsWith("/ul/order/confirmation"))
+                else if(uri.LocalPath.StartsWith(AppLinkPath.ORDER_CONFIRMATION))
                 {
                     // Only "rsn" is requested from the query; other query keys are ignored.
-                    Dictionary<string, string> parameters = GetParameterValues(uri.Query, new List<string> { "rsn" });
-                    parameters.TryGetValue("rsn", out string referenceServerNumber);
+                    Dictionary<string, string> parameters = GetParameterValues(uri.Query, new List<string> { QueryKey.ORDER_RSN });
+                    parameters.TryGetValue(QueryKey.ORDER_RSN, out string referenceServerNumber);
 
                     if(!string.IsNullOrEmpty(referenceServerNumber))
                     {
@@ -90,10 +90,10 @@ namespace PriroTix.UI.Helpers
                         };
                     }
                 }
-                else if (uri.LocalPath.StartsWith("/ul/order/delivery/tracking"))
+                else if (uri.LocalPath.StartsWith(AppLinkPath.ORDER_DELIVERY_TRACKING))
                 {
-                    Dictionary<string, string> parameters = GetParameterValues(uri.Query, new List<string> { "rsn" });
-                    parameters.TryGetValue("rsn", out string deliveryTracking);
+                    Dictionary<string, string> parameters = GetParameterValues(uri.Query, new List<string> { QueryKey.ORDER_RSN });
+                    parameters.TryGetValue(QueryKey.ORDER_RSN, out string deliveryTracking);
 
                     if (!string.IsNullOrEmpty(deliveryTracking))
                     {
@@ -106,7 +106,7 @@ namespace PriroTix.UI.Helpers
                         };
                     }
                 }
-                else if (uri.LocalPath.StartsWith("/sas/gt"))
+                else if (uri.LocalPath.StartsWith(AppLinkPath.SAS_ADDTOKEN))
                 {
                     // Before the settings have loaded, the link opens the landing page and the
                     // mission id is lost.
@@ -120,7 +120,7 @@ namespace PriroTix.UI.Helpers
                         string missionid = uri.LocalPath;
                         // For "/sas/gt/abc" the start index is 8, so the mission id is "abc". A
                         // bare "/sas/gt" also passes the prefix check.
-                        int startIndex = uri.LocalPath.IndexOf("/sas/gt/") + "/sas/gt/".Length;
+                        int startIndex = uri.LocalPath.IndexOf(AppLinkPath.SAS_ADDTOKEN + "/") + (AppLinkPath.SAS_ADDTOKEN + "/").Length;
                         string missionId = uri.LocalPath.Substring(startIndex, missionid.Length - startIndex);
 
                         // "/sas/gt/" with nothing after it gives an empty id, so the method
@@ -137,7 +137,7 @@ namespace PriroTix.UI.Helpers
                         }
                     }
                 }
-                else if (uri.LocalPath.StartsWith("/ul/page/home"))
+                else if (uri.LocalPath.StartsWith(AppLinkPath.HOME))
                 {
                     // Each of these plain page links falls back to the landing page until the
                     // settings have loaded.
@@ -145,19 +145,19 @@ namespace PriroTix.UI.Helpers
                         ? new DeepLinkPage { Page = PageType.Home }
                         : GoToLandingPage();
                 }
-                else if (uri.LocalPath.StartsWith("/ul/page/order"))
+                else if (uri.LocalPath.StartsWith(AppLinkPath.ORDER_LANDING))
                 {
                     retVal = ApplicationModel.Instance.ApplicationSettingsIsLoaded
                         ? new DeepLinkPage { Page = PageType.OrderLanding }
                         : GoToLandingPage();
                 }
-                else if (uri.LocalPath.StartsWith("/ul/page/restaurant"))
+                else if (uri.LocalPath.StartsWith(AppLinkPath.SELECT_RESTAURANT))
                 {
                     retVal = ApplicationModel.Instance.ApplicationSettingsIsLoaded
                         ? new DeepLinkPage { Page = PageType.Restaurant }
                         : GoToLandingPage();
                 }
-                else if (uri.LocalPath.StartsWith("/ul/page/more"))
+                else if (uri.LocalPath.StartsWith(AppLinkPath.MORE))
                 {
                     retVal = ApplicationModel.Instance.ApplicationSettingsIsLoaded
                         ? new DeepLinkPage { Page = PageType.MenuMore }

@@ -25,15 +25,15 @@ namespace PriroTix.UI.Helpers
 
             // Keep this list in step with the branches in RedirectToPage; a suffix added here but
             // not there is intercepted and then does nothing.
-            if (relativePath.EndsWith("/order/confirmation-egift-app") ||
-                relativePath.EndsWith("/order/confirmation-app") ||
-                relativePath.EndsWith("/order/confirm") ||
-                relativePath.EndsWith("/order/confirm-app") ||
-                relativePath.EndsWith("/order/guest-checkout") ||
-                relativePath.EndsWith("/order/guest-checkout-app") ||
-                relativePath.EndsWith("/order/summary-app") ||
-                relativePath.EndsWith("/order/error-app") ||
-                relativePath.EndsWith("/top-up"))
+            if (relativePath.EndsWith(RedirectPath.ORDER_CONFIRMATION_EGIFT) ||
+                relativePath.EndsWith(RedirectPath.ORDER_CONFIRMATION) ||
+                relativePath.EndsWith(RedirectPath.ORDER_CONFIRM) ||
+                relativePath.EndsWith(RedirectPath.ORDER_CONFIRM_APP) ||
+                relativePath.EndsWith(RedirectPath.ORDER_GUEST_CHECKOUT) ||
+                relativePath.EndsWith(RedirectPath.ORDER_GUEST_CHECKOUT_APP) ||
+                relativePath.EndsWith(RedirectPath.CART_SUMMARY) ||
+                relativePath.EndsWith(RedirectPath.CUSTOM_ERROR) ||
+                relativePath.EndsWith(RedirectPath.TOPUP))
             {
                 return true;
             }
@@ -50,28 +50,28 @@ namespace PriroTix.UI.Helpers
             // Lowercased so suffix matching ignores casing in the returned URL.
             string relativePath = uri.LocalPath.ToLower();
 
-            if (relativePath.EndsWith("/order/confirmation-egift-app"))
+            if (relativePath.EndsWith(RedirectPath.ORDER_CONFIRMATION_EGIFT))
             {
             }
-            else if (relativePath.EndsWith("/order/confirmation-app"))
+            else if (relativePath.EndsWith(RedirectPath.ORDER_CONFIRMATION))
             {
                 RedirectToOrderConfirmation(uri);
             }
-            else if (relativePath.EndsWith("/order/guest-checkout") ||
-                relativePath.EndsWith("/order/guest-checkout-app") ||
-                relativePath.EndsWith("/order/confirm") ||
-                relativePath.EndsWith("/order/confirm-app"))
+            else if (relativePath.EndsWith(RedirectPath.ORDER_GUEST_CHECKOUT) ||
+                relativePath.EndsWith(RedirectPath.ORDER_GUEST_CHECKOUT_APP) ||
+                relativePath.EndsWith(RedirectPath.ORDER_CONFIRM) ||
+                relativePath.EndsWith(RedirectPath.ORDER_CONFIRM_APP))
             {
                 GoBackToPaymentPage(uri);
             }
-            else if (relativePath.EndsWith("/order/summary-app"))
+            else if (relativePath.EndsWith(RedirectPath.CART_SUMMARY))
             {
                 GoBackToCart(uri);
             }
-            else if (relativePath.EndsWith("/order/error-app"))
+            else if (relativePath.EndsWith(RedirectPath.CUSTOM_ERROR))
             {
             }
-            else if (relativePath.EndsWith("/top-up"))
+            else if (relativePath.EndsWith(RedirectPath.TOPUP))
             {
                 GoBackToTopUp(uri);
             }
@@ -87,9 +87,9 @@ namespace PriroTix.UI.Helpers
         /// </summary>
         private static void RedirectToOrderConfirmation(Uri uri)
         {
-            Dictionary<string, string> returnedValues = GetParameterValues(uri.Query, new List<string> { "rsn" });
+            Dictionary<string, string> returnedValues = GetParameterValues(uri.Query, new List<string> { RedirectParameterKey.ORDER_RSN });
 
-            returnedValues.TryGetValue("rsn", out string rsn);
+            returnedValues.TryGetValue(RedirectParameterKey.ORDER_RSN, out string rsn);
             if (!string.IsNullOrEmpty(rsn))
             {
                 AnalyticsServiceHelper.TrackNavigation(PageType.OrderConfirmation);
@@ -104,19 +104,19 @@ namespace PriroTix.UI.Helpers
         /// </summary>
         private static void ShowPaymentError(Uri uri)
         {
-            Dictionary<string, string> returnedValues = GetParameterValues(uri.Query, new List<string> { "detailerror", "orderstatus", "paymentstatus" });
+            Dictionary<string, string> returnedValues = GetParameterValues(uri.Query, new List<string> { RedirectParameterKey.ORDER_DETAIL_ERROR, RedirectParameterKey.ORDER_STATUS, RedirectParameterKey.ORDER_PAYMENT_STATUS });
             if (returnedValues != null && returnedValues.Count > 0)
             {
                 OrderError orderError = null;
                 var errorCode = string.Empty;
 
                 // Payment step
-                returnedValues.TryGetValue("paymentstatus", out string paymentStatus);
+                returnedValues.TryGetValue(RedirectParameterKey.ORDER_PAYMENT_STATUS, out string paymentStatus);
 
                 // Order completion step
-                returnedValues.TryGetValue("orderstatus", out string orderStatus);
+                returnedValues.TryGetValue(RedirectParameterKey.ORDER_STATUS, out string orderStatus);
 
-                returnedValues.TryGetValue("detailerror", out string detailError);
+                returnedValues.TryGetValue(RedirectParameterKey.ORDER_DETAIL_ERROR, out string detailError);
 
                 if (!string.IsNullOrEmpty(paymentStatus))
                 {
