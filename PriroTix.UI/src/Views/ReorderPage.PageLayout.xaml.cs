@@ -84,7 +84,7 @@ namespace PriroTix.UI.Views
             H1.Children.Add(new BoxView() { Color = new Color(0, 0, 0, 0.05882352963089943), HeightRequest = 1, HorizontalOptions = LayoutOptions.Fill });
 
             StackLayout Header1 = new StackLayout() { Orientation = StackOrientation.Horizontal, VerticalOptions = LayoutOptions.StartAndExpand, BackgroundColor = (Color)Application.Current.Resources["Grey20"], Padding = new Thickness(16, 24, 16, 14) };
-            Simplicity.UI.XF.Label CartCount = new Simplicity.UI.XF.Label()
+            Simplicity.UI.XF.Label PageHeaderLabel = new Simplicity.UI.XF.Label()
             {
                 VerticalOptions = LayoutOptions.Center,
                 HorizontalOptions = LayoutOptions.StartAndExpand,
@@ -92,7 +92,7 @@ namespace PriroTix.UI.Views
                 Style = Application.Current.Resources["XSHeading4"] as Style,
                 Text = ReorderPage_Resources.PageHeader
             };
-            Header1.Children.Add(CartCount);
+            Header1.Children.Add(PageHeaderLabel);
 
             Simplicity.UI.XF.Label ChooseAll = new Simplicity.UI.XF.Label()
             {
