@@ -830,27 +830,8 @@ namespace PriroTix.UI.ViewModels
                 return;
             }
 
-            string header;
-
-            switch (m_CurrentMealTime.MealTime)
-            {
-                case MealTimes.Breakfast:
-                    header = m_IsAuthenticated ? m_CurrentMealTime.Salutation?.Authenticated : m_CurrentMealTime.Salutation?.Unauthenticated;
-                    ApplicationModel.Instance.AppCurrentMealTime = MealTimes.Breakfast;
-                    break;
-
-                case MealTimes.Lunch:
-                    header = m_IsAuthenticated ? m_CurrentMealTime.Salutation?.Authenticated : m_CurrentMealTime.Salutation?.Unauthenticated;
-                    ApplicationModel.Instance.AppCurrentMealTime = MealTimes.Lunch;
-                    break;
-
-                default:
-                    header = m_IsAuthenticated ? m_CurrentMealTime.Salutation?.Authenticated : m_CurrentMealTime.Salutation?.Unauthenticated;
-                    ApplicationModel.Instance.AppCurrentMealTime = m_CurrentMealTime.MealTime;
-                    break;
-            }
-
-            MealtimeHeader = header;
+            ApplicationModel.Instance.AppCurrentMealTime = m_CurrentMealTime.MealTime;
+            MealtimeHeader = m_IsAuthenticated ? m_CurrentMealTime.Salutation?.Authenticated : m_CurrentMealTime.Salutation?.Unauthenticated;
         }
 
         private void StartUserActivityTimer()
