@@ -24,7 +24,14 @@ namespace PriroTix.UI.Models
         /// Gives " Springfield, IL" trimmed to "Springfield, IL"; gives an empty string
         /// when Address has no comma.
         /// </summary>
-        public string AddressLine2 => Address.Split(new[] {','}, 2).Length > 1 ? Address.Split(new[] {','}, 2)[1].TrimStart() : string.Empty;
+        public string AddressLine2
+        {
+            get
+            {
+                string[] parts = Address.Split(new[] {','}, 2);
+                return parts.Length > 1 ? parts[1].TrimStart() : string.Empty;
+            }
+        }
 
         public string City { get; set; }
 
