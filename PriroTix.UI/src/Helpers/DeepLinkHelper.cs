@@ -120,7 +120,7 @@ namespace PriroTix.UI.Helpers
                         string missionid = uri.LocalPath;
                         // For "/sas/gt/abc" the start index is 8, so the mission id is "abc". A
                         // bare "/sas/gt" also passes the prefix check.
-                        int startIndex = uri.LocalPath.IndexOf(AppLinkPath.SAS_ADDTOKEN + "/") + (AppLinkPath.SAS_ADDTOKEN + "/").Length;
+                        int startIndex = uri.LocalPath.IndexOf("/sas/gt/") + "/sas/gt/".Length;
                         string missionId = uri.LocalPath.Substring(startIndex, missionid.Length - startIndex);
 
                         // "/sas/gt/" with nothing after it gives an empty id, so the method
