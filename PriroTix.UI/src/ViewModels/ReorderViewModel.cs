@@ -308,7 +308,7 @@ namespace PriroTix.UI.ViewModels
                 var cartItem = new CartProductItem
                 {
                     CartItemId = Guid.NewGuid(),
-                    ProductId = item.Id,
+                    ProductId = menu?.FindProductBuild(item.Id)?.Product?.MasterProductId,
                     BuildId = item.Id,
                     BuildType = GetBuildType(menu, item.Id),
                     Name = GetProductName(buildId: item.Id, fallbackName: item.ProductName, menu: menu),
@@ -438,7 +438,7 @@ namespace PriroTix.UI.ViewModels
                 // earlier order's ids.
                 var reorderCartItem = new CartItem
                 {
-                    MasterProductId = cartItem?.MasterProductId,
+                    MasterProductId = cartItem?.MasterProductId ?? item.ProductId,
                     BuildId = item.BuildId,
                     BuildType = item.BuildType,
                     Name = item.Name,

@@ -227,6 +227,39 @@ namespace PriroTix.Tests.Jobs
             Assert.Equal(new[] { "B410-1", "B300-1" }, ApplicationModel.Instance.Cart.CartItems.Select(i => i.BuildId));
         }
 
+        [Fact]
+        public void ReorderingAMealDealPutsEachOfItsPartsInTheCartUnderItsProduct()
+        {
+            SignInWithItemInCart("P410");
+            Open(PageType.OrderEdit, "P100");
+            m_Phone.WaitFor<OrderCustomisationPage>();
+            m_Phone.Tap("Make it a meal");
+            ComboViewModel meal = (ComboViewModel)m_Phone.WaitFor<ComboPage>().BindingContext;
+            m_Phone.Tap("Cola 600ml");
+            m_Phone.WaitUntil(() => !meal.IsBusy, "the meal's first step");   // Next is ignored while a step loads
+            m_Phone.Tap("Next");
+            m_Phone.Tap("Chips");
+            m_Phone.WaitUntil(() => !meal.IsBusy, "the meal's last step");
+            m_Phone.Tap(Strings.CategoriesPage.AddToOrder);
+            m_Phone.WaitUntil(() => ApplicationModel.Instance.Cart.CartItems.Count == 2, "the meal in the cart");
+            Open(PageType.Cart);
+            CartViewModel cart = (CartViewModel)m_Phone.WaitFor<CartPage>().BindingContext;
+            m_Phone.WaitUntil(() => cart.IsInitialized && !cart.IsBusy, "the cart to be validated");
+            PayWithCredits(m_Phone);
+            CloseToHome();
+
+            Open(PageType.Category, "Recent");
+            m_Phone.WaitFor<OrderCategoryPage>();
+            m_Phone.Tap(Strings.CategoriesPage.ReOrder);
+            m_Phone.WaitFor<ReorderPage>();
+            m_Phone.WaitForText("Chips");
+            m_Phone.Tap(Strings.ReorderPage.AddItemsToOrder);
+            m_Phone.WaitUntil(() => ApplicationModel.Instance.Cart.CartItems.Count == 4, "the meal's parts in the cart");
+            LocationMenu menu = LocationMenuCacheHelper.GetSelectedRestaurantData().Menu;
+            Assert.All(ApplicationModel.Instance.Cart.CartItems,
+                item => Assert.Equal(menu.FindProductBuild(item.BuildId).Product.MasterProductId, item.MasterProductId));
+        }
+
         /// <summary>Opens the mobile number's popup with its Update button (the second on the page), types the number and saves it with Update.</summary>
         private void EditPhoneNumber(string number)
         {
