@@ -194,8 +194,7 @@ namespace PriroTix.UI.ViewModels
 		}
 
 		/// <summary>
-		/// Same as the overload above, but it matches on the order option's Id instead of OptionId
-		/// and also takes the price from the input entry.
+		/// Same as the overload above, but it matches on the order option's Id instead of OptionId.
 		/// </summary>
 		private List<OrderOption> GetCustomOptionsForBread(IEnumerable<OrderOption> options, MenuBuildOption[] customOptions, Dictionary<string, MenuOption> breadMenuCustomisationOptions, string buildTypeId)
 		{
@@ -209,7 +208,7 @@ namespace PriroTix.UI.ViewModels
 					{
 						Energy = NutritionHelper.GetEnergyValue(breadMenuCustomisationOptions.FirstOrDefault(x => x.Key == d.x.Id).Value?.BuildTypes?.FirstOrDefault(x => x.BuildTypeId == buildTypeId)?.Nutrition)
 					},
-					Price = d.x.Price
+					Price = d.item.Price ?? 0
 				}).ToList();
 		}
 	}
