@@ -130,6 +130,10 @@ namespace PriroTix.UI.ViewModels
         //Register Constructor
         public CompleteRegistrationViewModel(OAuthTokenResponse Token, RegistrationViewModel registrationVM) : this()
         {
+            m_Token = Token.Token;
+            m_TokenExpiry = Token.TokenExpiry;
+            m_ProfileId = Token.ProfileID;
+
             // Prefills phone number, country, gender and opt-ins from the earlier registration
             // step.
             GetProfile(registrationVM);
