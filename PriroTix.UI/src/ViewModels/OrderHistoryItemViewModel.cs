@@ -289,8 +289,8 @@ namespace PriroTix.UI.ViewModels
 
         private void ResendReceipt()
         {
-            // The request runs as background work. The continuation then checks m_IsEmailSent and
-            // clears it, so each successful send shows the popup once.
+            // The request runs as background work. The continuation then runs on the UI thread,
+            // checks m_IsEmailSent and clears it, so each successful send shows the popup once.
             this.BeginWorkAsync(ResendReceiptAsync, OrderHistoryDetail.OrderRsn)
                 .ContinueWith(async res =>
                 {
@@ -310,7 +310,7 @@ namespace PriroTix.UI.ViewModels
                             OnEmailSent(EventArgs.Empty);
                         });
                     }
-                });
+                }, TaskScheduler.FromCurrentSynchronizationContext());
         }
 
         /// <summary>
