@@ -65,10 +65,20 @@ namespace PriroTix.UI.ViewModels
                     // mean "never cancelled".
                     if (cancellationToken == null || cancellationToken.HasValue && !cancellationToken.Value.IsCancellationRequested)
                     {
-                        if (menuResult.StatusCode == HttpStatusCode.OK && menuResult.ErrorCode == 0)
+                        if ((menuResult.StatusCode == HttpStatusCode.OK && menuResult.ErrorCode == 0) || menuResult.StatusCode == HttpStatusCode.NotModified)
                         {
                             AnalyticsServiceHelper.TrackApiCall(calledFromPage, ApiEndpoint.GetCountryMenu, menuResult.Data != null, menuResult.ErrorCode, menuResult.StatusCode);
-                            await CountryMenuCacheHelper.UpdateMenuAsync(menuResult.Data, menuResult.LastModified, menuResult.ServerTime);
+                            if (menuResult.StatusCode == HttpStatusCode.NotModified)
+                            {
+                                // NotModified carries no menu body, so the cached copy stays the
+                                // current menu.
+                                await CountryMenuCacheHelper.ConfirmMenuStillValidAsync(menuResult.ServerTime);
+                                menuResult.Data = cache.Menu;
+                            }
+                            else
+                            {
+                                await CountryMenuCacheHelper.UpdateMenuAsync(menuResult.Data, menuResult.LastModified, menuResult.ServerTime);
+                            }
                             retVal.Data = menuResult.Data;
                             retVal.IsValid = true;
 
