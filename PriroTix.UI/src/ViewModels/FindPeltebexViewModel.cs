@@ -193,21 +193,25 @@ namespace PriroTix.UI.ViewModels
             m_SearchKeyTimer.Start();
         }
         /// <summary>
-        /// System.Timers.Timer raises Elapsed on a thread-pool thread, not the UI thread. The timer
-        /// is stopped first so a single pause triggers a single search.
+        /// System.Timers.Timer raises Elapsed on a thread-pool thread, not the UI thread, so the
+        /// search runs on the UI thread, where it changes the bound lists. The timer is stopped
+        /// first so a single pause triggers a single search.
         /// </summary>
         private void AutoCompleteTimer_Elapsed(object sender, ElapsedEventArgs e)
         {
             m_SearchKeyTimer.Stop();
 
-            if (ShouldDeliver)
+            Device.BeginInvokeOnMainThread(() =>
             {
-                SearchAddress(SearchText);
-            }
-            else
-            {
-                SearchRestaurant(SearchText);
-            }
+                if (ShouldDeliver)
+                {
+                    SearchAddress(SearchText);
+                }
+                else
+                {
+                    SearchRestaurant(SearchText);
+                }
+            });
         }
 
         /// <summary>
@@ -1557,7 +1561,7 @@ namespace PriroTix.UI.ViewModels
                 {
                     if (result != null)
                     {
-                        var googleAddressComponents = result.Result.AddressComponent;
+                        var googleAddressComponents = result.Result?.AddressComponent;
                         placeMarkData = new PlacemarkData
                         {
                             UnitNumber = googleAddressComponents?.FirstOrDefault(x => x.Types.Contains("subpremise"))?.LongName,
