@@ -12,11 +12,8 @@ namespace PriroTix.UI.Helpers
     /// </summary>
     public class DeviceHelper
     {
-        /// <summary>
-        /// One cached flag is shared by IsSmallDevice and IsSmallDeviceLessThan340Dp, so whichever
-        /// is read first decides the value for both.
-        /// </summary>
         private static bool? m_IsSmallDevice = null;
+        private static bool? m_IsSmallDeviceLessThan340Dp = null;
 
         private static DisplayInfo m_DisplayInfo;
         private static int m_DisplayWidthDp = 0;
@@ -73,22 +70,22 @@ namespace PriroTix.UI.Helpers
             {
                 bool retVal = false;
 
-                if (!m_IsSmallDevice.HasValue && m_DisplayWidthDp > 0)
+                if (!m_IsSmallDeviceLessThan340Dp.HasValue && m_DisplayWidthDp > 0)
                 {
                     if (Xamarin.Essentials.DeviceInfo.Platform == DevicePlatform.iOS)
                     {
                         // iOS 375/667 points(750x1334 pixels at 2x) (screen size: 4.7 inches)
-                        m_IsSmallDevice = IOS.SmallDevice();
+                        m_IsSmallDeviceLessThan340Dp = IOS.SmallDevice();
                     }
                     else
                     {
-                        m_IsSmallDevice = Android.SmallDeviceLessThan340Dp();
+                        m_IsSmallDeviceLessThan340Dp = Android.SmallDeviceLessThan340Dp();
                     }
                 }
 
-                if (m_IsSmallDevice.HasValue)
+                if (m_IsSmallDeviceLessThan340Dp.HasValue)
                 {
-                    retVal = m_IsSmallDevice.Value;
+                    retVal = m_IsSmallDeviceLessThan340Dp.Value;
                 }
 
                 return retVal;
