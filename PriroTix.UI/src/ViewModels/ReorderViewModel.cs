@@ -432,13 +432,11 @@ namespace PriroTix.UI.ViewModels
             // quantity 3 gives 4.50; a quantity of zero would throw here.
             foreach (var item in CartProductItems.Where(x => x.IsSelected))
             {
-                var cartItem = m_Cart.CartItems.FirstOrDefault(x => x.CartItemId == item.CartItemId);
-
                 // The reorder row's id is reused, so items added to the current cart keep the
                 // earlier order's ids.
                 var reorderCartItem = new CartItem
                 {
-                    MasterProductId = cartItem?.MasterProductId ?? item.ProductId,
+                    MasterProductId = item.ProductId,
                     BuildId = item.BuildId,
                     BuildType = item.BuildType,
                     Name = item.Name,
