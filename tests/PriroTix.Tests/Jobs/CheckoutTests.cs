@@ -212,13 +212,7 @@ namespace PriroTix.Tests.Jobs
             m_Phone.WaitUntil(() => ApplicationModel.Instance.Cart.CartItems.Count == 2, "the cookie in the cart");
             Open(PageType.Cart);
             m_Phone.WaitForText("Chocolate Chip Cookie");
-            PayWithCredits(m_Phone);
-            CloseToHome();
-
-            Open(PageType.Category, "Recent");
-            m_Phone.WaitFor<OrderCategoryPage>();
-            m_Phone.Tap(Strings.CategoriesPage.ReOrder);
-            m_Phone.WaitFor<ReorderPage>();
+            PayAndOpenItsReorder();
             m_Phone.WaitForText("Cola 600ml");
             m_Phone.WaitForText("$3.50");
             m_Phone.WaitForText("Chocolate Chip Cookie");
@@ -245,13 +239,7 @@ namespace PriroTix.Tests.Jobs
             Open(PageType.Cart);
             CartViewModel cart = (CartViewModel)m_Phone.WaitFor<CartPage>().BindingContext;
             m_Phone.WaitUntil(() => cart.IsInitialized && !cart.IsBusy, "the cart to be validated");
-            PayWithCredits(m_Phone);
-            CloseToHome();
-
-            Open(PageType.Category, "Recent");
-            m_Phone.WaitFor<OrderCategoryPage>();
-            m_Phone.Tap(Strings.CategoriesPage.ReOrder);
-            m_Phone.WaitFor<ReorderPage>();
+            PayAndOpenItsReorder();
             m_Phone.WaitForText("Chips");
             m_Phone.Tap(Strings.ReorderPage.AddItemsToOrder);
             m_Phone.WaitUntil(() => ApplicationModel.Instance.Cart.CartItems.Count == 4, "the meal's parts in the cart");
@@ -269,6 +257,18 @@ namespace PriroTix.Tests.Jobs
             m_Phone.WaitForText(Strings.CheckoutPage.Heading_Popup_UpdateNumber);
             m_Phone.Screen.Items.First(item => item.CanType).Type(number);
             m_Phone.Tap(Strings.CheckoutPage.Button_Update_Primary);
+        }
+
+        /// <summary>Pays for the cart with credits, goes home and opens that order's reorder page from the recent orders.</summary>
+        private void PayAndOpenItsReorder()
+        {
+            PayWithCredits(m_Phone);
+            CloseToHome();
+
+            Open(PageType.Category, "Recent");
+            m_Phone.WaitFor<OrderCategoryPage>();
+            m_Phone.Tap(Strings.CategoriesPage.ReOrder);
+            m_Phone.WaitFor<ReorderPage>();
         }
 
         /// <summary>Closes the confirmation for home, answering the rate-the-app question it asks after an order with "Maybe later".</summary>
